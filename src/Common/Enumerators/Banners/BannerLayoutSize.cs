@@ -1,0 +1,20 @@
+namespace  Common.Enumerators.Banners
+{
+    public enum BannerLayoutSize
+    {
+        /// <summary>
+        /// None is 0, so an unset size reads as None.
+        /// </summary>
+        None,
+
+        ExtraSmall,
+
+        Small,
+
+        Medium,
+
+        Large,
+
+        ExtraLarge
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace WeldeLor.Controls
+{
+    /// <summary>
+    /// Keeps members from being linked away; the border is handled outside this class.
+    /// </summary>
+    [Preserve(AllMembers = true)]
+    public class BorderlessPicker : Picker
+    {
+        public BorderlessPicker()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using WeldeLor.ViewModels.General;
+using System.Reactive.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace WeldeLor.Views.General
+{
+    [Preserve(AllMembers = true)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PostPage
+    {
+        public PostPage()
+        {
+            // Loads the XAML, including the row template that binds each row to this page.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using WeldeLor.ViewModels.Podcast;
+using ReactiveUI;
+using ReactiveUI.XamForms;
+using System.Reactive.Disposables;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace WeldeLor.Views.Podcasts
+{
+    [Preserve(AllMembers = true)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PodcastsPage : ReactiveContentView<PodcastPageViewModel>
+    {
+    }
+}
