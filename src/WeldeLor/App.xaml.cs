@@ -6,17 +6,14 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using WeldeLor.Constants;
 using WeldeLor.CustomEventArgs.Requests;
-using WeldeLor.CustomTabs;
 using WeldeLor.Interfaces.Services;
 using WeldeLor.Models;
 using WeldeLor.Services;
 using WeldeLor.ViewModels;
-using WeldeLor.ViewModels.Player;
 using WeldeLor.Views;
 using WeldeLor.Views.Authentication;
 using WeldeLor.Views.General;
 using WeldeLor.Views.OnBoarding;
-using WeldeLor.Views.Player;
 using Plugin.FirebasePushNotification;
 using ReactiveUI;
 using Syncfusion.Licensing;
@@ -80,7 +77,7 @@ namespace WeldeLor
                                         || startupCount > 15)
                     {
                         MainPage = new NavigationPage(new AuthenticationPage());
-                        MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(EUserRequestState.Enter));
+                        MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs((int)EUserRequestState.Enter));
                     }
                     else
                     {
@@ -107,6 +104,9 @@ namespace WeldeLor
             }
 
             NotificationService.Current.RegisterForPushNotificationTopics();
+
+            // Nothing else asks for the connectivity watcher, so it is created here to listen from the start.
+            _ = ViewModelLocator.ResolveService<IConnectivityService>();
         }
 
         protected override void OnStart()

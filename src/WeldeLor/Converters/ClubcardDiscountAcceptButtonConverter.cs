@@ -1,7 +1,6 @@
 using Common.Constants;
 using Common.Enumerators.Galbeno;
 using Common.Enumerators.Clubcard;
-using Common.Helpers.Clubcard;
 using Common.ViewModels.Clubcard;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.Graphics;

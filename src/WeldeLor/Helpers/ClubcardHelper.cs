@@ -1,4 +1,3 @@
-using Common.Models.Clubcard;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

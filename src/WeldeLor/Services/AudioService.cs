@@ -127,7 +127,7 @@ namespace WeldeLor.Services
                     CoverArtUrl = MediaItem.ImageUri,
                     Length = CrossMediaManager.Current.Duration,
                     Position = CrossMediaManager.Current.Position,
-                    Type = MediaItem.MediaType == MediaType.Audio ? EStreamType.Radio : EStreamType.HLS,
+                    Type = MediaItem.MediaType == MediaType.Audio ? EStreamType.Normal : EStreamType.HLS,
                     Format = MediaItem.MediaType == MediaType.Audio ? EStreamFormat.Unknown : EStreamFormat.Video,
                 });
             }
@@ -136,7 +136,7 @@ namespace WeldeLor.Services
             }
         }
 
-        private void MediaManager_PositionChanged(object sender, PositionChangedEventArgs e)
+        private void MediaManager_PositionChanged(object sender, MediaManager.Playback.PositionChangedEventArgs e)
         {
             try
             {
@@ -184,7 +184,7 @@ namespace WeldeLor.Services
                     CoverArtUrl = e.MediaItem.ImageUri,
                     Length = CrossMediaManager.Current.Duration,
                     Position = CrossMediaManager.Current.Position,
-                    Type = e.MediaItem?.MediaType == MediaType.Audio ? EStreamType.Radio : EStreamType.HLS,
+                    Type = e.MediaItem?.MediaType == MediaType.Audio ? EStreamType.Normal : EStreamType.HLS,
                     Format = e.MediaItem?.MediaType == MediaType.Audio ? EStreamFormat.Unknown : EStreamFormat.Video
                 };
 
@@ -526,7 +526,7 @@ namespace WeldeLor.Services
 
                     // On Android 11 and later, the notification reads the Display* fields and
                     // extras, so all three are filled with "Artist - Title".
-                    if (Device.RuntimePlatform == Device.Android && DeviceInfo.Version.Major >= 11)
+                    if (Device.RuntimePlatform == Device.Android && Xamarin.Essentials.DeviceInfo.Version.Major >= 11)
                     {
                         MediaItem.DisplayTitle = mediaItem.Artist + " - " + mediaItem.Title;
                         MediaItem.DisplaySubtitle = mediaItem.Artist + " - " + mediaItem.Title;

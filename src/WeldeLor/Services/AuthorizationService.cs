@@ -153,7 +153,7 @@ namespace WeldeLor.Services
         /// Returns user ID and full name if user is logged in.
         /// </summary>
         /// <returns>(UserID, FullName)</returns>
-        public async Task<(string, string)?> GetUserBasicDataAsync()
+        public async Task<(string UserId, string FullName)?> GetUserBasicDataAsync()
         {
             // Reads stored identity only while the token is unexpired; otherwise returns null.
             if (await IsLoggedInAsync())

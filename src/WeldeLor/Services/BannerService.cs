@@ -40,12 +40,12 @@ namespace WeldeLor.Services
 
         public Task MarkBannerAsDisplayedAsync(int bannerId)
         {
-            return bannerRESTService.SetBannerActionAsync(new BannerActionRequest(BannerActionType.View, bannerId: bannerId));
+            return bannerRESTService.SetBannerActionAsync(new BannerActionRequest(BannerActionType.View, scheduleId: bannerId));
         }
 
         public Task MarkBannerAsClickedAsync(int bannerId)
         {
-            return bannerRESTService.SetBannerActionAsync(new BannerActionRequest(BannerActionType.Click, bannerId: bannerId));
+            return bannerRESTService.SetBannerActionAsync(new BannerActionRequest(BannerActionType.Click, scheduleId: bannerId));
         }
 
         private void CheckBanner(object state)

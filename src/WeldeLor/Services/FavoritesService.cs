@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common.Constants;
 using Common.Enumerators.User;
-using Common.Extensions;
 using Common.Interfaces.Models;
 using Common.Models.Requests;
 using Common.ViewModels.General;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common.Enumerators.ListeningStatistics;
 using Common.Enumerators.Settings;
-using WeldeLor.Extensions;
 using WeldeLor.Interfaces.Services;
 using WeldeLor.Interfaces.Services.REST;
 using WeldeLor.ViewModels;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Web.Services;
 
 namespace WeldeLor.Utils
 {

@@ -1,14 +1,10 @@
 using Common.Enumerators.Settings;
-using Common.Extensions;
 using Common.Helpers;
 using Common.Interfaces.Models;
 using Common.Models.General;
 using WeldeLor.Constants;
 using WeldeLor.Controls;
 using WeldeLor.Enumerators.General;
-using WeldeLor.Enumerators.VisualStates;
-using WeldeLor.Extensions;
-using WeldeLor.Extensions.General;
 using WeldeLor.Helpers;
 using WeldeLor.Interfaces.Services;
 using WeldeLor.Interfaces.Services.REST;

@@ -13,45 +13,10 @@ using Plugin.FirebaseAnalytics;
 
 namespace WeldeLor.Views
 {
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\StartPage.xaml")]
     public partial class StartPage : ReactiveContentPage<StartPageViewModel>
     {
         public static INavigation StartPageNavigation;
-
-        global::ReactiveUI.XamForms.ReactiveContentPage<global::WeldeLor.ViewModels.StartPageViewModel> startPage;
-        global::Xamarin.Forms.RowDefinition BottomBarRowDefinition;
-        global::Xamarin.Forms.RowDefinition BannerRow;
-        global::Sharpnado.Tabs.ViewSwitcher Switcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Radios.RadiosPage> radiosPage;
-        global::Sharpnado.Tabs.ViewSwitcher PlaylistSwitcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Playlists.PlaylistsPage> playlistPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Playlists.PlaylistContentPage> playlistContentPage;
-        global::Sharpnado.Tabs.ViewSwitcher PodcastSwitcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Podcasts.PodcastsPage> podcastsPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Podcasts.PodcastAlbumPage> podcastsAlbumPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Podcasts.PodcastContentPage> podcastsContentPage;
-        global::Sharpnado.Tabs.ViewSwitcher NewsSwitcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostPage> newsPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostListByCategoryPage> newsListByCategoryPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostContentPage> newsContentPage;
-        global::Sharpnado.Tabs.ViewSwitcher MarketingSwitcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostPage> marketingPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostListByCategoryPage> marketingListByCategoryPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.General.PostContentPage> marketingContentPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Favorites.FavoritesPage> favoritesPage;
-        global::Sharpnado.Tabs.ViewSwitcher PollSwitcher;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Poll.PollPage> pollPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Poll.PollContentPage> pollContentPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Clubcard.ClubcardPage> clubcardPage;
-        global::Sharpnado.Tabs.LazyView<global::WeldeLor.Views.Settings.SettingsPage> settingsPage;
-        global::WeldeLor.Controls.TitleView titleView;
-        global::Syncfusion.XForms.Buttons.SfButton backButton;
-        global::Syncfusion.XForms.Buttons.SfButton favoritesButton;
-        global::Syncfusion.XForms.Buttons.SfButton settingsButton;
-        global::Sharpnado.Tabs.TabHostView TabHost;
-        global::WeldeLor.Views.Banner.BannerSticky bannerSticky;
 
         public StartPage()
         {
@@ -131,7 +96,7 @@ namespace WeldeLor.Views
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            if (WeldeLor.Common.Helpers.NavigationHelper.NavigationBackAvailable)
+            if (Common.Helpers.NavigationHelper.NavigationBackAvailable)
             {
                 Common.Helpers.NavigationHelper.NavigationPopAction?.Invoke();
                 return true;

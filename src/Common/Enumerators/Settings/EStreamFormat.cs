@@ -7,6 +7,8 @@ namespace Common.Enumerators.Settings
         /// </summary>
         Audio,
 
-        Video
+        Video,
+
+        Unknown
     }
 }

@@ -13,6 +13,8 @@ namespace Common.Enumerators.User
 
         PasswordInvalid,
 
-        RequestNotFound
+        RequestNotFound,
+
+        Unknown
     }
 }

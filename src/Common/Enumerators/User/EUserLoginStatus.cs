@@ -13,6 +13,8 @@ namespace Common.Enumerators.User
 
         Disabled,
 
-        NotConfirmed
+        NotConfirmed,
+
+        Unknown
     }
 }

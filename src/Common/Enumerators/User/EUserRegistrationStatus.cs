@@ -17,6 +17,8 @@ namespace Common.Enumerators.User
 
         AlreadyRegistered,
 
-        PasswordInvalid
+        PasswordInvalid,
+
+        Unknown
     }
 }

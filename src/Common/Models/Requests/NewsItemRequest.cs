@@ -13,7 +13,7 @@ namespace Common.Models.Requests
 
         public NewsItemRequest() { }
 
-        public NewsItemRequest(Guid? id, string slug)
+        public NewsItemRequest(Guid? id, string slug = null)
         {
             Id = id;
             Slug = slug;

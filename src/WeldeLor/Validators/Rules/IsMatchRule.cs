@@ -12,5 +12,10 @@ namespace WeldeLor.Validators.Rules
         /// ValueToCompare holds the other field this rule compares against.
         /// </summary>
         public ValidatableObject<T> ValueToCompare { get; set; }
+
+        public bool Check(T value)
+        {
+            return Equals(value, ValueToCompare.Value);
+        }
     }
 }

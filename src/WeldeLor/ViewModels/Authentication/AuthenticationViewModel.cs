@@ -1,4 +1,4 @@
-using WeldeLor.Common.Models.General;
+using Common.Models.General;
 using WeldeLor.Constants;
 using WeldeLor.CustomEventArgs.Requests;
 using WeldeLor.Interfaces.Validators;

@@ -1,7 +1,6 @@
-using WeldeLor.Common.Enumerators.User;
 using WeldeLor.CustomEventArgs.Requests;
 using WeldeLor.Interfaces.Services;
-using WeldeLor.Common.Constants;
+using Common.Constants;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;

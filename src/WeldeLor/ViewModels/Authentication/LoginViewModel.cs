@@ -1,4 +1,4 @@
-using WeldeLor.Common.Models.General;
+using Common.Models.General;
 using WeldeLor.Validators;
 using WeldeLor.Validators.Rules;
 using Xamarin.CommunityToolkit.Extensions;

@@ -1,4 +1,4 @@
-using WeldeLor.Common.ViewModels.General;
+using Common.ViewModels.General;
 using WeldeLor.Validators;
 using WeldeLor.Validators.Rules;
 using ReactiveUI;

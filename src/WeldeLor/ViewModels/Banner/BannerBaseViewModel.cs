@@ -2,7 +2,6 @@ namespace WeldeLor.ViewModels.Banner
 {
     using Common.Constants;
     using Common.Enumerators.Banners;
-    using Common.Enumerators.Snackbar;
     using Common.Models.General;
     using Common.ViewModels.Banner;
     using WeldeLor.Interfaces.Services;
@@ -166,7 +165,7 @@ namespace WeldeLor.ViewModels.Banner
                 {
                     var properties = new Dictionary<string, string>
                     {
-                        { nameof(BannerBaseViewModel), nameof(this.Id) }
+                        { nameof(BannerBaseViewModel), nameof(this.Banner.Id) }
                     };
 
                     Crashes.TrackError(p.Exception, properties);
@@ -267,7 +266,7 @@ namespace WeldeLor.ViewModels.Banner
             {
                 var properties = new Dictionary<string, string>
                 {
-                    { nameof(BannerBaseViewModel), nameof(this.Id) }
+                    { nameof(BannerBaseViewModel), nameof(this.Banner.Id) }
                 };
 
                 Crashes.TrackError(ex, properties);
@@ -278,8 +277,9 @@ namespace WeldeLor.ViewModels.Banner
         {
             var result = await DisplayAlertHelper.ShowDisplayOptionsPrompt(
                 title: Language.Current.BannerOptions,
-                cancel: Language.Current.DialogCancel,
-                destruction: null,
+                cancelContent: Language.Current.DialogCancel,
+                destructionContent: null,
+                flowDirection: FlowDirection.MatchParent,
                 buttons: new[]
                 {
                     Language.Current.BannerAdvertiseHere,
@@ -323,7 +323,7 @@ namespace WeldeLor.ViewModels.Banner
                     {
                         var properties = new Dictionary<string, string>
                         {
-                            { nameof(BannerBaseViewModel), nameof(this.Id) }
+                            { nameof(BannerBaseViewModel), nameof(this.Banner.Id) }
                         };
 
                         Microsoft.AppCenter.Crashes.Crashes.TrackError(p.Exception, properties);

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using static FFImageLoading.Config.Configuration;
 using WeldeLor.CustomEventArgs.Requests;
-using WeldeLor.CustomEventArgs.Responses;
 using WeldeLor.Helpers;
 using WeldeLor.Interfaces.Services;
 using WeldeLor.Interfaces.Services.REST;
@@ -130,7 +129,7 @@ namespace WeldeLor.ViewModels.Clubcard
 
                 var levelInfoByLevel = await this.clubcardRESTService.GetLevelInfoByLevelAsync();
                 // The first page holds itemsToLoad partners (5) with no city or category filter.
-                var partnerItems = await this.clubcardRESTService.GetPartnersAsync(new ClubcardPartnerRequest(itemsToLoad: this.itemsToLoad));
+                var partnerItems = await this.clubcardRESTService.GetPartnersAsync(new ClubcardPartnerRequest(0, this.itemsToLoad));
                 var partnerCities = await this.clubcardRESTService.GetCitiesAsync();
                 var partnerCategories = await this.clubcardRESTService.GetCategoriesAsync();
 
@@ -198,7 +197,7 @@ namespace WeldeLor.ViewModels.Clubcard
 
         private async Task LoadSpecialDiscountsAsync(ClubcardLoaderViewModel clubcardLoaderViewModel)
         {
-            var specialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(itemsToLoad: itemsToLoad));
+            var specialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(0, itemsToLoad));
             clubcardLoaderViewModel.SpecialDiscounts = specialDiscounts;
         }
 
@@ -398,7 +397,7 @@ namespace WeldeLor.ViewModels.Clubcard
 
                 // The offset is the current count of discounts; unlike partners, no duplicate
                 // check is made.
-                var specialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(this.Loader.Result?.SpecialDiscounts?.Count ?? 0, itemsToLoad: itemsToLoad));
+                var specialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(this.Loader.Result?.SpecialDiscounts?.Count ?? 0, itemsToLoad));
                 if (specialDiscounts == null)
                 {
                     return;
@@ -496,7 +495,7 @@ namespace WeldeLor.ViewModels.Clubcard
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
                 // The login request is sent after the authentication page is pushed so that the
                 // page can receive it.
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(PageType.Login));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(1));
             }
         }
 

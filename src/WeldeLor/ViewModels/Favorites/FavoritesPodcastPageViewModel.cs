@@ -1,7 +1,6 @@
 using Common.Helpers;
 using Common.Models.General;
 using Common.Models.Requests;
-using Common.ViewModels.Favorites;
 using Common.ViewModels.Podcast;
 using WeldeLor.Constants;
 using WeldeLor.Converters;
@@ -22,11 +21,9 @@ using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Common.Models.Messages;
 using MediaManager.Player;
 using Common.Enumerators.User;
 using Common.Constants;
-using Common.ViewModels.Header;
 
 namespace WeldeLor.ViewModels.Favorites
 {

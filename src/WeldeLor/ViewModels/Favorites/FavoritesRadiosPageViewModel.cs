@@ -88,7 +88,7 @@ namespace WeldeLor.ViewModels.Favorites
             Loader = new Sharpnado.TaskLoaderView.TaskLoaderNotifier<FavoritesRadiosLoaderViewModel>();
             Loader.Load(_ => InitializeAsync());
 
-            MessagingCenter.Subscribe<FavoritesService, FavoritesChangedMessage>(this, nameof(MessageIds.FavoritesChanged), FavoritesChanged);
+            MessagingCenter.Subscribe<FavoritesService, FavoritesChangedMessage>(this, "FavoritesChanged", FavoritesChanged);
         }
 
         #endregion
@@ -217,7 +217,7 @@ namespace WeldeLor.ViewModels.Favorites
             // itself are ignored so a page load does not trigger another reload.
             if (message.ContentType == EContentType.Channel &&
                 message.IsFavoriteChangeInProgress == false &&
-                message.Sender != nameof(favoritesRESTService.LoadFavoriteRadiosAsync))
+                message.Sender != nameof(favoritesService.LoadFavoriteRadiosAsync))
             {
                 if (message.IsFavorite == false && Loader?.Result?.FavoriteRadios != null)
                 {
@@ -269,7 +269,7 @@ namespace WeldeLor.ViewModels.Favorites
         {
             // The subscription holds this instance, so it must be released here or the handler
             // keeps running after disposal.
-            MessagingCenter.Unsubscribe<FavoritesService, FavoritesChangedMessage>(this, nameof(MessageIds.FavoritesChanged));
+            MessagingCenter.Unsubscribe<FavoritesService, FavoritesChangedMessage>(this, "FavoritesChanged");
 
             base.Dispose();
         }

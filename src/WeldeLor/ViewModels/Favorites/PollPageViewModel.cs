@@ -18,6 +18,7 @@ using WeldeLor.Interfaces.Services;
 using WeldeLor.Interfaces.Services.REST;
 using WeldeLor.Views.Authentication;
 using WeldeLor.ViewModels.Poll;
+using WeldeLor.ViewModels.Settings.Poll;
 
 namespace WeldeLor.ViewModels.Favorites
 {

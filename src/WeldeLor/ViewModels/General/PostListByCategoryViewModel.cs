@@ -86,7 +86,7 @@ namespace WeldeLor.ViewModels.General
                     {
                         // Runs in parallel with the story request; a null response leaves the
                         // header empty.
-                        var response = await newsRESTService.GetNewsCategoryAsync(new NewsCategoryRequest(itemIdToLoad.GetValueOrDefault()), cancellationTokenSource);
+                        var response = await newsRESTService.GetNewsCategoryAsync(new NewsCategoryRequest { Id = itemIdToLoad.GetValueOrDefault() }, cancellationTokenSource);
 
                         if (response != null)
                         { 

@@ -90,12 +90,12 @@ namespace WeldeLor.ViewModels.General
                     Task.Run(async () =>
                     {
                         // Each category row is capped at 100 entries.
-                        FirstRowCategories = await newsRESTService.GetNewsCategoriesAsync(new NewsCategoryRequest(ENewsCategoryType.Home, 0, 100), cancellationTokenSource);
+                        FirstRowCategories = await newsRESTService.GetNewsCategoriesAsync(new NewsCategoryRequest((int)ENewsCategoryType.Home, 0, 100), cancellationTokenSource);
                     }),
                     // Get second row of Home filters
                     Task.Run(async () =>
                     {
-                        SecondRowCategories = await newsRESTService.GetNewsCategoriesAsync(new NewsCategoryRequest(ENewsCategoryType.Home_SpecialCategories, 0, 100), cancellationTokenSource);
+                        SecondRowCategories = await newsRESTService.GetNewsCategoriesAsync(new NewsCategoryRequest((int)ENewsCategoryType.Home_SpecialCategories, 0, 100), cancellationTokenSource);
                     }),
                     // Latest
                     Task.Run(async () =>

@@ -4,7 +4,6 @@ using Microsoft.AppCenter.Crashes;
 using WeldeLor.CustomEventArgs.Requests;
 using WeldeLor.Interfaces.ViewModels;
 using WeldeLor.ViewModels.General;
-using WeldeLor.Views.News;
 using PanCardView.Controls;
 using ReactiveUI;
 using Xamarin.Forms;

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using static Common.Constants.Language;
-using Common.ViewModels.OnBoarding;
 
 namespace WeldeLor.ViewModels.OnBoarding
 {

@@ -43,7 +43,7 @@ namespace WeldeLor.ViewModels.OnBoarding
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
                 // The message is sent after the push so the authentication page can pick the Login
                 // template; sending it earlier could reach no listener.
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(AuthenticationTemplateType.Login));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(1));
             }
             else
             {
@@ -59,7 +59,7 @@ namespace WeldeLor.ViewModels.OnBoarding
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
                 // Same as login, but asks the authentication page for the Register template.
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(AuthenticationTemplateType.Register));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(0));
             }
             else
             {

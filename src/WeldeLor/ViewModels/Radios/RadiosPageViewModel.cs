@@ -1,5 +1,4 @@
 using Common.Constants;
-using Common.DataAccess.Cache;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,9 +31,7 @@ using Common.Models.Promotion;
 using Common.Models.Requests;
 using Common.ViewModels;
 using Common.Helpers;
-using WeldeLor.Enumerators.Language;
 using WeldeLor.Enumerators.General;
-using Common.Handlers.Models.General;
 using Common.Enumerators.Settings;
 using WeldeLor.Models.Messages;
 using WeldeLor.Helpers;

@@ -298,7 +298,7 @@ namespace WeldeLor.ViewModels.Settings
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
                 // The mode is sent after the page is pushed, so the new page must already be
                 // subscribed to the message bus to pick its mode.
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(EAuthenticationPageMode.Update));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(3));
             }
         }
 
@@ -307,7 +307,7 @@ namespace WeldeLor.ViewModels.Settings
             if (!await authorizationService.IsLoggedInAsync())
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(EAuthenticationPageMode.Register));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(0));
             }
         }
 
@@ -316,7 +316,7 @@ namespace WeldeLor.ViewModels.Settings
             if (!await authorizationService.IsLoggedInAsync())
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new AuthenticationPage());
-                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(EAuthenticationPageMode.Login));
+                MessageBus.Current.SendMessage(new AuthenticationPageRequestArgs(1));
             }
         }
 

@@ -1,8 +1,10 @@
 using Microsoft.Extensions.DependencyInjection;
 using ReactiveUI;
 using ReactiveUI.XamForms;
+using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Disposables;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -54,13 +56,28 @@ namespace WeldeLor.Views.Authentication
         {
             InitializeComponent();
 
-            // GetRequiredService throws if the view model is not registered, so a missing
-            // registration fails here when the page is built.
-            this.ViewModel = App.Serviceprovider.GetRequiredService<WeldeLor.ViewModels.Authentication.RegistrationPageViewModel>();
+            // Resolved from the app's container (ViewModelLocator); null when the view model is not
+            // registered there, and the page then takes the one its BindingContext brings.
+            this.ViewModel = WeldeLor.ViewModels.ViewModelLocator.ResolveService<WeldeLor.ViewModels.Authentication.RegistrationPageViewModel>();
 
             AddStep2Controls();
 
             BindingExpressionsSetup();
+        }
+
+        /// <summary>
+        /// Fires for every property change on Step2Layout; only a change of IsVisible to true moves
+        /// focus, so hiding the step or other property updates leave focus alone.
+        /// </summary>
+        async void Step2Layout_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Step2Layout.IsVisible) && Step2Layout.IsVisible)
+            {
+                // Waits briefly after the step becomes visible before focusing the first-name
+                // field.
+                await Task.Delay(250);
+                FirstNameEntry.Focus();
+            }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
+using Xamarin.Forms;
+
 namespace WeldeLor.Views.Clubcard {
-    [FFImageLoading.Preserve(AllMembers = true)]
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ClubcardPage : ReactiveUI.XamForms.ReactiveContentView<WeldeLor.ViewModels.Clubcard.ClubcardPageViewModel> {
 
         /// <summary>

@@ -13,26 +13,18 @@ using Syncfusion.XForms.ComboBox;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Common;
-using Common.Constants.Firebase;
-using WeldeLor.Constants.Api.Method;
-using WeldeLor.Services.Analytics;
 using WeldeLor.ViewModels;
-using WeldeLor.ViewModels.FullDish;
 using WeldeLor.Views.General;
 using Common.ViewModels.Clubcard;
 
 namespace WeldeLor.Views.Clubcard
 {
-    [FFImageLoading.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClubcardPage : ReactiveContentView<ClubcardPageViewModel>
     {
-        public ClubcardPage()
+        private void SetEmptyListViewDataTemplate()
         {
-            InitializeComponent();
-
             // Each call builds a new grid, image and label, so no views are shared between cells.
-            EmptyListViewDataTemplate.LoadTemplate = () =>
+            ((Xamarin.Forms.Internals.IDataTemplate)EmptyListViewDataTemplate).LoadTemplate = () =>
             {
                 var gridLayout = new Grid
                 {

@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Clubcard
 {
-    [FFImageLoading.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClubcardPage : ReactiveContentView<ClubcardPageViewModel>
     {
         private DataTemplate CreateSpecialDiscountsLoadMoreTemplate()

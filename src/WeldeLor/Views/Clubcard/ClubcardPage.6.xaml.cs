@@ -1,10 +1,7 @@
 using Common.Constants;
 using WeldeLor.Helpers;
-using WeldeLor.Helpers.Events;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Clubcard;
-using WeldeLor.ViewModels.Profile;
-using WeldeLor.Views.Main;
 using ReactiveUI;
 using Syncfusion.XForms.Buttons;
 using System.Reactive.Linq;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Common.ViewModels.Clubcard;
 using MediaManager.Player;
 using WeldeLor.Interfaces.Services;
-using WeldeLor.Resources.Services;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Clubcard;
 using ReactiveUI.XamForms;
@@ -29,6 +28,12 @@ public partial class ClubcardPage : ReactiveContentView<ClubcardPageViewModel>
     public ClubcardPage()
     {
         InitializeComponent();
+
+        SetEmptyListViewDataTemplate();
+        specialDiscountsRotator.ItemTemplate = CreateSpecialDiscountTemplate();
+        specialDiscounts.LoadMoreTemplate = CreateSpecialDiscountsLoadMoreTemplate();
+        partners.ItemTemplate = LoadDataTemplate();
+        ApplyLoaderBindings(specialDiscounts, partners, cityComboBox, categoryComboBox);
 
         VideoMediaElement.PropertyChanged += OnVideoMediaElementPropertyChanged;
         audioService = ViewModelLocator.ResolveService<IAudioService>();

@@ -8,7 +8,6 @@ using WeldeLor.Views.Podcasts;
 
 namespace WeldeLor.Views.Favorites
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavoritesPodcastPage : ReactiveContentView<FavoritesPodcastPageViewModel>
     {
         /// <summary>

@@ -3,9 +3,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Common.ViewModels.Podcast;
-using WeldeLor.Extensions;
 using WeldeLor.ViewModels.Favorites;
-using PanCardView.Extensions;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 using Syncfusion.SfRotator.XForms;
@@ -17,8 +15,6 @@ using PodcastItemAudioViewModel = Common.ViewModels.Podcast.PodcastItemAudioView
 
 namespace WeldeLor.Views.Favorites
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavoritesPodcastPage : ReactiveContentView<FavoritesPodcastPageViewModel>
     {
         

@@ -5,8 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Favorites
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavoritesPodcastPage : ReactiveUI.XamForms.ReactiveContentView<FavoritesPodcastPageViewModel>
     {
     }

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using Common.ViewModels.Resources;
 using WeldeLor.Interfaces.Services;
 using WeldeLor.Interfaces.ViewModels;
 using WeldeLor.ViewModels.General;

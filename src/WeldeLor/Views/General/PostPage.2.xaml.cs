@@ -13,6 +13,11 @@ namespace WeldeLor.Views.General
 {
     public partial class PostPage : InfiniteScrollContentPage<PostPageViewModel>
     {
+        private PostPage postPage;
+        private SfRotator Rotator;
+        private SfListView FirstRowCategoryTile;
+        private SfListView SecondRowCategoryTile;
+
         /// <summary>
         /// Builds the page in code; resources must be registered before StaticResource lookups,
         /// which fall back to application resources for missing keys.
@@ -35,10 +40,10 @@ namespace WeldeLor.Views.General
 
             SetDynamicResource(BackgroundColorProperty, "Gray-White");
             NavigationPage.SetHasNavigationBar(this, false);
-            SetBinding(HeaderLabelTextProperty, "HeaderLabelText");
-            SetBinding(CategoryLabelTextProperty, "CategoryLabelText");
-            SetBinding(FirstRowCategoryLabelTextProperty, "FirstRowCategoryLabelText");
-            SetBinding(SecondRowCategoryLabelTextProperty, "SecondRowCategoryLabelText");
+            this.SetBinding(HeaderLabelTextProperty, "HeaderLabelText");
+            this.SetBinding(CategoryLabelTextProperty, "CategoryLabelText");
+            this.SetBinding(FirstRowCategoryLabelTextProperty, "FirstRowCategoryLabelText");
+            this.SetBinding(SecondRowCategoryLabelTextProperty, "SecondRowCategoryLabelText");
 
             var scrollView = new CustomScrollView();
             scrollView.Scrolled += ScrollView_OnScrolled;
@@ -98,7 +103,7 @@ namespace WeldeLor.Views.General
                 ItemSpacing = new Thickness(4),
                 Style = (Style)StaticResource("SfListViewStyle")
             };
-            FirstRowCategoryTile.SetValue(Layout.PaddingProperty, new Thickness(0));
+            FirstRowCategoryTile.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             FirstRowCategoryTile.SetBinding(SfListView.ItemsSourceProperty, "FirstRowCategories");
             FirstRowCategoryTile.SetBinding(IsVisibleProperty, new Binding("FirstRowCategories", converter: nullOrEmptyConverter, converterParameter: false));
             var firstRowTapBehavior = new SfListViewTapBehavior();
@@ -127,7 +132,7 @@ namespace WeldeLor.Views.General
                 ItemSpacing = new Thickness(4),
                 Style = (Style)StaticResource("SfListViewStyle")
             };
-            SecondRowCategoryTile.SetValue(Layout.PaddingProperty, new Thickness(0));
+            SecondRowCategoryTile.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             SecondRowCategoryTile.SetBinding(SfListView.ItemsSourceProperty, "SecondRowCategories");
             SecondRowCategoryTile.SetBinding(IsVisibleProperty, new Binding("SecondRowCategories", converter: nullOrEmptyConverter, converterParameter: false));
             var secondRowTapBehavior = new SfListViewTapBehavior();
@@ -163,6 +168,48 @@ namespace WeldeLor.Views.General
 
             scrollView.Content = stack;
             Content = scrollView;
+        }
+
+        /// <summary>
+        /// Item loaders of the templates above: each builds one item's view when its list
+        /// realises the item.
+        /// </summary>
+        private sealed class FeaturedStoryTemplate
+        {
+            internal PostPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.FeatureStoryItemTemplate.CreateContent();
+        }
+
+        private sealed class FirstRowCategoryTemplate
+        {
+            internal PostPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.CreateCategoryItemTemplate().CreateContent();
+        }
+
+        private sealed class SecondRowCategoryTemplate
+        {
+            internal PostPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.CreateCategoryItemTemplate().CreateContent();
+        }
+
+        private sealed class LatestStoryTemplate
+        {
+            internal PostPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate()
+            {
+                var item = new PostListItemView();
+                item.SetBinding(PostListItemView.ParentBindingContextProperty, new Binding(nameof(BindingContext), source: root));
+                item.SetBinding(PostListItemView.CanUserBookmarkProperty, new Binding("CanUserBookmark", source: root));
+                return item;
+            }
         }
     }
 }

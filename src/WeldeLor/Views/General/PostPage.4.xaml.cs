@@ -1,8 +1,6 @@
 using Common.Constants;
 using Common.Models.General;
-using Common.Services.Contracts.General;
 using Common.ViewModels.General;
-using Common.ViewModels.General.Playlist;
 using WeldeLor.Controls;
 using WeldeLor.Helpers;
 using Syncfusion.XForms.Cards;
@@ -12,8 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.General
 {
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PostPage : Controls.InfiniteScrollContentPage<ViewModels.General.PostPageViewModel>
     {
         /// <summary>

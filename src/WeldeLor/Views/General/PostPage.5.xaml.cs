@@ -18,8 +18,6 @@ using ItemsViewScrolledEventArgs = Syncfusion.ListView.XForms.ItemsViewScrolledE
 
 namespace WeldeLor.Views.General
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PostPage : InfiniteScrollContentPage<PostPageViewModel>
     {
         /// <summary>

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Common.ViewModels.General;
 
 namespace WeldeLor.Views.General {
-    [Xamarin.Forms.Internals.PreserveAttribute(AllMembers = true)]
-    [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\General\\PostPage.xaml")]
     public partial class PostPage : WeldeLor.Controls.InfiniteScrollContentPage<WeldeLor.ViewModels.General.PostPageViewModel> {
         /// <summary>

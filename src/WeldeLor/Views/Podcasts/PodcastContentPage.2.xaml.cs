@@ -4,7 +4,6 @@ namespace WeldeLor.Views.Podcasts
    using System.ComponentModel;
    using System.Reactive.Linq;
 
-   using DataProvider.Shared.MediaControl;
    using WeldeLor.Behaviors;
    using WeldeLor.Controls;
    using WeldeLor.Converters;

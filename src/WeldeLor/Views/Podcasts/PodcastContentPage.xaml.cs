@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using WeldeLor.ViewModels.Podcast;
 using WeldeLor.Interfaces.Services;
 using Xamarin.CommunityToolkit.UI.Views;
-using XF.Material.Forms.UI.Dialogs;
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;
@@ -76,7 +75,7 @@ namespace WeldeLor.Views.Podcasts
             // ignored.
             if (e.PropertyName == "CurrentState")
             {
-                if (BindingContext is PostContentViewModel vm)
+                if (BindingContext is PodcastContentPageViewModel vm)
                 {
                     await vm.HandleAudioFocusAsync(VideoMediaElement.CurrentState);
                 }

@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Podcasts
 {
-    [Preserve(AllMembers = true)]
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PodcastListItemAudioView : Grid
     {

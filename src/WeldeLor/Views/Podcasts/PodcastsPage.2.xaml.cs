@@ -9,7 +9,6 @@ using WeldeLor.Views.General;
 using ReactiveUI.XamForms;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Cards;
-using Syncfusion.XForms.Rotator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

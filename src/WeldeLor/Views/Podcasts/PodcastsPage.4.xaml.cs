@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Podcasts
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PodcastsPage : ReactiveContentView<PodcastPageViewModel>
     {
     }

@@ -1,14 +1,8 @@
 using FFImageLoading.Forms;
 using MediaManager.Library;
 using WeldeLor.Controls;
-using WeldeLor.Controls.TapGestureRecognizer;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Podcast;
-using WeldeLor.ViewModels.Video;
-using WeldeLor.Views.Download;
-using WeldeLor.Views.Genre;
-using WeldeLor.Views.Home;
-using WeldeLor.Views.Subscribe;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 using System.Reactive.Disposables;
@@ -22,8 +16,6 @@ using Command = ReactiveUI.ReactiveCommand<System.Reactive.Unit, System.Reactive
 
 namespace WeldeLor.Views.Podcasts
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PodcastsPage : ReactiveContentView<PodcastPageViewModel>
     {
     }

@@ -1,6 +1,9 @@
+using WeldeLor.Controls;
 using WeldeLor.ViewModels.Podcast;
+using WeldeLor.Views.General;
 using ReactiveUI.XamForms;
 using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.Border;
 using System.Reactive.Disposables;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -36,6 +39,149 @@ namespace WeldeLor.Views.Podcasts
             // The cast assumes only SfListView instances are subscribed, as in the constructor.
             if (Device.RuntimePlatform == "Android")
                 DependencyService.Get<WeldeLor.Interfaces.Views.IDependencyServiceListView>().SetNestedScrollingEnabled((SfListView)sender);
+        }
+
+        /// <summary>
+        /// Tile of the latest podcasts list: cover, video badge, name and artist.
+        /// </summary>
+        private sealed class LatestPodcastTemplate
+        {
+            internal PodcastsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var grid = new Grid { RowSpacing = 2 };
+                grid.RowDefinitions.Add(new RowDefinition { Height = 260 });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+
+                var cover = new OptimizedCachedImage { Aspect = Aspect.AspectFill, IsOpaque = true, DownsampleToViewSize = false };
+                cover.SetBinding(OptimizedCachedImage.SourceToOptimizeProperty, "Media");
+                var border = new SfBorder { BorderWidth = 0, HasShadow = true, HeightRequest = 260, WidthRequest = 260, Content = cover };
+                border.SetDynamicResource(SfBorder.BackgroundColorProperty, "Gray-500");
+                border.SetDynamicResource(SfBorder.CornerRadiusProperty, "Global.Image.CornerRadius");
+                grid.Children.Add(border);
+
+                var badge = new SliderItemBadge { Color = (Color)Application.Current.Resources["PrimaryColor"] };
+                badge.SetBinding(SliderItemBadge.LabelProperty, new Binding("Video", source: Common.Constants.Language.Current));
+                badge.SetBinding(VisualElement.IsVisibleProperty, "IsVideoAssigned");
+                grid.Children.Add(badge);
+
+                var name = new FixedFontSizeLabel
+                {
+                    Style = root.FindStyle("Style.Label.Sub"),
+                    Margin = new Thickness(0, 5, 0, 0),
+                    LineBreakMode = LineBreakMode.TailTruncation,
+                    HorizontalOptions = LayoutOptions.Center,
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    WidthRequest = 260
+                };
+                name.SetDynamicResource(Label.FontFamilyProperty, "Oxygen-Bold");
+                name.SetDynamicResource(Label.TextColorProperty, "Gray-900");
+                name.SetBinding(Label.TextProperty, "Name");
+                Grid.SetRow(name, 1);
+                grid.Children.Add(name);
+
+                var artist = new FixedFontSizeLabel
+                {
+                    Style = root.FindStyle("Style.Label.Sub"),
+                    Margin = new Thickness(0, 5, 0, 0),
+                    FontSize = 10,
+                    HorizontalOptions = LayoutOptions.Center,
+                    HorizontalTextAlignment = TextAlignment.Center
+                };
+                artist.SetDynamicResource(Label.TextColorProperty, "Gray-900");
+                artist.SetBinding(Label.TextProperty, "Artist");
+                Grid.SetRow(artist, 2);
+                grid.Children.Add(artist);
+
+                return grid;
+            }
+        }
+
+        /// <summary>
+        /// Tile of the podcast albums list, built by CreateCategoryTemplate.
+        /// </summary>
+        private sealed class CategoryTemplate
+        {
+            internal PodcastsPage root;
+
+            internal object LoadDataTemplate() => root.CreateCategoryTemplate().CreateContent();
+        }
+
+        // Moved from PodcastsPage.6.xaml.cs, which stays out of the build (a repeat of FindStyle).
+        private DataTemplate CreateCategoryTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    RowSpacing = 8d
+                };
+                // First row is fixed to the cover size so every tile's picture lines up; the name
+                // takes the remaining height.
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(IdiomSize()) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+
+                var border = new SfBorder
+                {
+                    BorderWidth = 0d,
+                    HasShadow = true,
+                    HeightRequest = IdiomSize(),
+                    WidthRequest = IdiomSize()
+                };
+                Grid.SetRow(border, 0);
+                // Dynamic resources so theme changes recolor and reshape tiles already created.
+                border.SetDynamicResource(SfBorder.BackgroundColorProperty, "Gray-500");
+                border.SetDynamicResource(SfBorder.CornerRadiusProperty, "Global.Image.CornerRadius");
+
+                var image = new OptimizedCachedImage
+                {
+                    Aspect = Aspect.AspectFill,
+                    IsOpaque = true,
+                    DownsampleToViewSize = false
+                };
+                // Binds to each item's Media, not the plain Source.
+                image.SetBinding(OptimizedCachedImage.SourceToOptimizeProperty, "Media");
+                border.Content = image;
+                grid.Children.Add(border);
+
+                var label = new FixedFontSizeLabel
+                {
+                    Style = FindStyle("Style.Label.Sub"),
+                    Margin = new Thickness(0d, 0d, 0d, 8d),
+                    FontSize = 10d,
+                    LineBreakMode = LineBreakMode.TailTruncation,
+                    HorizontalOptions = LayoutOptions.Center,
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    WidthRequest = IdiomSize()
+                };
+                Grid.SetRow(label, 1);
+                label.SetDynamicResource(Label.TextColorProperty, "Gray-900");
+                label.SetBinding(Label.TextProperty, "Name");
+                grid.Children.Add(label);
+
+                return grid;
+            });
+        }
+
+        /// <summary>
+        /// Cover edge length for the current idiom: 130 on phones, 260 on tablets and desktops.
+        /// Other idioms (TV, watch, unsupported) get 0, which collapses the picture row and the
+        /// label width.
+        /// </summary>
+        private static double IdiomSize()
+        {
+            switch (Device.Idiom)
+            {
+                case TargetIdiom.Phone:
+                    return 130d;
+                case TargetIdiom.Tablet:
+                case TargetIdiom.Desktop:
+                    return 260d;
+                default:
+                    return 0d;
+            }
         }
     }
 }

@@ -13,8 +13,6 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace WeldeLor.Views.Poll {
     [XamlFilePath("Views\\Poll\\PollPage.xaml")]
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel> {
         /// <summary>
         /// Builds the view in code: the answer list sits inside the task loader, which sits inside

@@ -8,11 +8,7 @@ using SkiaSharp.Views.Forms;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 
-using WeldeLor.Models.Tracks;
-using WeldeLor.Models.Poll;
 using WeldeLor.ViewModels.Favorites;
-using WeldeLor.Extensions;
-using WeldeLor.Collections;
 
 using System.Diagnostics.CodeAnalysis;
 using System.Reactive.Disposables;
@@ -23,8 +19,6 @@ using Common.ViewModels.Poll;
 
 namespace WeldeLor.Views.Poll
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[Preserve(AllMembers = true)]
 	public partial class PollPage : ReactiveContentView<PollPageViewModel>
 	{
 		/// <summary>

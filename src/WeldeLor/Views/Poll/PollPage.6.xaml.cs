@@ -7,8 +7,6 @@ using Xamarin.Forms;
 
 namespace WeldeLor.Views.Poll
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Preserve(AllMembers = true)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel>
 	{
 	}

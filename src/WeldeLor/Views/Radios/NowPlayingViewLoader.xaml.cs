@@ -1,5 +1,4 @@
 using Common.ViewModels.Radios;
-using Common.ViewModels.Streams;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Radios;
 using ReactiveUI;

@@ -1,6 +1,3 @@
-using FFImageLoading.Extensions;
-using WeldeLor.Services.PlayingServices;
-using Shared.Implementation.Data;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,6 @@ namespace WeldeLor.Views.Radios
 	using WeldeLor.ViewModels.Radios;
 	using ReactiveUI;
 	using ReactiveUI.XamForms;
-	using Syncfusion.XForms.TextInputLayout;
 	using System.Reactive;
 	using System.Reactive.Disposables;
 	using System.Reactive.Linq;
@@ -14,8 +13,6 @@ namespace WeldeLor.Views.Radios
 	using Xamarin.Forms.Internals;
 	using Xamarin.Forms.Xaml;
 
-	[Preserve(AllMembers = true)]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RadiosPage : ReactiveContentView<RadiosPageViewModel>
 	{
 

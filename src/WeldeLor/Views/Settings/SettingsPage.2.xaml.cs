@@ -3,9 +3,11 @@ using ReactiveUI.XamForms;
 using Syncfusion.XForms.ComboBox;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace WeldeLor.Views.Settings
 {
+    [Preserve(AllMembers = true)]
     public partial class SettingsPage : ReactiveContentView<SettingsPageViewModel>
     {
         public SettingsPage()

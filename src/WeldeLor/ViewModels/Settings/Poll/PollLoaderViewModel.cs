@@ -1,4 +1,3 @@
-using Common.Enumerators.Poll;
 using Common.Models.General;
 using Common.ViewModels.Poll;
 using WeldeLor.Enumerators.General;

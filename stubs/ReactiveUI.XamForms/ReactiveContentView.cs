@@ -1,0 +1,34 @@
+// Stand-in for ReactiveUI.XamForms ReactiveContentView<T>: a ContentView that is an IViewFor<T>,
+// its ViewModel and BindingContext kept together.
+using Xamarin.Forms;
+
+namespace ReactiveUI.XamForms
+{
+    public class ReactiveContentView<TViewModel> : ContentView, IViewFor<TViewModel>
+        where TViewModel : class
+    {
+        public static readonly BindableProperty ViewModelProperty = BindableProperty.Create(
+            nameof(ViewModel), typeof(TViewModel), typeof(ReactiveContentView<TViewModel>), default(TViewModel),
+            BindingMode.OneWay, propertyChanged: (b, o, n) => ViewModelSync.OnViewModelChanged<TViewModel>(b, n));
+
+        static ReactiveContentView() => ActivationForViewFetcher.EnsureRegistered();
+
+        public TViewModel ViewModel
+        {
+            get => (TViewModel)GetValue(ViewModelProperty);
+            set => SetValue(ViewModelProperty, value);
+        }
+
+        object IViewFor.ViewModel
+        {
+            get => ViewModel;
+            set => ViewModel = (TViewModel)value;
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            ViewModel = BindingContext as TViewModel;
+        }
+    }
+}
