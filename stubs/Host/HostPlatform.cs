@@ -33,6 +33,7 @@ namespace WeldeLor.Host
                 Device.Info = new HostDeviceInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+                PlatformHelpers.Register();
                 RxApp.MainThreadScheduler = new LoopScheduler();
             }
         }
@@ -123,7 +124,7 @@ namespace WeldeLor.Host
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new FileStore();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("open: " + uri);
 
@@ -145,7 +146,7 @@ namespace WeldeLor.Host
         sealed class HostTicker : Ticker
         {
             Timer timer;
-            protected override void EnableTimer() => timer = new Timer(_ => Post(SendSignals), null, 16, 16);
+            protected override void EnableTimer() => timer = new Timer(_ => Post(() => SendSignals(-1)), null, 16, 16);
             protected override void DisableTimer() { timer?.Dispose(); timer = null; }
         }
 

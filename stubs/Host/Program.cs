@@ -17,14 +17,18 @@ namespace WeldeLor.Host
         {
             var app = Start(args.FirstOrDefault() ?? Environment.GetEnvironmentVariable("WELDELOR_SERVER") ?? DefaultServer);
             Page shown = null;
+            string text = null;
             using (new Timer(_ => HostPlatform.Post(() =>
             {
                 var page = ShownPage(app);
-                if (page == shown) return;
-                shown?.SendDisappearing();
-                shown = page;
-                page?.SendAppearing();
-                Console.WriteLine(Describe(page));
+                if (page != shown)
+                {
+                    shown?.SendDisappearing();
+                    shown = page;
+                    page?.SendAppearing();
+                }
+                var now = Describe(page);
+                if (now != text) Console.WriteLine(text = now);
             }), null, 0, 500))
             {
                 while (Console.In.ReadLine() != null) { }

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.AppCenter, Microsoft.AppCenter.Analytics and Microsoft.AppCenter.Crashes:
-// no telemetry service here, so every call is taken and dropped.
+// no telemetry service here, so every call is taken and dropped; an error is written as one line to standard error.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +26,7 @@ namespace Microsoft.AppCenter.Crashes
     {
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
         {
+            Console.Error.WriteLine("error: " + exception.GetType().Name + ": " + exception.Message);
         }
     }
 }

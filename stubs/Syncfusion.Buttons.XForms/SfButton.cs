@@ -28,8 +28,6 @@ namespace Syncfusion.XForms.Buttons
             BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(SfButton), null);
         public static readonly BindableProperty FontSizeProperty =
             BindableProperty.Create(nameof(FontSize), typeof(double), typeof(SfButton), -1d);
-        public static readonly BindableProperty FontAttributesProperty =
-            BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(SfButton), FontAttributes.None);
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(SfButton), null);
         public static readonly BindableProperty CommandParameterProperty =
@@ -57,7 +55,6 @@ namespace Syncfusion.XForms.Buttons
         public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
         [TypeConverter(typeof(FontSizeConverter))]
         public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
-        public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
         public bool IsCheckable { get => (bool)GetValue(IsCheckableProperty); set => SetValue(IsCheckableProperty, value); }
@@ -90,7 +87,6 @@ namespace Syncfusion.XForms.Buttons
                 textLabel.SetBinding(Label.TextProperty, new Binding(nameof(Text), source: this));
                 textLabel.SetBinding(Label.TextColorProperty, new Binding(nameof(TextColor), source: this));
                 textLabel.SetBinding(Label.FontFamilyProperty, new Binding(nameof(FontFamily), source: this));
-                textLabel.SetBinding(Label.FontAttributesProperty, new Binding(nameof(FontAttributes), source: this));
             }
             Content = textLabel;
         }

@@ -19,11 +19,8 @@ namespace Syncfusion.XForms.Core
         public T TabletLandscape { get => Get("TabletLandscape"); set => Set("TabletLandscape", value); }
         public T AndroidPhonePortrait { get => Get("AndroidPhonePortrait"); set => Set("AndroidPhonePortrait", value); }
         public T AndroidPhoneLandscape { get => Get("AndroidPhoneLandscape"); set => Set("AndroidPhoneLandscape", value); }
-        public T AndroidTabletPortrait { get => Get("AndroidTabletPortrait"); set => Set("AndroidTabletPortrait", value); }
-        public T AndroidTabletLandscape { get => Get("AndroidTabletLandscape"); set => Set("AndroidTabletLandscape", value); }
         public T iOSPhonePortrait { get => Get("iOSPhonePortrait"); set => Set("iOSPhonePortrait", value); }
         public T iOSPhoneLandscape { get => Get("iOSPhoneLandscape"); set => Set("iOSPhoneLandscape", value); }
-        public T iOSTabletPortrait { get => Get("iOSTabletPortrait"); set => Set("iOSTabletPortrait", value); }
         public T iOSTabletLandscape { get => Get("iOSTabletLandscape"); set => Set("iOSTabletLandscape", value); }
 
         private readonly System.Collections.Generic.Dictionary<string, T> values = new System.Collections.Generic.Dictionary<string, T>();

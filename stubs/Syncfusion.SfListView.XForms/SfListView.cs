@@ -1,10 +1,9 @@
 // Stand-in for Syncfusion.SfListView.XForms (Syncfusion.ListView.XForms.SfListView): a ContentView whose scroll view
 // holds the header, one view per item of ItemsSource made through ItemTemplate (placed by its LayoutManager), the
-// footer and the load-more view; it follows collection changes, raises ItemTapped and selection, runs LoadMoreCommand.
+// footer and the load-more view; it follows collection changes, raises ItemTapped and SelectionChanged, runs LoadMoreCommand.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
@@ -18,11 +17,12 @@ namespace Syncfusion.ListView.XForms
         public static readonly BindableProperty ItemsSourceProperty = Create(nameof(ItemsSource), typeof(IEnumerable), null,
             (l, o, n) => l.OnItemsSourceChanged((IEnumerable)o, (IEnumerable)n));
         public static readonly BindableProperty ItemTemplateProperty = Create(nameof(ItemTemplate), typeof(DataTemplate), null, (l, o, n) => l.ResetItems());
-        public static readonly BindableProperty HeaderTemplateProperty = Create(nameof(HeaderTemplate), typeof(DataTemplate), null, (l, o, n) => l.BuildFrame());
-        public static readonly BindableProperty FooterTemplateProperty = Create(nameof(FooterTemplate), typeof(DataTemplate), null, (l, o, n) => l.BuildFrame());
-        public static readonly BindableProperty LoadMoreTemplateProperty = Create(nameof(LoadMoreTemplate), typeof(DataTemplate), null, (l, o, n) => l.BuildFrame());
+        public static readonly BindableProperty HeaderTemplateProperty = Create(nameof(HeaderTemplate), typeof(DataTemplate), null,
+            (l, o, n) => l.Replace(ref l.headerView, (DataTemplate)n, 0));
+        public static readonly BindableProperty FooterTemplateProperty = Create(nameof(FooterTemplate), typeof(DataTemplate), null,
+            (l, o, n) => l.Replace(ref l.footerView, (DataTemplate)n, l.body.Children.IndexOf(l.itemsGrid) + 1));
+        public static readonly BindableProperty LoadMoreTemplateProperty = Create(nameof(LoadMoreTemplate), typeof(DataTemplate), null, (l, o, n) => l.ShowLoadMore());
         public static readonly BindableProperty RightSwipeTemplateProperty = Create(nameof(RightSwipeTemplate), typeof(DataTemplate), null);
-        public static readonly BindableProperty LeftSwipeTemplateProperty = Create(nameof(LeftSwipeTemplate), typeof(DataTemplate), null);
         public static readonly BindableProperty LayoutManagerProperty = Create(nameof(LayoutManager), typeof(LayoutBase), null,
             (l, o, n) => l.OnLayoutManagerChanged((LayoutBase)o, (LayoutBase)n), _ => new LinearLayout());
         public static readonly BindableProperty OrientationProperty = Create(nameof(Orientation), typeof(Orientation), Orientation.Vertical,
@@ -36,17 +36,13 @@ namespace Syncfusion.ListView.XForms
         public static readonly BindableProperty IsScrollingEnabledProperty = Create(nameof(IsScrollingEnabled), typeof(bool), true);
         public static readonly BindableProperty AllowSwipingProperty = Create(nameof(AllowSwiping), typeof(bool), false);
         public static readonly BindableProperty SwipeOffsetProperty = Create(nameof(SwipeOffset), typeof(double), 0d);
-        public static readonly BindableProperty SelectionModeProperty = Create(nameof(SelectionMode), typeof(SelectionMode), SelectionMode.Single);
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SfListView),
-            null, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((SfListView)b).OnSelectedItemChanged(o, n));
-        public static readonly BindableProperty SelectedItemsProperty = Create(nameof(SelectedItems), typeof(ObservableCollection<object>), null,
-            null, _ => new ObservableCollection<object>());
+            null, BindingMode.TwoWay);
         public static readonly BindableProperty IsBusyProperty = Create(nameof(IsBusy), typeof(bool), false);
         public static readonly BindableProperty LoadMoreOptionProperty = Create(nameof(LoadMoreOption), typeof(LoadMoreOption), LoadMoreOption.None,
-            (l, o, n) => l.BuildFrame());
+            (l, o, n) => { if (((LoadMoreOption)o == LoadMoreOption.None) != ((LoadMoreOption)n == LoadMoreOption.None)) l.ShowLoadMore(); });
         public static readonly BindableProperty LoadMoreCommandProperty = Create(nameof(LoadMoreCommand), typeof(ICommand), null);
         public static readonly BindableProperty LoadMoreCommandParameterProperty = Create(nameof(LoadMoreCommandParameter), typeof(object), null);
-        public static readonly BindableProperty TapCommandProperty = Create(nameof(TapCommand), typeof(ICommand), null);
 
         private static BindableProperty Create(string name, Type type, object defaultValue,
             Action<SfListView, object, object> changed = null, Func<SfListView, object> creator = null)
@@ -62,7 +58,7 @@ namespace Syncfusion.ListView.XForms
         private readonly List<ListViewItem> itemViews = new List<ListViewItem>();
         private View headerView, footerView, loadMoreView;
         private INotifyCollectionChanged observed;
-        private bool settingSelection, loadQueued;
+        private bool loadQueued;
 
         public SfListView()
         {
@@ -80,7 +76,6 @@ namespace Syncfusion.ListView.XForms
         public DataTemplate FooterTemplate { get => (DataTemplate)GetValue(FooterTemplateProperty); set => SetValue(FooterTemplateProperty, value); }
         public DataTemplate LoadMoreTemplate { get => (DataTemplate)GetValue(LoadMoreTemplateProperty); set => SetValue(LoadMoreTemplateProperty, value); }
         public DataTemplate RightSwipeTemplate { get => (DataTemplate)GetValue(RightSwipeTemplateProperty); set => SetValue(RightSwipeTemplateProperty, value); }
-        public DataTemplate LeftSwipeTemplate { get => (DataTemplate)GetValue(LeftSwipeTemplateProperty); set => SetValue(LeftSwipeTemplateProperty, value); }
         public LayoutBase LayoutManager { get => (LayoutBase)GetValue(LayoutManagerProperty); set => SetValue(LayoutManagerProperty, value); }
         public Orientation Orientation { get => (Orientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
         public Thickness ItemSpacing { get => (Thickness)GetValue(ItemSpacingProperty); set => SetValue(ItemSpacingProperty, value); }
@@ -90,14 +85,11 @@ namespace Syncfusion.ListView.XForms
         public bool IsScrollingEnabled { get => (bool)GetValue(IsScrollingEnabledProperty); set => SetValue(IsScrollingEnabledProperty, value); }
         public bool AllowSwiping { get => (bool)GetValue(AllowSwipingProperty); set => SetValue(AllowSwipingProperty, value); }
         public double SwipeOffset { get => (double)GetValue(SwipeOffsetProperty); set => SetValue(SwipeOffsetProperty, value); }
-        public SelectionMode SelectionMode { get => (SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
-        public ObservableCollection<object> SelectedItems { get => (ObservableCollection<object>)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
         public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
         public LoadMoreOption LoadMoreOption { get => (LoadMoreOption)GetValue(LoadMoreOptionProperty); set => SetValue(LoadMoreOptionProperty, value); }
         public ICommand LoadMoreCommand { get => (ICommand)GetValue(LoadMoreCommandProperty); set => SetValue(LoadMoreCommandProperty, value); }
         public object LoadMoreCommandParameter { get => GetValue(LoadMoreCommandParameterProperty); set => SetValue(LoadMoreCommandParameterProperty, value); }
-        public ICommand TapCommand { get => (ICommand)GetValue(TapCommandProperty); set => SetValue(TapCommandProperty, value); }
 
         /// <summary>The views made for the items, in item order (each holds its ItemData).</summary>
         public IReadOnlyList<ListViewItem> ItemViews => itemViews;
@@ -105,58 +97,22 @@ namespace Syncfusion.ListView.XForms
         internal ScrollView ScrollView => scrollView;
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
-        public event EventHandler<ItemSelectionChangingEventArgs> SelectionChanging;
         public event EventHandler<ItemSelectionChangedEventArgs> SelectionChanged;
         public event EventHandler<ListViewLoadedEventArgs> Loaded;
-        public event EventHandler<ItemsViewScrolledEventArgs> Scrolled;
 
         /// <summary>
-        /// What a tap on an item does: raises ItemTapped, runs TapCommand, then selects the item as SelectionMode says
-        /// (SelectionChanging, which may cancel, then SelectionChanged).
+        /// What a tap on an item does: raises ItemTapped, then, when the item is not the selected one already,
+        /// selects it (SelectedItem) and raises SelectionChanged.
         /// </summary>
         public void TapItem(object itemData)
         {
-            var args = new ItemTappedEventArgs(itemData, IndexOf(itemData));
-            ItemTapped?.Invoke(this, args);
-            if (args.Handled)
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(itemData));
+            var previous = SelectedItem;
+            if (Equals(previous, itemData))
                 return;
-            if (TapCommand != null && TapCommand.CanExecute(itemData))
-                TapCommand.Execute(itemData);
-
-            var mode = SelectionMode;
-            if (mode == SelectionMode.None)
-                return;
-            var added = new List<object>();
-            var removed = new List<object>();
-            if (mode == SelectionMode.Multiple)
-            {
-                if (SelectedItems.Contains(itemData)) removed.Add(itemData); else added.Add(itemData);
-            }
-            else if (Equals(SelectedItem, itemData) && SelectedItems.Contains(itemData))
-            {
-                if (mode != SelectionMode.SingleDeselect)
-                    return;
-                removed.Add(itemData);
-            }
-            else
-            {
-                removed.AddRange(SelectedItems);
-                added.Add(itemData);
-            }
-
-            var changing = new ItemSelectionChangingEventArgs(added, removed);
-            SelectionChanging?.Invoke(this, changing);
-            if (changing.Cancel)
-                return;
-            settingSelection = true;
-            try
-            {
-                foreach (var item in removed) SelectedItems.Remove(item);
-                foreach (var item in added) SelectedItems.Add(item);
-                SelectedItem = SelectedItems.LastOrDefault();
-            }
-            finally { settingSelection = false; }
-            SelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(added, removed));
+            SelectedItem = itemData;
+            SelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(new List<object> { itemData },
+                previous == null ? new List<object>() : new List<object> { previous }));
         }
 
         /// <summary>What reaching the end of the list does: runs LoadMoreCommand with LoadMoreCommandParameter when it can.</summary>
@@ -167,23 +123,16 @@ namespace Syncfusion.ListView.XForms
                 command.Execute(LoadMoreCommandParameter);
         }
 
-        /// <summary>What a swipe on an item does: shows the swipe template (right, else left) over the item's view.</summary>
-        public View SwipeItem(object itemData, bool right = true)
+        /// <summary>What a swipe on an item does: shows RightSwipeTemplate's view over the item's view.</summary>
+        public View SwipeItem(object itemData)
         {
-            var template = right ? RightSwipeTemplate : LeftSwipeTemplate;
+            var template = RightSwipeTemplate;
             var holder = itemViews.FirstOrDefault(v => Equals(v.ItemData, itemData));
             if (!AllowSwiping || template == null || holder == null)
                 return null;
             var view = CreateView(template, itemData);
             holder.ShowSwipeView(view);
             return view;
-        }
-
-        /// <summary>Closes an open swipe view.</summary>
-        public void ResetSwipe()
-        {
-            foreach (var holder in itemViews)
-                holder.ShowSwipeView(null);
         }
 
         public void ScrollTo(object item, ScrollToPosition position, bool animated)
@@ -193,18 +142,14 @@ namespace Syncfusion.ListView.XForms
                 scrollView.ScrollToAsync(holder, ToForms(position), animated);
         }
 
-        public void ScrollToIndex(int index, ScrollToPosition position, bool animated)
+        internal void ScrollToIndex(int index, ScrollToPosition position, bool animated)
         {
             if (index >= 0 && index < itemViews.Count)
                 scrollView.ScrollToAsync(itemViews[index], ToForms(position), animated);
         }
 
         private static Xamarin.Forms.ScrollToPosition ToForms(ScrollToPosition position) =>
-            position == ScrollToPosition.Start ? Xamarin.Forms.ScrollToPosition.Start
-            : position == ScrollToPosition.Center ? Xamarin.Forms.ScrollToPosition.Center
-            : position == ScrollToPosition.End ? Xamarin.Forms.ScrollToPosition.End : Xamarin.Forms.ScrollToPosition.MakeVisible;
-
-        private int IndexOf(object item) => itemViews.FindIndex(v => Equals(v.ItemData, item));
+            position == ScrollToPosition.Start ? Xamarin.Forms.ScrollToPosition.Start : Xamarin.Forms.ScrollToPosition.MakeVisible;
 
         /// <summary>
         /// Loaded is raised once, after the list first enters a tree: queued on the main thread, so handlers that the
@@ -222,7 +167,6 @@ namespace Syncfusion.ListView.XForms
 
         private void OnScrolled(object sender, ScrolledEventArgs e)
         {
-            Scrolled?.Invoke(this, new ItemsViewScrolledEventArgs(e.ScrollX, e.ScrollY));
             if (LoadMoreOption != LoadMoreOption.Auto && LoadMoreOption != LoadMoreOption.AutoOnScroll || IsBusy)
                 return;
             bool atEnd = Orientation == Orientation.Horizontal
@@ -257,20 +201,6 @@ namespace Syncfusion.ListView.XForms
             base.OnBindingContextChanged();
             if (LayoutManager != null)
                 SetInheritedBindingContext(LayoutManager, BindingContext);
-        }
-
-        private void OnSelectedItemChanged(object oldItem, object newItem)
-        {
-            if (settingSelection)
-                return;
-            settingSelection = true;
-            try
-            {
-                SelectedItems.Clear();
-                if (newItem != null)
-                    SelectedItems.Add(newItem);
-            }
-            finally { settingSelection = false; }
         }
 
         private void OnItemsSourceChanged(IEnumerable oldSource, IEnumerable newSource)
@@ -346,12 +276,8 @@ namespace Syncfusion.ListView.XForms
             var holder = itemViews[index];
             itemViews.RemoveAt(index);
             itemsGrid.Children.Remove(holder);
-            if (SelectedItems.Contains(holder.ItemData) && !(ItemsSource?.Cast<object>().Contains(holder.ItemData) ?? false))
-            {
-                SelectedItems.Remove(holder.ItemData);
-                if (Equals(SelectedItem, holder.ItemData))
-                    SelectedItem = null;
-            }
+            if (Equals(SelectedItem, holder.ItemData) && !(ItemsSource?.Cast<object>().Contains(holder.ItemData) ?? false))
+                SelectedItem = null;
         }
 
         /// <summary>Makes a view from a template (a selector picks one for the item); a ViewCell gives its View.</summary>
@@ -392,15 +318,13 @@ namespace Syncfusion.ListView.XForms
             }
         }
 
-        /// <summary>Header, items, footer and the load-more view, in that order.</summary>
-        private void BuildFrame()
+        /// <summary>The load-more view goes last, after the footer, while LoadMoreOption is not None.</summary>
+        private void ShowLoadMore()
         {
-            Replace(ref headerView, HeaderTemplate, 0);
-            int itemsIndex = body.Children.IndexOf(itemsGrid);
-            Replace(ref footerView, FooterTemplate, itemsIndex + 1);
-            Replace(ref loadMoreView, LoadMoreOption == LoadMoreOption.None ? null : LoadMoreTemplate, body.Children.Count - (loadMoreView != null ? 1 : 0));
+            Replace(ref loadMoreView, LoadMoreOption == LoadMoreOption.None ? null : LoadMoreTemplate, int.MaxValue);
         }
 
+        /// <summary>Puts the template's view at index of the body (header, items, footer, load-more), in place of the old one.</summary>
         private void Replace(ref View view, DataTemplate template, int index)
         {
             if (view != null)

@@ -8,23 +8,12 @@ namespace Syncfusion.ListView.XForms
     public enum Orientation { Vertical, Horizontal }
     public enum AutoFitMode { None, Height, DynamicHeight }
     public enum LoadMoreOption { None, Manual, Auto, AutoOnScroll }
-    public enum SelectionMode { None, Single, SingleDeselect, Multiple }
-    public enum ScrollToPosition { MakeVisible, Start, Center, End }
+    public enum ScrollToPosition { MakeVisible, Start }
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object itemData, int position) { ItemData = itemData; Position = position; }
+        public ItemTappedEventArgs(object itemData) { ItemData = itemData; }
         public object ItemData { get; }
-        public int Position { get; }
-        public bool Handled { get; set; }
-    }
-
-    public class ItemSelectionChangingEventArgs : EventArgs
-    {
-        public ItemSelectionChangingEventArgs(IList<object> added, IList<object> removed) { AddedItems = added; RemovedItems = removed; }
-        public IList<object> AddedItems { get; }
-        public IList<object> RemovedItems { get; }
-        public bool Cancel { get; set; }
     }
 
     public class ItemSelectionChangedEventArgs : EventArgs
@@ -40,12 +29,8 @@ namespace Syncfusion.ListView.XForms
         public SfListView ListView { get; }
     }
 
-    public class ItemsViewScrolledEventArgs : EventArgs
-    {
-        public ItemsViewScrolledEventArgs(double scrollX, double scrollY) { ScrollX = scrollX; ScrollY = scrollY; }
-        public double ScrollX { get; }
-        public double ScrollY { get; }
-    }
+    /// <summary>Named by a using alias in src/; the stand-in raises no scroll event.</summary>
+    public class ItemsViewScrolledEventArgs : EventArgs { }
 
     /// <summary>The spinner a load-more template shows while the list is busy.</summary>
     public class LoadMoreIndicator : ActivityIndicator { }

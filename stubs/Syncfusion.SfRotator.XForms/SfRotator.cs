@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.SfRotator.XForms (SfRotator): a ContentView that shows the item of ItemsSource at
-// SelectedIndex through ItemTemplate, keeps its dot/navigation settings and raises SelectionChanged.
+// SelectedIndex through ItemTemplate and keeps its dot/navigation settings.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Syncfusion.SfRotator.XForms
             (r, o, n) => r.OnItemsSourceChanged((IEnumerable)o, (IEnumerable)n));
         public static readonly BindableProperty ItemTemplateProperty = Create(nameof(ItemTemplate), typeof(DataTemplate), null, (r, o, n) => r.Reset());
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(SfRotator), 0,
-            BindingMode.TwoWay, propertyChanged: (b, o, n) => ((SfRotator)b).OnSelectedIndexChanged((int)o, (int)n));
+            BindingMode.TwoWay, propertyChanged: (b, o, n) => ((SfRotator)b).ShowSelected());
         public static readonly BindableProperty DotPlacementProperty = Create(nameof(DotPlacement), typeof(DotPlacement), DotPlacement.Default);
         public static readonly BindableProperty NavigationDirectionProperty = Create(nameof(NavigationDirection), typeof(NavigationDirection), NavigationDirection.Horizontal);
         public static readonly BindableProperty NavigationStripModeProperty = Create(nameof(NavigationStripMode), typeof(NavigationStripMode), NavigationStripMode.Dots);
@@ -54,8 +54,6 @@ namespace Syncfusion.SfRotator.XForms
         public Color SelectedDotColor { get => (Color)GetValue(SelectedDotColorProperty); set => SetValue(SelectedDotColorProperty, value); }
         public Color UnselectedDotColor { get => (Color)GetValue(UnselectedDotColorProperty); set => SetValue(UnselectedDotColorProperty, value); }
         public Color DotsBorderColor { get => (Color)GetValue(DotsBorderColorProperty); set => SetValue(DotsBorderColorProperty, value); }
-
-        public event EventHandler<Syncfusion.XForms.Rotator.SelectedIndexChangedEventArgs> SelectionChanged;
 
         private object[] Items => ItemsSource?.Cast<object>().ToArray() ?? new object[0];
 
@@ -104,12 +102,6 @@ namespace Syncfusion.SfRotator.XForms
             ShowSelected();
         }
 
-        private void OnSelectedIndexChanged(int oldIndex, int newIndex)
-        {
-            ShowSelected();
-            SelectionChanged?.Invoke(this, new Syncfusion.XForms.Rotator.SelectedIndexChangedEventArgs(oldIndex, newIndex));
-        }
-
         private void ShowSelected()
         {
             var items = Items;
@@ -132,15 +124,5 @@ namespace Syncfusion.SfRotator.XForms
             }
             Content = view;
         }
-    }
-}
-
-namespace Syncfusion.XForms.Rotator
-{
-    public class SelectedIndexChangedEventArgs : EventArgs
-    {
-        public SelectedIndexChangedEventArgs(int oldIndex, int index) { OldIndex = oldIndex; Index = index; }
-        public int OldIndex { get; }
-        public int Index { get; }
     }
 }

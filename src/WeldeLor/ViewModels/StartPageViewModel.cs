@@ -382,7 +382,8 @@ namespace WeldeLor.ViewModels
             NavigationHelper.NavigationToPageAction += HandleNavigatonToPageAction;
             NavigationHelper.NavigationPopAction += HandleNavigationPopAction;
 
-
+            // The start shows the channels tab; selecting it loads its view models.
+            SelectedNavigationPage = ENavigationPage.Channels;
 
             // Reset the stream quality once and tell the user that HD quality is available
             if (!settingsService.TryGetSettings(SettingsKey.QualityAlertWasShownKey, out int showedQualityWarningInt) || showedQualityWarningInt != 1)

@@ -150,12 +150,16 @@ namespace WeldeLor.Views
             Switcher.Children.Add(clubcardPage);
 
             settingsPage = new LazyView<SettingsPage>();
+            settingsPage.SetBinding(BindingContextProperty, nameof(StartPageViewModel.SettingsPageViewModel));
             Switcher.Children.Add(settingsPage);
 
             titleView = new TitleView();
             backButton = new SfButton();
             favoritesButton = new SfButton();
             settingsButton = new SfButton();
+            backButton.SetBinding(SfButton.CommandProperty, nameof(StartPageViewModel.BackButtonCommand));
+            favoritesButton.SetBinding(SfButton.CommandProperty, nameof(StartPageViewModel.FavoritesButtonCommand));
+            settingsButton.SetBinding(SfButton.CommandProperty, nameof(StartPageViewModel.SettingsButtonCommand));
 
             var header = new Grid
             {

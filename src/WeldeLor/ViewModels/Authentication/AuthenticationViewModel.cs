@@ -1,3 +1,4 @@
+using Common.Helpers;
 using Common.Models.General;
 using WeldeLor.Constants;
 using WeldeLor.CustomEventArgs.Requests;
@@ -65,6 +66,10 @@ namespace WeldeLor.ViewModels.Authentication
         public LoginPageViewModel LoginPageInstance { get => loginPageInstance; set => this.RaiseAndSetIfChanged(ref loginPageInstance, value); }
         public ForgotPasswordViewModel ForgotPasswordPageInstance { get => forgotPasswordPageInstance; set => this.RaiseAndSetIfChanged(ref forgotPasswordPageInstance, value); }
         public ProfilePageViewModel ProfilePageInstance { get => profilePage; set => this.RaiseAndSetIfChanged(ref profilePage, value); }
+        /// <summary>
+        /// Closes the authentication page the way every back button does; the page's view model is disposed.
+        /// </summary>
+        public IAsyncCommand BackButtonCommand => backButtonCommand ??= new AsyncCommand(() => this.BackButtonClickedAsync());
         #endregion
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace WeldeLor.Views.Authentication
 
                 #region Bindings
 
-                this.Bind(this.ViewModel,
+                this.OneWayBind(this.ViewModel,
                         vm => vm.ContinueRegistrationCommand,
                         v => v.ContinueButton.Command).DisposeWith(d);
 
@@ -131,15 +131,15 @@ namespace WeldeLor.Views.Authentication
 
                 // Pressing return in the password field runs the same command as the Continue
                 // button.
-                this.Bind(this.ViewModel,
+                this.OneWayBind(this.ViewModel,
                                 vm => vm.ContinueRegistrationCommand,
                                 v => v.PasswordEntry.ReturnCommand).DisposeWith(d);
 
-                this.Bind(this.ViewModel,
+                this.OneWayBind(this.ViewModel,
                         vm => vm.OpenTermsAndConditionsCommand,
                         v => v.TermsAndConditionsTapGesture.Command).DisposeWith(d);
 
-                this.Bind(this.ViewModel,
+                this.OneWayBind(this.ViewModel,
                         vm => vm.OpenPrivacyPolicyCommand,
                         v => v.PrivacyPolicyTapGesture.Command).DisposeWith(d);
 

@@ -31,7 +31,7 @@ namespace WeldeLor.Views.Clubcard
                 // fit inside it with the padding.
                 var grid = new Grid
                 {
-                    Padding = (Thickness)Application.Current.Resources["Header.Page.Main.Item.Padding"],
+                    Padding = (OnIdiom<Thickness>)Application.Current.Resources["Header.Page.Main.Item.Padding"],
                     ColumnSpacing = 16,
                     HeightRequest = 110,
                     RowSpacing = 0,

@@ -101,7 +101,7 @@ namespace WeldeLor.Views.Poll {
             answersList.Behaviors.Add(new SfListViewNestedScrollBehavior());
 
             var paddingBehavior = new SfListViewPaddingBehavior();
-            paddingBehavior.Padding = (Thickness)Resources["Header.Page.Main.SfListView.Padding"];
+            paddingBehavior.Padding = (OnIdiom<Thickness>)Resources["Header.Page.Main.SfListView.Padding"];
             answersList.Behaviors.Add(paddingBehavior);
 
             var tapBehavior = new SfListViewTapBehavior();

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using WeldeLor.Host;
+using Xamarin.Forms;
+using Xunit;
+
+namespace WeldeLor.Tests
+{
+    /// <summary>
+    /// The backend stand-in on a free 127.0.0.1 port and the host stand-in's Xamarin.Forms, shared by
+    /// the tests that start the app; settings live in a fresh folder.
+    /// </summary>
+    public sealed class Station : IDisposable
+    {
+        public readonly string Url;
+        public readonly WebApplication Server;
+        public static readonly string DataDirectory = Path.Combine(Path.GetTempPath(), "weldelor-tests-" + Guid.NewGuid().ToString("N"));
+
+        public Station()
+        {
+            Environment.SetEnvironmentVariable("WELDELOR_DATA_DIR", DataDirectory);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Url = "http://127.0.0.1:" + port;
+            Server = ApiServer.Program.Start(Url);
+        }
+
+        /// <summary>Forgets what earlier starts saved on the phone.</summary>
+        public void ClearPhone()
+        {
+            if (Directory.Exists(DataDirectory)) Directory.Delete(DataDirectory, true);
+        }
+
+        /// <summary>Creates App as the phone does and returns it once started.</summary>
+        public App Start() => Program.Start(Url);
+
+        public static T OnMain<T>(Func<T> function) => HostPlatform.Run(function);
+
+        /// <summary>The page that the app shows now.</summary>
+        public static Page Shown(Application app) => OnMain(() => Program.ShownPage(app));
+
+        /// <summary>The first element of type T under the root, or null.</summary>
+        public static T Find<T>(Element root) where T : Element => OnMain(() =>
+        {
+            T Walk(Element element)
+            {
+                if (element is T found) return found;
+                foreach (var child in ((IElementController)element).LogicalChildren)
+                    if (Walk(child) is T inner) return inner;
+                return null;
+            }
+            return Walk(root);
+        });
+
+        /// <summary>Waits up to ten seconds for the condition, checked on the main thread.</summary>
+        public static void WaitFor(Func<bool> condition, string what)
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                if (OnMain(condition)) return;
+                Thread.Sleep(50);
+            }
+            Assert.Fail("timed out waiting for " + what);
+        }
+
+        public void Dispose()
+        {
+            Server.StopAsync().GetAwaiter().GetResult();
+            ClearPhone();
+        }
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<Station> { }
+}
