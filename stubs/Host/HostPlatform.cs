@@ -35,7 +35,42 @@ namespace WeldeLor.Host
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 PlatformHelpers.Register();
                 RxApp.MainThreadScheduler = new LoopScheduler();
+                MessagingCenter.Subscribe<Page, AlertArguments>(queue, Page.AlertSignalName, (_, alert) =>
+                {
+                    var answer = alert.Accept != null && AlertAnswer;
+                    Console.WriteLine($"alert: {alert.Title}: {alert.Message} -> {(answer ? alert.Accept : alert.Cancel)}");
+                    alert.SetResult(answer);
+                });
             }
+        }
+
+        /// <summary>The phone's user's answer to an alert with two buttons: true taps accept, false cancel.</summary>
+        public static bool AlertAnswer = true;
+
+        static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+        /// <summary>Gives the app's pages and scroll views, now and later, a platform as their renderers would (their alerts are then shown).</summary>
+        public static void ShowPages(Application app)
+        {
+            void Enable(Element element)
+            {
+                if (element is Page page) isPlatformEnabled.SetValue(page, true);
+                // A scroll view scrolls at once, as the platform's does, when the app asks it to.
+                if (element is ScrollView scroll)
+                    ((IScrollViewController)scroll).ScrollToRequested += (_, e) => Post(() =>
+                    {
+                        scroll.SetScrolledPosition(e.ScrollX, e.ScrollY);
+                        scroll.SendScrollFinished();
+                    });
+            }
+            void EnableAll(Element element)
+            {
+                Enable(element);
+                foreach (var child in ((IElementController)element).LogicalChildren) EnableAll(child);
+            }
+            // Added elements come one by one, each descendant of an added view too.
+            app.DescendantAdded += (_, e) => Enable(e.Element);
+            if (app.MainPage != null) EnableAll(app.MainPage);
         }
 
         static void Loop()

@@ -44,6 +44,7 @@ namespace WeldeLor.Host
             return HostPlatform.Run(() =>
             {
                 var app = new App();
+                HostPlatform.ShowPages(app);
                 app.SendStart();
                 return app;
             });

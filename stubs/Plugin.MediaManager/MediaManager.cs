@@ -1,6 +1,7 @@
 // Stand-in for Plugin.MediaManager's CrossMediaManager.Current: a player without sound. Its state
 // follows the calls (Play: Loading, Buffering, then Playing a moment later), the position runs with
-// the clock while playing, and a timer reports it once a second.
+// the clock while playing, and a timer reports it once a second. A live stream's tags are its item's
+// until the host names others (SetStreamMetadata).
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -54,6 +55,9 @@ namespace MediaManager
     public static class CrossMediaManager
     {
         public static IMediaManager Current { get; } = new MediaManagerImplementation();
+
+        /// <summary>Host hook: the live stream's tags name another artist and title, as a station's stream tells what is on air.</summary>
+        public static void SetStreamMetadata(string artist, string title) => ((MediaManagerImplementation)Current).SetStreamMetadata(artist, title);
     }
 
     public static class MediaManagerExtensions
@@ -280,6 +284,13 @@ namespace MediaManager
             SetState(MediaPlayerState.Playing);
             if (item.IsLive)
                 MetadataChanged?.Invoke(this, new MetadataChangedEventArgs(item));
+        }
+
+        internal void SetStreamMetadata(string artist, string title)
+        {
+            var item = queue.Current;
+            if (item != null && item.IsLive && state == MediaPlayerState.Playing)
+                MetadataChanged?.Invoke(this, new MetadataChangedEventArgs(new MediaItem { Id = item.Id, MediaUri = item.MediaUri, MediaType = item.MediaType, IsLive = true, Artist = artist, Title = title }));
         }
 
         int NextIndex()

@@ -4,14 +4,15 @@ using Xamarin.Forms;
 namespace Sharpnado.Tabs
 {
     /// <summary>
-    /// Children share one cell; the child at SelectedIndex is visible and every other one hidden.
-    /// Visibility is set as a renderer would, so bindings the page put on a child's IsVisible stay.
+    /// Children share one cell; the child at SelectedIndex is visible and every other one hidden,
+    /// also when a child's own IsVisible binding shows it. Visibility is set as a renderer would, so
+    /// those bindings stay (and can hide the selected child).
     /// A LazyView child builds its view when it is selected while the switcher is shown.
     /// </summary>
     public class ViewSwitcher : Grid
     {
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(
-            nameof(SelectedIndex), typeof(int), typeof(ViewSwitcher), 0, BindingMode.TwoWay,
+            nameof(SelectedIndex), typeof(int), typeof(ViewSwitcher), 0, BindingMode.OneWay,
             propertyChanged: (b, o, n) => ((ViewSwitcher)b).UpdateChildren());
 
         public static readonly BindableProperty AnimateProperty = BindableProperty.Create(
@@ -41,13 +42,22 @@ namespace Sharpnado.Tabs
         protected override void OnChildAdded(Element child)
         {
             base.OnChildAdded(child);
+            child.PropertyChanged += OnChildPropertyChanged;
             UpdateChildren();
         }
 
         protected override void OnChildRemoved(Element child, int oldLogicalIndex)
         {
             base.OnChildRemoved(child, oldLogicalIndex);
+            child.PropertyChanged -= OnChildPropertyChanged;
             UpdateChildren();
+        }
+
+        /// <summary>A child that is not selected and gets shown (e.g. by its own binding) is hidden again.</summary>
+        private void OnChildPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == IsVisibleProperty.PropertyName && sender is View child && child.IsVisible && Children.IndexOf(child) != SelectedIndex)
+                ((IElementController)child).SetValueFromRenderer(IsVisibleProperty, false);
         }
 
         protected override void OnParentSet()

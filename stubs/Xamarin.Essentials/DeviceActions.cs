@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials Browser, Launcher, Share, Email and Clipboard: each request is
-// printed as one line on the console and reported as done.
+// printed as one line on the console and reported as done (Browser, Launcher and Email also keep it in DeviceRequests).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -16,13 +16,25 @@ namespace Xamarin.Essentials
     {
     }
 
+    /// <summary>Host hook: the lines of the Browser, Launcher and Email requests made so far.</summary>
+    public static class DeviceRequests
+    {
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Made = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+        internal static void Add(string line)
+        {
+            Console.WriteLine(line);
+            Made.Enqueue(line);
+        }
+    }
+
     public static class Browser
     {
         public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode) => OpenAsync(new Uri(uri), launchMode);
 
         public static Task<bool> OpenAsync(Uri uri, BrowserLaunchMode launchMode)
         {
-            Console.WriteLine($"[Browser] open {uri} ({launchMode})");
+            DeviceRequests.Add($"[Browser] open {uri} ({launchMode})");
             return Task.FromResult(true);
         }
     }
@@ -31,7 +43,7 @@ namespace Xamarin.Essentials
     {
         public static Task OpenAsync(Uri uri)
         {
-            Console.WriteLine($"[Launcher] open {uri}");
+            DeviceRequests.Add($"[Launcher] open {uri}");
             return Task.CompletedTask;
         }
 
@@ -39,7 +51,7 @@ namespace Xamarin.Essentials
 
         public static Task<bool> TryOpenAsync(Uri uri)
         {
-            Console.WriteLine($"[Launcher] try open {uri}");
+            DeviceRequests.Add($"[Launcher] try open {uri}");
             return Task.FromResult(true);
         }
     }
@@ -73,7 +85,7 @@ namespace Xamarin.Essentials
     {
         public static Task ComposeAsync(EmailMessage message)
         {
-            Console.WriteLine($"[Email] to={string.Join(";", message?.To ?? new List<string>())} subject=\"{message?.Subject}\" body=\"{message?.Body}\"");
+            DeviceRequests.Add($"[Email] to={string.Join(";", message?.To ?? new List<string>())} subject=\"{message?.Subject}\" body=\"{message?.Body}\"");
             return Task.CompletedTask;
         }
     }

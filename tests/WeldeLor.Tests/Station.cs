@@ -3,7 +3,14 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Input;
+using Common.Enumerators.User;
 using Microsoft.AspNetCore.Builder;
+using WeldeLor.Constants;
+using WeldeLor.Enumerators.General;
+using WeldeLor.Interfaces.Services;
+using WeldeLor.ViewModels;
+using WeldeLor.Views;
 using WeldeLor.Host;
 using Xamarin.Forms;
 using Xunit;
@@ -39,6 +46,31 @@ namespace WeldeLor.Tests
 
         /// <summary>Creates App as the phone does and returns it once started.</summary>
         public App Start() => Program.Start(Url);
+
+        /// <summary>A later start, logged out: StartPage on the channels tab; returns its view model.</summary>
+        public StartPageViewModel StartOnStartPage()
+        {
+            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.StartupCount, 1);
+            var page = Shown(Start());
+            Assert.IsType<StartPage>(page);
+            return (StartPageViewModel)page.BindingContext;
+        }
+
+        /// <summary>Logs the seed's demo user in through the app's own authorization service.</summary>
+        public static void LogIn(string email = "demo@example.com", string password = "Demo1234") =>
+            Assert.Equal(EUserLoginStatus.Success, ViewModelLocator.ResolveService<IAuthorizationService>().LoginAsync(email, password).GetAwaiter().GetResult());
+
+        public static void LogOut() => ViewModelLocator.ResolveService<IAuthorizationService>().LogoutAsync().GetAwaiter().GetResult();
+
+        /// <summary>A tap on a tab of the start page.</summary>
+        public static void OpenTab(StartPageViewModel start, ENavigationPage tab) => OnMain(() => start.SelectedNavigationPage = tab);
+
+        /// <summary>Runs a bound command on the main thread, as a tap does.</summary>
+        public static void Execute(ICommand command, object parameter = null) => OnMain(() =>
+        {
+            command.Execute(parameter);
+            return true;
+        });
 
         public static T OnMain<T>(Func<T> function) => HostPlatform.Run(function);
 

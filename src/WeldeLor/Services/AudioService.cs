@@ -620,7 +620,7 @@ namespace WeldeLor.Services
                         {
                             StopAsync().ConfigureAwait(false);
                         }
-                    });
+                    }, TaskContinuationOptions.NotOnCanceled);
             }
             else
             {

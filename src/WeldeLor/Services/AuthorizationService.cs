@@ -62,14 +62,14 @@ namespace WeldeLor.Services
             await SecureStorage.SetAsync(WeldeLor.Constants.SettingsKey.AccountFullName, result.authenticationData.FullName);
             await SecureStorage.SetAsync(WeldeLor.Constants.SettingsKey.AccountUserMonogram, result.authenticationData.UserMonogram);
 
+            // Set before the logged-in callback, so that its listeners' requests carry the new token.
+            restService.SetupAccessToken(await GetAccessTokenAsync());
+
             if (OnUserLoggedInAsync != null)
             {
                 await OnUserLoggedInAsync.Invoke();
             }
 
-            // Runs after the logged-in callback, so that callback still sees the previous token on
-            // the REST client.
-            restService.SetupAccessToken(await GetAccessTokenAsync());
             return EUserLoginStatus.Success;
         }
 
@@ -201,15 +201,16 @@ namespace WeldeLor.Services
                          SecureStorage.Remove(WeldeLor.Constants.SettingsKey.AccountFullName) | 
                          SecureStorage.Remove(WeldeLor.Constants.SettingsKey.AccountUserMonogram);
 
+            // Re-reads storage after clearing, which yields null and drops the token from the REST
+            // client before the listeners reload.
+            restService.SetupAccessToken(await GetAccessTokenAsync());
+
             // Listeners hear of a logout only when some stored data was actually removed.
             if (result && OnUserLoggedOutAsync != null)
             {
                 await OnUserLoggedOutAsync.Invoke();
             }
 
-            // Re-reads storage after clearing, which yields null and drops the token from the REST
-            // client.
-            restService.SetupAccessToken(await GetAccessTokenAsync());
             return result;
         }
     }

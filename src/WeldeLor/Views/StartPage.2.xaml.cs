@@ -62,6 +62,7 @@ namespace WeldeLor.Views
         /// span from the view model so a section can cover the header or banner.
         /// </summary>
         private BannerSticky bannerSticky;
+        private PlayerView playerView;
 
         /// <summary>
         /// Child order in each switcher is the index contract: SelectedNavigationPage picks radios
@@ -177,7 +178,24 @@ namespace WeldeLor.Views
             header.Children.Add(settingsButton, 3, 0);
 
             TabHost = new TabHostView();
+            // One tab per section in ENavigationPage order (channels 0 ... club card 7); a tap
+            // selects that section.
+            foreach (var label in new[] { "NavigationRadios", "NavigationPlaylists", "NavigationPodcasts", "NavigationNews",
+                "NavigationMarketing", "NavigationFavorites", "NavigationPoll", "NavigationClubcard" })
+            {
+                var tab = new CustomTabItem();
+                tab.SetBinding(CustomTabItem.LabelProperty, new Binding(label, source: Common.Constants.Language.Current));
+                TabHost.Tabs.Add(tab);
+            }
+            TabHost.SetBinding(TabHostView.SelectedIndexProperty, nameof(StartPageViewModel.SelectedNavigationPage), BindingMode.OneWay);
+            TabHost.SelectedTabIndexChanged += (sender, e) =>
+            {
+                if (BindingContext is StartPageViewModel viewModel && (int)viewModel.SelectedNavigationPage != e.SelectedPosition)
+                    viewModel.SelectedNavigationPage = (Enumerators.General.ENavigationPage)e.SelectedPosition;
+            };
             bannerSticky = new BannerSticky();
+            playerView = new PlayerView { VerticalOptions = LayoutOptions.End };
+            playerView.SetBinding(BindingContextProperty, nameof(StartPageViewModel.PlayerPageViewModel));
 
             var root = new Grid
             {
@@ -194,6 +212,7 @@ namespace WeldeLor.Views
             root.Children.Add(header, 0, 0);
             root.Children.Add(TabHost, 0, 3);
             root.Children.Add(bannerSticky, 0, 2);
+            root.Children.Add(playerView, 0, 1);
 
             Content = root;
         }

@@ -29,9 +29,8 @@ namespace WeldeLor.Services.REST
 
         public async Task<PollViewModel> GetPollAsync(PollRequest request, CancellationTokenSource cancellationTokenSource = null)
         {
-            // This posts to PostGetLatestPoll, the same route as GetLatestPollAsync, so both calls
-            // send an identical request.
-            return await restService.PostWithoutRetryAsync<PollRequest, PollViewModel>(ConstantsSystem.serverRESTUri, RESTConstants.PostGetLatestPoll, request, cancellationTokenSource: cancellationTokenSource);
+            // This posts to the poll item route, which answers the poll named by ContentId.
+            return await restService.PostWithoutRetryAsync<PollRequest, PollViewModel>(ConstantsSystem.serverRESTUri, RESTConstants.PostGetPoll, request, cancellationTokenSource: cancellationTokenSource);
         }
 
         public async Task<dynamic> SetPollAnswerAsync(PollAnswerRequest request, CancellationTokenSource cancellationTokenSource = null)

@@ -146,7 +146,7 @@ namespace WeldeLor.ViewModels.Authentication
             }
 
             // Runs after the switch, so the comparison above sees the old index.
-            this.RaiseAndSetIfChanged(ref selectedPageIndex, pageIndex);
+            this.RaiseAndSetIfChanged(ref selectedPageIndex, pageIndex, nameof(SelectedPageIndex));
         }
 
         public override void Dispose()

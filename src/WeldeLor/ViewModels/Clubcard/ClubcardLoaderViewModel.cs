@@ -222,8 +222,8 @@ namespace WeldeLor.ViewModels.Clubcard
             set
             {
                 this.RaiseAndSetIfChanged(ref specialDiscounts, value);
-                // GeneralSpecialDiscounts is not raised here, so bindings to it do not refresh
-                // when the collection is replaced. Both filters throw if SpecialDiscounts is null.
+                // Both filters throw if SpecialDiscounts is null.
+                this.RaisePropertyChanged(nameof(GeneralSpecialDiscounts));
                 this.RaisePropertyChanged(nameof(FeaturedSpecialDiscounts));
             }
         }

@@ -431,8 +431,10 @@ namespace WeldeLor.ViewModels.Clubcard
 
         private void ClubcardLoaderViewModel_OnPartnerFilterChanged(string selectedPartnerCity, string selectedPartnerCategory)
         {
-            // The request is not awaited; the continuation runs on a thread-pool thread, which is
-            // why each change is dispatched to the main thread.
+            // The request is not awaited; the continuation runs on a thread-pool thread, so the
+            // list is replaced in one step on the main thread: overlapping filter requests (both
+            // combo boxes write back when a new Result replaces the old) then cannot interleave
+            // their removals and additions and show partners twice.
             this.clubcardRESTService.GetPartnersAsync(new ClubcardPartnerRequest(
                 selectedPartnerCity,
                 selectedPartnerCategory,
@@ -444,6 +446,7 @@ namespace WeldeLor.ViewModels.Clubcard
                     await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({t.Exception.HResult})");
                 }
 
+                Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => {
                 if (this.Loader.Result != null)
                 {
                     // Iterates over a copy so removals do not change the collection being
@@ -485,6 +488,7 @@ namespace WeldeLor.ViewModels.Clubcard
                         }
                     }
                 }
+                });
             });
         }
 

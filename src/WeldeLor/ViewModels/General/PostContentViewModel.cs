@@ -212,6 +212,11 @@ namespace WeldeLor.ViewModels.General
                             // sends it as PromotionId; Favorite keeps using itemIdToLoad.
                             ItemId = dataItem.ItemId;
                         }
+                    }),
+
+                    Task.Run(async () =>
+                    {
+                        RelatedStories = await newsRESTService.GetNewsRelatedItemsAsync(new NewsRelatedItemRequest(itemIdToLoad, null, 0, 5), cancellationTokenSource);
                     })
                 });
             }

@@ -71,6 +71,10 @@ namespace WeldeLor.Views.General
                 NavigationStripMode = NavigationStripMode.Dots,
                 VerticalOptions = LayoutOptions.Start
             };
+            // FeatureStoryItemTemplate finds the rotator by its name, so the page gets a name scope.
+            INameScope nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("Rotator", Rotator);
             Rotator.SetBinding(SfRotator.ItemsSourceProperty, "FeaturedStories");
             Rotator.SetDynamicResource(SfRotator.SelectedDotColorProperty, "PrimaryColor");
             Rotator.SetDynamicResource(SfRotator.UnselectedDotColorProperty, "Gray-500");

@@ -169,10 +169,10 @@ namespace WeldeLor.Views.Radios
             NowPlaylingView nowPlaylingView = null;
             bool shouldRecreate = true;
 
-            await Task.Factory.StartNew(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
-                // Runs on a worker thread, yet reads bindable properties and Content and
-                // constructs a view there.
+                // Runs on the main thread, as it reads bindable properties and Content and
+                // constructs a view.
                 if (selectedRadio != null && ViewModel != null)
                 {
                     // An unknown Id gives -1, so previousIndex becomes the last item and nextIndex

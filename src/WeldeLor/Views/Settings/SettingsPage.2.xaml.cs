@@ -51,6 +51,7 @@ namespace WeldeLor.Views.Settings
             var reportProblemButton = CreateCommandButton("Report a problem", nameof(SettingsPageViewModel.FeedbackCommand));
             var termsButton = CreateCommandButton("Terms and conditions", nameof(SettingsPageViewModel.TermsAndConditionsCommand));
             var privacyButton = CreateCommandButton("Privacy policy", nameof(SettingsPageViewModel.PrivacyPolicyCommand));
+            var cookieButton = CreateCommandButton("Cookie policy", nameof(SettingsPageViewModel.CookiePolicyCommand));
             var contactUsButton = CreateCommandButton("Contact us", nameof(SettingsPageViewModel.ContactCommand));
 
             var customFooter = new Label
@@ -74,6 +75,7 @@ namespace WeldeLor.Views.Settings
                     reportProblemButton,
                     termsButton,
                     privacyButton,
+                    cookieButton,
                     contactUsButton,
                     customFooter
                 }

@@ -10,7 +10,7 @@ using Xamarin.Forms.Internals;
 namespace WeldeLor.Interfaces.Services.REST
 {
     /// <summary>
-    /// News calls: featured, latest and category posts, one post's content and the categories.
+    /// News calls: featured, latest, related and category posts, one post's content and the categories.
     /// </summary>
     [Preserve(AllMembers = true)]
     public interface INewsRESTService
@@ -18,6 +18,8 @@ namespace WeldeLor.Interfaces.Services.REST
         Task<ObservableCollection<PostListItemViewModel>> GetNewsFeaturedMusicItemsAsync(LazyLoadingRequest request, CancellationTokenSource cancellationTokenSource = null);
 
         Task<ObservableCollection<PostListItemViewModel>> GetNewsFeaturedItemsAsync(LazyLoadingRequest request, CancellationTokenSource cancellationTokenSource = null);
+
+        Task<ObservableCollection<PostListItemViewModel>> GetNewsRelatedItemsAsync(NewsRelatedItemRequest request, CancellationTokenSource cancellationTokenSource = null);
 
         Task<ObservableCollection<PostListItemViewModel>> GetNewsItemsAsync(NewsRequest request, CancellationTokenSource cancellationTokenSource = null);
 

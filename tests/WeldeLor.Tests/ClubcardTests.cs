@@ -1,0 +1,185 @@
+using System.Linq;
+using Common.Enumerators.Clubcard;
+using Common.Enumerators.Galbeno;
+using Microsoft.Extensions.DependencyInjection;
+using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.ComboBox;
+using WeldeLor.Controls;
+using WeldeLor.Enumerators.General;
+using WeldeLor.Host;
+using WeldeLor.ViewModels;
+using WeldeLor.ViewModels.Clubcard;
+using WeldeLor.Views.Authentication;
+using WeldeLor.Views.Clubcard;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace WeldeLor.Tests
+{
+    /// <summary>Job 12: the clubcard tab: the card, its level, special discounts and partners.</summary>
+    [Collection("app")]
+    public class ClubcardTests
+    {
+        readonly Station station;
+
+        public ClubcardTests(Station station) => this.station = station;
+
+        /// <summary>The demo user on the server, with this listening time, no coupons and the clubcard not yet enabled.</summary>
+        ApiServer.User Demo(int listeningSeconds)
+        {
+            var store = station.Server.Services.GetService<ApiServer.Store>();
+            lock (store.Gate)
+            {
+                var user = store.UserByEmail("demo@example.com");
+                user.ListeningSeconds = listeningSeconds;
+                user.Coupons.Clear();
+                user.ClubcardEnabled = false;
+                return user;
+            }
+        }
+
+        /// <summary>A tap on the clubcard tab; returns its page and view model once loaded.</summary>
+        static (ClubcardPage Page, ClubcardPageViewModel Vm) Open(StartPageViewModel start)
+        {
+            Station.OpenTab(start, ENavigationPage.Clubcard);
+            Station.OnMain(() => 0);
+            var page = Station.Find<ClubcardPage>(Station.Shown(Application.Current));
+            Assert.NotNull(page);
+            var vm = (ClubcardPageViewModel)page.BindingContext;
+            Station.WaitFor(() => vm.Loader.LoadingTask.IsCompleted && vm.Loader.Result != null, "the clubcard");
+            return (page, vm);
+        }
+
+        static string[] Names(ClubcardLoaderViewModel card) => card.PartnerItems.Select(p => p.Name).ToArray();
+
+        [Fact]
+        public void AMemberGetsACardByListeningTimeAcceptsDiscountsAndBrowsesPartners()
+        {
+            var user = Demo(72000);
+            var start = station.StartOnStartPage();
+            Station.LogIn();
+            try
+            {
+                var (page, vm) = Open(start);
+                var card = vm.Loader.Result;
+                Assert.True(card.IsClubcardProgramEnabled);
+                Assert.True(user.ClubcardEnabled);
+                Assert.True(card.IsCardAvailable);
+                Assert.Equal(user.CardCode, card.Code);
+                // 1200 minutes: Classic (from 600) on the way to Extra (3000).
+                Assert.Equal(CardLevel.Classic, card.CardLevel);
+                Assert.Equal(Color.FromHex("#1976D2"), card.CardColor);
+                Assert.Equal(0.25f, card.CardProgress);
+                Assert.Equal(60, card.CardExpiration);
+                Assert.Contains(user.CardCode, Program.Describe(page));
+
+                Assert.Equal(new[] { "Free coffee" }, card.FeaturedSpecialDiscounts.Select(d => d.Name));
+                Assert.Equal(new[] { "Book voucher", "Free gym week" }, card.GeneralSpecialDiscounts.Select(d => d.Name));
+                Assert.All(card.SpecialDiscounts, d => Assert.Equal(SpecialDiscountStatus.Available, d.Status));
+                var sheet = page.FindByName<BottomSheet>("specialDiscountBottomSheet");
+                foreach (var (name, code) in new[] { ("Book voucher", "BOOK10"), ("Free gym week", user.CardCode), ("Free coffee", null) })
+                {
+                    var discount = card.SpecialDiscounts.Single(d => d.Name == name);
+                    Station.Execute(vm.SpecialDiscountSelectedCommand, discount);
+                    Station.WaitFor(() => sheet.IsOpen && card.SelectedSpecialDiscount == discount, "the discount's sheet");
+                    Station.Execute(vm.AcceptCouponCommand, discount);
+                    Station.WaitFor(() => discount.Status == SpecialDiscountStatus.AlreadyInUse, "the accepted " + name);
+                    Assert.Equal(code, discount.Code);
+                    lock (station.Server.Services.GetService<ApiServer.Store>().Gate)
+                        Assert.Equal(code, user.Coupons[discount.Id]);
+                    Station.Execute(vm.CopyCouponCodeCommand, discount);
+                    // A coupon that sends no code copies nothing: the clipboard keeps the last code.
+                    Station.WaitFor(() => Clipboard.GetTextAsync().Result == (code ?? user.CardCode), "the copied code");
+                }
+
+                Assert.Equal(new[] { "Book Nook", "Corner Cafe", "Fit Gym", "Pizza Place", "Record Store" }, Names(card));
+                var partners = page.FindByName<SfListView>("partners");
+                Station.OnMain(() => { partners.LoadMore(); return 0; });
+                Station.WaitFor(() => card.PartnerItems.Count == 6 && !partners.IsBusy, "the second page of partners");
+                Assert.Equal("Tea House", card.PartnerItems.Last().Name);
+                Station.OnMain(() => { partners.LoadMore(); return 0; });
+                Station.WaitFor(() => partners.LoadMoreOption == LoadMoreOption.None, "the end of the partners");
+                Assert.Equal(6, card.PartnerItems.Count);
+
+                Assert.Equal(new[] { "Budapest", "Debrecen", "Szeged", "Wien" }, card.PartnerCities);
+                Station.OnMain(() => page.FindByName<SfComboBox>("cityComboBox").SelectedItem = "Budapest");
+                Station.WaitFor(() => Names(card).SequenceEqual(new[] { "Corner Cafe", "Fit Gym", "Record Store" }), "the partners in Budapest");
+                Station.OnMain(() => page.FindByName<SfComboBox>("categoryComboBox").SelectedItem = "Shop");
+                Station.WaitFor(() => Names(card).SequenceEqual(new[] { "Record Store" }), "the shops in Budapest");
+                Station.OnMain(() => page.FindByName<SfComboBox>("cityComboBox").SelectedItem = null);
+                Station.WaitFor(() => Names(card).SequenceEqual(new[] { "Book Nook", "Record Store" }), "the shops");
+                Station.OnMain(() => page.FindByName<SfComboBox>("categoryComboBox").SelectedItem = null);
+                Station.WaitFor(() => card.PartnerItems.Count == 5, "all partners again");
+
+                var store = card.PartnerItems.Single(p => p.Name == "Record Store");
+                Station.Execute(vm.PartnerSelectedCommand, store);
+                Station.WaitFor(() => page.FindByName<BottomSheet>("partnerBottomSheet").IsOpen && card.SelectedPartner == store, "the partner's sheet");
+                Assert.Contains("1072 Budapest, Sample lane 5.", Program.Describe(page));
+            }
+            finally
+            {
+                Station.LogOut();
+            }
+        }
+
+        /// <summary>The result of the load that a log in or out has just started.</summary>
+        static ClubcardLoaderViewModel Reloaded(ClubcardPageViewModel vm)
+        {
+            Station.WaitFor(() => vm.Loader.LoadingTask.IsCompleted && vm.Loader.Result != null, "the clubcard reloaded");
+            return vm.Loader.Result;
+        }
+
+        static void AssertGuest(ClubcardLoaderViewModel card)
+        {
+            Assert.False(card.IsClubcardProgramEnabled);
+            Assert.False(card.IsCardAvailable);
+            Assert.Null(card.Code);
+            Assert.Equal(CardLevel.Basic, card.CardLevel);
+            Assert.All(card.SpecialDiscounts, d => Assert.Equal(SpecialDiscountStatus.Disabled, d.Status));
+            Assert.Equal(5, card.PartnerItems.Count);
+        }
+
+        [Fact]
+        public void TheCardFollowsLogInAndOutReachesALevelAtItsThresholdIsFullAtTheTopAndAGuestsTapAsksToLogIn()
+        {
+            var start = station.StartOnStartPage();
+            var (_, vm) = Open(start);
+            AssertGuest(vm.Loader.Result);
+
+            Demo(3600);
+            Station.LogIn();
+            try
+            {
+                // The reload that the log-in starts asks with the new token: the clubcard is enabled.
+                var card = Reloaded(vm);
+                Assert.True(card.IsClubcardProgramEnabled);
+                Assert.True(card.IsCardAvailable);
+                Assert.Equal(CardLevel.Light, card.CardLevel);
+                Assert.Equal(0f, card.CardProgress);
+                Assert.Equal(new[] { SpecialDiscountStatus.Available, SpecialDiscountStatus.Available, SpecialDiscountStatus.NotAvailable },
+                    card.SpecialDiscounts.Select(d => d.Status));
+
+                Station.LogOut();
+                Reloaded(vm);
+                Demo(200000);
+                Station.LogIn();
+                card = Reloaded(vm);
+                // No level above Extra is reached by listening: the card is full.
+                Assert.Equal(CardLevel.Extra, card.CardLevel);
+                Assert.Equal(1f, card.CardProgress);
+                Assert.Equal(card.ListeningTime, card.ListeningTimeToAchieveNextLevel);
+                Assert.Equal(90, card.CardExpiration);
+            }
+            finally
+            {
+                Station.LogOut();
+            }
+
+            // The reload that the log-out starts asks without the old token: no card is left.
+            AssertGuest(Reloaded(vm));
+            Station.Execute(vm.CardSelectedCommand);
+            Station.WaitFor(() => Station.Shown(Application.Current) is AuthenticationPage, "the login page");
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using System.Linq;
+using MediaManager;
+using MediaManager.Player;
+using MediaManager.Queue;
+using WeldeLor.Constants;
+using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.Buttons;
+using WeldeLor.Enumerators.General;
+using WeldeLor.Host;
+using WeldeLor.Interfaces.Services;
+using WeldeLor.ViewModels;
+using WeldeLor.ViewModels.Playlist;
+using WeldeLor.Views.Playlists;
+using Xamarin.Forms;
+using Xunit;
+
+namespace WeldeLor.Tests
+{
+    /// <summary>Job 6: the playlists tab, a playlist's page and its items played.</summary>
+    [Collection("app")]
+    public class PlaylistTests
+    {
+        readonly Station station;
+
+        public PlaylistTests(Station station) => this.station = station;
+
+        /// <summary>Every element of type T under the root, in page order.</summary>
+        internal static List<T> All<T>(Element root) where T : Element => Station.OnMain(() =>
+        {
+            var found = new List<T>();
+            void Walk(Element element)
+            {
+                if (element is T t) found.Add(t);
+                foreach (var child in ((IElementController)element).LogicalChildren) Walk(child);
+            }
+            Walk(root);
+            return found;
+        });
+
+        /// <summary>Starts on StartPage and waits until the channel that the first start plays by itself is playing
+        /// (AudioService ignores a playlist tap while it buffers).</summary>
+        internal static StartPageViewModel Start(Station station)
+        {
+            var start = station.StartOnStartPage();
+            var audio = ViewModelLocator.ResolveService<IAudioService>();
+            Station.WaitFor(() => ConstantsSystem.isChannelStartedAutomatically && audio.MediaPlayerState != MediaPlayerState.Buffering, "the channel started at start");
+            return start;
+        }
+
+        /// <summary>A tap on the tab, then on the back button until the tab shows its first page.</summary>
+        internal static void OpenTabRoot(StartPageViewModel start, ENavigationPage tab)
+        {
+            Station.OpenTab(start, tab);
+            while (Station.OnMain(() => start.NavigationBackIsAvailable))
+                Station.Execute(start.BackButtonCommand);
+            Station.OnMain(() => 0);
+        }
+
+        /// <summary>Opens the playlists tab, taps the playlist in the latest list and returns its page once loaded.</summary>
+        static PlaylistContentPage OpenPlaylist(StartPageViewModel start, string name, int items)
+        {
+            OpenTabRoot(start, ENavigationPage.Playlists);
+            var page = Station.Find<PlaylistsPage>(Station.Shown(Application.Current));
+            var vm = (PlaylistsPageViewModel)page.BindingContext;
+            Station.WaitFor(() => vm.LatestPlaylists?.Count > 0, "the latest playlists");
+            var latest = Station.Find<SfListView>(page);
+            Station.OnMain(() => { latest.TapItem(vm.LatestPlaylists.Single(p => p.Name == name)); return 0; });
+            Station.WaitFor(() => start.PlaylistContentPageViewModel?.Name == name && start.PlaylistContentPageViewModel.AudioItems?.Count == items, "the playlist's items");
+            Station.OnMain(() => 0);
+            return Station.Find<PlaylistContentPage>(Station.Shown(Application.Current));
+        }
+
+        [Fact]
+        public void PlaylistsAreListedByCategoryAndATappedOnesItemsPlay()
+        {
+            var start = Start(station);
+            OpenTabRoot(start, ENavigationPage.Playlists);
+            var page = Station.Find<PlaylistsPage>(Station.Shown(Application.Current));
+            var vm = (PlaylistsPageViewModel)page.BindingContext;
+            Station.WaitFor(() => vm.LatestPlaylists?.Count == 3 && vm.PlaylistsItemsByCategory.Count == 2, "the playlists");
+            Assert.Equal(new[] { "Workout", "Chill", "The 90s" }, vm.LatestPlaylists.Select(p => p.Name));
+            Assert.Equal(new[] { "Moods", "Decades" }, vm.PlaylistsItemsByCategory.Select(c => c.Name));
+            Assert.Equal(new[] { "Workout", "Chill" }, vm.PlaylistsItemsByCategory[0].PlaylistItems.Select(p => p.Name));
+            Station.WaitFor(() => All<SfListView>(page).Count == 3 && Program.Describe(page).Contains("Decades"), "the latest list and a list per category");
+
+            var content = OpenPlaylist(start, "Chill", 2);
+            var playlist = (PlaylistContentPageViewModel)content.BindingContext;
+            Assert.Same(start.PlaylistContentPageViewModel, playlist);
+            Station.WaitFor(() => Program.Describe(content).Contains("Blue Note") && Program.Describe(content).Contains("Ed Itor"), "the items shown");
+            Assert.Equal(480, playlist.Length.TotalSeconds);
+
+            var itemButtons = All<PlaylistItemAudioView>(content).Select(v => Station.Find<SfButton>(v)).ToList();
+            Station.OnMain(() => { itemButtons[1].SendClicked(); return 0; });
+            Station.WaitFor(() => CrossMediaManager.Current.Queue.Current?.Title == "Blue Note" && CrossMediaManager.Current.IsPlaying(), "the second item playing");
+            Assert.Equal(2, CrossMediaManager.Current.Queue.Count);
+            Station.WaitFor(() => playlist.IsPlaying && playlist.AudioItems.Single(a => a.Name == "Blue Note").IsPlaying
+                && !playlist.AudioItems.Single(a => a.Name == "Sample Song").IsPlaying, "only that item marked playing");
+        }
+
+        [Fact]
+        public void TheSameItemTappedAgainOpensThePlayerAndShuffleQueuesTheWholePlaylist()
+        {
+            var start = Start(station);
+            var playlist = (PlaylistContentPageViewModel)OpenPlaylist(start, "The 90s", 2).BindingContext;
+            Station.Execute(playlist.PlayOrOpenPlayerCommand, 0);
+            Station.WaitFor(() => CrossMediaManager.Current.Queue.Current?.Title == "Yesterday's Tune" && CrossMediaManager.Current.State == MediaPlayerState.Playing, "the first item playing");
+            Station.WaitFor(() => CrossMediaManager.Current.Position.TotalSeconds >= 1, "a second of it");
+            Station.OnMain(() => start.PlayerPageViewModel.IsPlayerExpanded = false);
+
+            Station.Execute(playlist.PlayOrOpenPlayerCommand, 0);
+            Station.WaitFor(() => start.PlayerPageViewModel.IsPlayerExpanded, "the player opened");
+            Assert.True(CrossMediaManager.Current.Position.TotalSeconds >= 1, "the item went on, not started over");
+
+            Station.Execute(playlist.PlayShuffleOrOpenPlayerCommand);
+            Station.WaitFor(() => CrossMediaManager.Current.ShuffleMode == ShuffleMode.All && CrossMediaManager.Current.IsPlaying(), "the shuffled playlist playing");
+            Assert.Equal(RepeatMode.All, CrossMediaManager.Current.RepeatMode);
+            Assert.Equal(new[] { "Exception", "Yesterday's Tune" }, CrossMediaManager.Current.Queue.Select(i => i.Title).OrderBy(t => t));
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common.Models.Promotion;
+using WeldeLor.Constants;
+using WeldeLor.Enumerators.General;
+using WeldeLor.Host;
+using WeldeLor.Interfaces.Services;
+using WeldeLor.ViewModels;
+using WeldeLor.ViewModels.Authentication;
+using WeldeLor.ViewModels.General;
+using WeldeLor.ViewModels.OnBoarding;
+using WeldeLor.Views.Authentication;
+using WeldeLor.Views.Marketing;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace WeldeLor.Tests
+{
+    /// <summary>Job 9: the marketing tab's promotion, its registration popup and the onboarding promotion slide.</summary>
+    [Collection("app")]
+    public class PromotionTests
+    {
+        readonly Station station;
+
+        public PromotionTests(Station station) => this.station = station;
+
+        ApiServer.Store Store => (ApiServer.Store)station.Server.Services.GetService(typeof(ApiServer.Store));
+
+        /// <summary>The marketing tab opened on the running promotion's post.</summary>
+        (Page Start, PostContentViewModel Content) OpenMarketing()
+        {
+            var start = station.StartOnStartPage();
+            Station.WaitFor(() => start.RadiosPageViewModel?.LatestMarketingContentId != null, "the running promotion");
+            Station.OpenTab(start, ENavigationPage.Marketing);
+            var page = Station.Shown(Application.Current);
+            Station.WaitFor(() => Program.Describe(page).Contains("Register and win two tickets."), "the promotion's post");
+            return (page, start.MarketingContentPageViewModel);
+        }
+
+        /// <summary>Fills the popup as the user does and taps Next if it is enabled; returns the alert's message.</summary>
+        static string Register(PostContentViewModel content, string lastName, string firstName, string email, Func<bool> sent)
+        {
+            var alerts = new List<string>();
+            var listener = new object();
+            MessagingCenter.Subscribe<Page, AlertArguments>(listener, Page.AlertSignalName, (_, a) => { lock (alerts) alerts.Add(a.Message); });
+            try
+            {
+                Station.Execute(content.IWannaPlayCommand);
+                var popup = (PromotionRegistrationPopup)PopupExtensions.OpenPopups.Last();
+                var next = Station.OnMain(() =>
+                {
+                    var entries = new List<Entry>();
+                    var buttons = new List<Button>();
+                    void Walk(Element e) { if (e is Entry x) entries.Add(x); if (e is Button b) buttons.Add(b); foreach (var c in ((IElementController)e).LogicalChildren) Walk(c); }
+                    Walk(popup);
+                    entries[0].Text = lastName; entries[1].Text = firstName; entries[2].Text = email;
+                    Station.Find<CheckBox>(popup).IsChecked = true;
+                    buttons.Last().SendClicked();
+                    return buttons.Last().IsEnabled;
+                });
+                if (!next) return null;
+                Station.WaitFor(() => { lock (alerts) return alerts.Count > 0; }, "the registration's answer");
+                Assert.True(sent());
+                return alerts[0];
+            }
+            finally { MessagingCenter.Unsubscribe<Page, AlertArguments>(listener, Page.AlertSignalName); }
+        }
+
+        [Fact]
+        public void ThePromotionIsShownOnTheMarketingTabAndARegistrationIsSentEncryptedAndAccepted()
+        {
+            var (_, content) = OpenMarketing();
+            var email = "jb" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            var message = Register(content, "Bodnar", "Jakab", email, () => true);
+            Assert.Equal(Common.Constants.Language.Current.MarketingPromotionInfoRegistered, message);
+            var registration = Store.PromotionRegistrations.Single(r => ApiServer.J.S(r, "EmailAddress") == email);
+            Assert.Equal((Guid.Parse("60000000-0000-0000-0000-000000000001"), "Jakab Bodnar"), (ApiServer.J.G(registration, "PromotionId"), ApiServer.J.S(registration, "Name")));
+        }
+
+        [Fact]
+        public void InvalidRepeatedOrWronglyEncryptedRegistrationsAreRefused()
+        {
+            var language = Common.Constants.Language.Current;
+            var (_, content) = OpenMarketing();
+            var email = "jb" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            int Count() => Store.PromotionRegistrations.Count;
+            var before = Count();
+            // The popup's validators keep Next disabled for a bad address.
+            Assert.Null(Register(content, "Bodnar", "Jakab", "jakab.example.com", () => true));
+            Assert.Equal(language.MarketingPromotionInfoRegistered, Register(content, "Bodnar", "Jakab", email, () => Count() == before + 1));
+            Assert.Equal(language.MarketingPromotionErrorAlreadyRegistered, Register(content, "Bodnar", "Jakab", email, () => Count() == before + 1));
+            var password = ConstantsSystem.promotionPassword;
+            ConstantsSystem.promotionPassword = "another password";
+            try
+            {
+                Assert.StartsWith(language.MarketingPromotionErrorUnknown, Register(content, "Bodnar", "Jakab", "x" + email, () => Count() == before + 1));
+            }
+            finally { ConstantsSystem.promotionPassword = password; }
+        }
+
+        [Fact]
+        public void TheOnboardingPromotionSlideOfASpecialLinkLeadsALoggedOutUserToSignUp()
+        {
+            Station.LogOut();
+            var start = station.StartOnStartPage();
+            Station.WaitFor(() => start.RadiosPageViewModel?.LatestMarketingContentId != null, "the radios page");
+            var promotions = ViewModelLocator.ResolveService<IPromotionService>();
+            Station.OnMain(() => { promotions.OnBannerChanged(new PromotionModel { Id = Guid.NewGuid(), SpecialLink = true, LinkMobile = station.Url + "/x?{UserId}" }); return true; });
+            try
+            {
+                Station.Execute(((WeldeLor.ViewModels.Radios.RadiosPageViewModel)start.RadiosPageViewModel).LatestBannerMediaClickCommand);
+                Station.WaitFor(() => Station.Shown(Application.Current).GetType().Name == "OnBoardingPromotionPage", "the promotion slide");
+                var slide = (OnBoardingViewModel)Station.Shown(Application.Current).BindingContext;
+                Station.Execute(slide.RegisterCommand);
+                Station.WaitFor(() => Station.Shown(Application.Current) is AuthenticationPage page && ((AuthenticationViewModel)page.BindingContext).SelectedPageIndex == 0, "the registration form");
+                Assert.NotNull(Station.Find<RegistrationPage>(Station.Shown(Application.Current)).BindingContext as RegistrationPageViewModel);
+            }
+            finally { Station.OnMain(() => { promotions.OnBannerChanged(null); return true; }); }
+        }
+    }
+}
