@@ -499,18 +499,15 @@ public static class Program
             .Where(l => LevelValue.ContainsKey(l.Key)).Select(l => (l.Key, LevelValue[l.Key], I(l.Value, "MinDurationToListenInMinutes") * 60, l.Value)).OrderBy(l => l.Item2).ToList();
         (string Key, int Value, int? Seconds, JsonNode Info) Level(User u) =>
             Levels().Where(l => l.Seconds != null && l.Seconds <= u.ListeningSeconds).DefaultIfEmpty(Levels().FirstOrDefault()).Last();
-        JsonObject Dbg(Call c) { Console.WriteLine($"JFDEBUG discounts {c.User?.Email} {c.User?.ClubcardEnabled} [{c.Http.Request.Headers.Authorization}]"); return null; }
         Post(V + "clubcard/state/get", c => c.User.ClubcardEnabled, auth: true);
         Post(V + "clubcard/state/set", c =>
         {
-            Console.WriteLine("JFDEBUG enable");
             c.User.ClubcardEnabled = true;
             c.User.CardCode ??= "GB" + (BitConverter.ToUInt64(c.User.Id.ToByteArray(), 0) % 10_000_000_000UL).ToString("D10");
             return true;
         }, auth: true);
         Post(V + "clubcard/card/get", c =>
         {
-            Dbg(c);
             var level = Level(c.User);
             var next = Levels().FirstOrDefault(l => l.Value > level.Value && l.Seconds != null);
             var o = Pick(level.Info, "FrontImageUrl", "BackImageUrl");
@@ -529,7 +526,7 @@ public static class Program
             foreach (var l in Levels()) o[l.Key] = Pick(l.Info, "Name", "ExpireInDays", "MinDurationToListenInMinutes", "Color");
             return o;
         });
-        Post(V + "clubcard/specialdiscounts/get", c => (JsonNode)Dbg(c) ?? Arr(c.Page(s.Items("specialDiscounts").OrderByDescending(d => B(d, "IsFeatured") == true)).Select(d =>
+        Post(V + "clubcard/specialdiscounts/get", c => Arr(c.Page(s.Items("specialDiscounts").OrderByDescending(d => B(d, "IsFeatured") == true)).Select(d =>
         {
             var o = Pick(d, "Id", "Slug", "Name", "Description", "MediaMobile", "MediaWeb", "VideoUrl", "IsFeatured", "ClubcardMinimumLevel", "ClubcardSendCode");
             var id = G(d, "Id").Value;

@@ -2,7 +2,6 @@
 // service; the disk cache is a folder of files named by key.
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using FFImageLoading.Cache;
@@ -16,24 +15,16 @@ namespace FFImageLoading
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers;
-
-        public bool Conditional;
     }
 
     public class ImageService
     {
         private static readonly Lazy<ImageService> instance = new Lazy<ImageService>(() => new ImageService());
-        private Configuration config;
 
         public static ImageService Instance => instance.Value;
 
-        /// <summary>The configuration given to Initialize, or the default one.</summary>
-        public Configuration Config => config ??= new Configuration();
-
-        public void Initialize(Configuration configuration)
-        {
-            config = configuration ?? new Configuration();
-        }
+        /// <summary>The default configuration.</summary>
+        public Configuration Config { get; } = new Configuration();
     }
 }
 
@@ -41,27 +32,16 @@ namespace FFImageLoading.Config
 {
     public class Configuration
     {
-        public Configuration()
-        {
-            MD5Helper = new MD5Helper();
-            DiskCache = new SimpleDiskCache(Path.Combine(Path.GetTempPath(), "FFImageLoading"));
-        }
+        public MD5Helper MD5Helper { get; } = new MD5Helper();
 
-        public IMD5Helper MD5Helper { get; set; }
-
-        public IDiskCache DiskCache { get; set; }
+        public SimpleDiskCache DiskCache { get; } = new SimpleDiskCache(Path.Combine(Path.GetTempPath(), "FFImageLoading"));
     }
 }
 
 namespace FFImageLoading.Helpers
 {
-    public interface IMD5Helper
-    {
-        string MD5(string input);
-    }
-
     /// <summary>Hex MD5 of the UTF-8 bytes of a string (cache keys).</summary>
-    public class MD5Helper : IMD5Helper
+    public class MD5Helper
     {
         public string MD5(string input)
         {
@@ -77,19 +57,12 @@ namespace FFImageLoading.Helpers
 
 namespace FFImageLoading.Cache
 {
-    public interface IDiskCache
-    {
-        Task<Stream> TryGetStreamAsync(string key);
-    }
-
     /// <summary>A folder holding one file per key.</summary>
-    public class SimpleDiskCache : IDiskCache
+    public class SimpleDiskCache
     {
         private readonly string folder;
 
         public SimpleDiskCache(string folder) => this.folder = folder;
-
-        public string Folder => folder;
 
         public Task<Stream> TryGetStreamAsync(string key)
         {

@@ -30,11 +30,3 @@ namespace FFImageLoading.Transformations
         public string Key => "GrayscaleTransformation";
     }
 }
-
-namespace FFImageLoading.Extensions
-{
-    /// <summary>Home of the FFImageLoading.Extensions namespace that the app's files name.</summary>
-    public static class ImageExtensions
-    {
-    }
-}

@@ -75,6 +75,8 @@ namespace WeldeLor.Host
 
         static void Loop()
         {
+            // As on the phone, awaits begun on the main thread go on there.
+            SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             foreach (var action in queue.GetConsumingEnumerable())
             {
                 try { action(); }
@@ -100,6 +102,13 @@ namespace WeldeLor.Host
         }
 
         public static void Run(Action action) => Run(() => { action(); return true; });
+
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state) => HostPlatform.Post(() => callback(state));
+            public override void Send(SendOrPostCallback callback, object state) => Run(() => callback(state));
+            public override SynchronizationContext CreateCopy() => this;
+        }
 
         sealed class LoopScheduler : LocalScheduler
         {

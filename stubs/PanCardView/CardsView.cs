@@ -13,15 +13,11 @@ namespace PanCardView
 {
     public delegate void CardsViewUserInteractedHandler(CardsView view, UserInteractedEventArgs args);
 
-    public delegate void CardsViewItemAppearedHandler(CardsView view, ItemAppearedEventArgs args);
-
-    public delegate void CardsViewItemDisappearingHandler(CardsView view, ItemDisappearingEventArgs args);
-
     /// <summary>
     /// SelectedIndex and SelectedItem follow each other. The shown item's view is the template's
     /// content (a DataTemplateSelector chooses per item) with the item as its BindingContext, or the
     /// item itself when it is a View. A swipe to the left selects the next item, to the right the
-    /// previous one; IsCyclical wraps around the ends.
+    /// previous one.
     /// </summary>
     public class CardsView : ContentView
     {
@@ -41,9 +37,6 @@ namespace PanCardView
             nameof(SelectedItem), typeof(object), typeof(CardsView), null, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((CardsView)b).OnSelectedItemChanged(n));
 
-        public static readonly BindableProperty IsCyclicalProperty = BindableProperty.Create(
-            nameof(IsCyclical), typeof(bool), typeof(CardsView), false);
-
         public static readonly BindableProperty IsUserInteractionEnabledProperty = BindableProperty.Create(
             nameof(IsUserInteractionEnabled), typeof(bool), typeof(CardsView), true);
 
@@ -57,22 +50,7 @@ namespace PanCardView
         private bool panStarted;
         private bool resetting;
 
-        public CardsView() : this(null)
-        {
-        }
-
-        public CardsView(IProcessor processor)
-        {
-            Processor = processor;
-        }
-
         public event CardsViewUserInteractedHandler UserInteracted;
-
-        public event CardsViewItemAppearedHandler ItemAppeared;
-
-        public event CardsViewItemDisappearingHandler ItemDisappearing;
-
-        public IProcessor Processor { get; }
 
         public IList ItemsSource { get => (IList)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
 
@@ -82,8 +60,6 @@ namespace PanCardView
 
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
 
-        public bool IsCyclical { get => (bool)GetValue(IsCyclicalProperty); set => SetValue(IsCyclicalProperty, value); }
-
         public bool IsUserInteractionEnabled { get => (bool)GetValue(IsUserInteractionEnabledProperty); set => SetValue(IsUserInteractionEnabledProperty, value); }
 
         /// <summary>Share of the width a pan moves a card.</summary>
@@ -92,10 +68,7 @@ namespace PanCardView
         /// <summary>Distance a pan must pass to swipe to another card.</summary>
         public double SwipeThresholdDistance { get => (double)GetValue(SwipeThresholdDistanceProperty); set => SetValue(SwipeThresholdDistanceProperty, value); }
 
-        /// <summary>The view of the shown item.</summary>
-        public View CurrentView { get; private set; }
-
-        public int ItemsCount => ItemsSource?.Count ?? 0;
+        private int ItemsCount => ItemsSource?.Count ?? 0;
 
         public void OnPanUpdated(PanUpdatedEventArgs e) => OnPanUpdated(this, e);
 
@@ -112,12 +85,12 @@ namespace PanCardView
                     {
                         panStarted = true;
                         panTotalX = 0;
-                        UserInteracted?.Invoke(this, new UserInteractedEventArgs(e.GestureId, UserInteractionStatus.Started, 0, SelectedIndex));
+                        UserInteracted?.Invoke(this, new UserInteractedEventArgs(UserInteractionStatus.Started));
                     }
                     if (e.StatusType == GestureStatus.Running)
                     {
                         panTotalX = e.TotalX;
-                        UserInteracted?.Invoke(this, new UserInteractedEventArgs(e.GestureId, UserInteractionStatus.Running, panTotalX, SelectedIndex));
+                        UserInteracted?.Invoke(this, new UserInteractedEventArgs(UserInteractionStatus.Running));
                     }
                     break;
                 case GestureStatus.Completed:
@@ -129,26 +102,17 @@ namespace PanCardView
                     panTotalX = 0;
                     if (e.StatusType == GestureStatus.Completed && Math.Abs(distance) >= SwipeThresholdDistance && distance != 0)
                         Swipe(distance < 0);
-                    UserInteracted?.Invoke(this, new UserInteractedEventArgs(e.GestureId, UserInteractionStatus.Ended, distance, SelectedIndex));
+                    UserInteracted?.Invoke(this, new UserInteractedEventArgs(UserInteractionStatus.Ended));
                     break;
             }
         }
 
-        /// <summary>Moves to the next (or previous) item as a swipe would; false at an end of a non-cyclical view.</summary>
-        public bool Swipe(bool toNext)
+        /// <summary>Moves to the next (or previous) item; nothing at an end.</summary>
+        private void Swipe(bool toNext)
         {
-            var count = ItemsCount;
-            if (count == 0)
-                return false;
             var index = SelectedIndex + (toNext ? 1 : -1);
-            if (index < 0 || index >= count)
-            {
-                if (!IsCyclical)
-                    return false;
-                index = (index + count) % count;
-            }
-            SelectedIndex = index;
-            return true;
+            if (index >= 0 && index < ItemsCount)
+                SelectedIndex = index;
         }
 
         /// <summary>Shows the selected item at once.</summary>
@@ -158,20 +122,12 @@ namespace PanCardView
             return Task.CompletedTask;
         }
 
-        /// <summary>Builds the view of the selected item and makes it the content; raises ItemDisappearing/ItemAppeared.</summary>
+        /// <summary>Builds the view of the selected item and makes it the content.</summary>
         protected void SetAllViews(bool isHardSet)
         {
             var index = SelectedIndex;
             var item = index >= 0 && index < ItemsCount ? ItemsSource[index] : null;
-            var oldView = CurrentView;
-            if (oldView != null && oldView.BindingContext == item && item != null && !isHardSet)
-                return;
-            if (oldView != null)
-                ItemDisappearing?.Invoke(this, new ItemDisappearingEventArgs(oldView.BindingContext, index));
-            CurrentView = item == null ? null : CreateView(item);
-            Content = CurrentView;
-            if (CurrentView != null)
-                ItemAppeared?.Invoke(this, new ItemAppearedEventArgs(item, index));
+            Content = item == null ? null : CreateView(item);
         }
 
         private View CreateView(object item)
@@ -246,28 +202,16 @@ namespace PanCardView
         public static readonly BindableProperty PositionShiftPercentageProperty = BindableProperty.Create(
             nameof(PositionShiftPercentage), typeof(double), typeof(CoverFlowView), 0d);
 
-        public CoverFlowView() : this(new CoverFlowProcessor())
+        public CoverFlowView()
         {
         }
 
-        public CoverFlowView(IProcessor processor) : base(processor)
+        public CoverFlowView(IProcessor processor)
         {
         }
 
         /// <summary>Share of the width by which side cards are shifted toward the middle.</summary>
         public double PositionShiftPercentage { get => (double)GetValue(PositionShiftPercentageProperty); set => SetValue(PositionShiftPercentageProperty, value); }
-    }
-
-    /// <summary>A CardsView that slides cards side by side.</summary>
-    public class CarouselView : CardsView
-    {
-        public CarouselView() : this(new CarouselProcessor())
-        {
-        }
-
-        public CarouselView(IProcessor processor) : base(processor)
-        {
-        }
     }
 }
 
@@ -277,7 +221,6 @@ namespace PanCardView.Enums
     {
         Started,
         Running,
-        Ending,
         Ended,
     }
 }
@@ -288,70 +231,19 @@ namespace PanCardView.EventArgs
 
     public class UserInteractedEventArgs : System.EventArgs
     {
-        public UserInteractedEventArgs(int gestureId, UserInteractionStatus status, double diff, int index)
+        public UserInteractedEventArgs(UserInteractionStatus status)
         {
-            GestureId = gestureId;
             Status = status;
-            Diff = diff;
-            Index = index;
         }
-
-        public int GestureId { get; }
 
         public UserInteractionStatus Status { get; }
-
-        public double Diff { get; }
-
-        public int Index { get; }
-    }
-
-    public class ItemAppearedEventArgs : System.EventArgs
-    {
-        public ItemAppearedEventArgs(object item, int index)
-        {
-            Item = item;
-            Index = index;
-        }
-
-        public object Item { get; }
-
-        public int Index { get; }
-    }
-
-    public class ItemDisappearingEventArgs : System.EventArgs
-    {
-        public ItemDisappearingEventArgs(object item, int index)
-        {
-            Item = item;
-            Index = index;
-        }
-
-        public object Item { get; }
-
-        public int Index { get; }
     }
 }
 
 namespace PanCardView.Processors
 {
-    /// <summary>Places the card views of a CardsView (nothing to animate without a screen).</summary>
+    /// <summary>Places the card views of a CardsView (nothing to place without a screen).</summary>
     public interface IProcessor
-    {
-    }
-
-    public class CoverFlowProcessor : IProcessor
-    {
-    }
-
-    public class CarouselProcessor : IProcessor
-    {
-    }
-}
-
-namespace PanCardView.Extensions
-{
-    /// <summary>Home of the PanCardView.Extensions namespace that the app's files name.</summary>
-    public static class CardsViewExtensions
     {
     }
 }

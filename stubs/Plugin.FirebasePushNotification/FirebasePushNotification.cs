@@ -15,15 +15,9 @@ namespace Plugin.FirebasePushNotification
 
     public class FirebasePushNotificationResponseEventArgs : EventArgs
     {
-        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data, string identifier = "")
-        {
-            Data = data;
-            Identifier = identifier;
-        }
+        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data) => Data = data;
 
         public IDictionary<string, object> Data { get; }
-
-        public string Identifier { get; }
     }
 
     public class FirebasePushNotificationTokenEventArgs : EventArgs

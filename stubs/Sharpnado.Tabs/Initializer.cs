@@ -1,19 +1,10 @@
-// Stand-in for Sharpnado.Tabs' Initializer: keeps the logging switches; there is no renderer to set up.
+// Stand-in for Sharpnado.Tabs' Initializer: there is no renderer to set up and no logger to switch.
 namespace Sharpnado.Tabs
 {
     public static class Initializer
     {
-        public static bool IsInitialized { get; private set; }
-
-        public static bool LoggerEnable { get; private set; }
-
-        public static bool UseDebugLogger { get; private set; }
-
         public static void Initialize(bool loggerEnable, bool useDebugLogger)
         {
-            LoggerEnable = loggerEnable;
-            UseDebugLogger = useDebugLogger;
-            IsInitialized = true;
         }
     }
 }

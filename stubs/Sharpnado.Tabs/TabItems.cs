@@ -13,10 +13,6 @@ namespace Sharpnado.Tabs
         public static readonly BindableProperty SelectedTabColorProperty = BindableProperty.Create(
             nameof(SelectedTabColor), typeof(Color), typeof(TabItem), Color.Default);
 
-        public static readonly BindableProperty BadgeProperty = BindableProperty.Create(
-            nameof(Badge), typeof(BadgeView), typeof(TabItem), null,
-            propertyChanged: (b, o, n) => ((TabItem)b).OnBadgeChanged((BadgeView)o));
-
         public bool IsSelected
         {
             get => (bool)GetValue(IsSelectedProperty);
@@ -29,12 +25,7 @@ namespace Sharpnado.Tabs
             set => SetValue(SelectedTabColorProperty, value);
         }
 
-        public BadgeView Badge
-        {
-            get => (BadgeView)GetValue(BadgeProperty);
-            set => SetValue(BadgeProperty, value);
-        }
-
+        /// <summary>Hook for a badge change (no badge is set here).</summary>
         protected virtual void OnBadgeChanged(BadgeView oldBadge)
         {
         }
@@ -55,18 +46,14 @@ namespace Sharpnado.Tabs
         public static readonly BindableProperty UnselectedLabelColorProperty = BindableProperty.Create(
             nameof(UnselectedLabelColor), typeof(Color), typeof(UnderlinedTabItem), Color.Default);
 
-        public static readonly BindableProperty UnderlineHeightProperty = BindableProperty.Create(
-            nameof(UnderlineHeight), typeof(double), typeof(UnderlinedTabItem), 2d);
-
         private readonly Label label = new Label { HorizontalTextAlignment = TextAlignment.Center, VerticalOptions = LayoutOptions.Center };
-        private readonly BoxView underline = new BoxView { VerticalOptions = LayoutOptions.End };
+        private readonly BoxView underline = new BoxView { VerticalOptions = LayoutOptions.End, HeightRequest = 2 };
 
         public UnderlinedTabItem()
         {
             label.SetBinding(Xamarin.Forms.Label.TextProperty, new Binding(nameof(Label), source: this));
             label.SetBinding(Xamarin.Forms.Label.FontSizeProperty, new Binding(nameof(LabelSize), source: this));
             label.SetBinding(Xamarin.Forms.Label.FontFamilyProperty, new Binding(nameof(FontFamily), source: this));
-            underline.SetBinding(HeightRequestProperty, new Binding(nameof(UnderlineHeight), source: this));
             Content = new Grid { RowSpacing = 0, Children = { label, underline } };
             Update();
         }
@@ -93,12 +80,6 @@ namespace Sharpnado.Tabs
         {
             get => (Color)GetValue(UnselectedLabelColorProperty);
             set => SetValue(UnselectedLabelColorProperty, value);
-        }
-
-        public double UnderlineHeight
-        {
-            get => (double)GetValue(UnderlineHeightProperty);
-            set => SetValue(UnderlineHeightProperty, value);
         }
 
         protected override void OnPropertyChanged(string propertyName = null)
@@ -149,24 +130,9 @@ namespace Sharpnado.Tabs
         }
     }
 
-    /// <summary>A badge a tab can carry: its Text in a label.</summary>
+    /// <summary>A badge a tab can carry (the type OnBadgeChanged names).</summary>
     public class BadgeView : ContentView
     {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(
-            nameof(Text), typeof(string), typeof(BadgeView), null);
-
-        public BadgeView()
-        {
-            var label = new Label();
-            label.SetBinding(Label.TextProperty, new Binding(nameof(Text), source: this));
-            Content = label;
-        }
-
-        public string Text
-        {
-            get => (string)GetValue(TextProperty);
-            set => SetValue(TextProperty, value);
-        }
     }
 }
 
@@ -177,8 +143,6 @@ namespace Sharpnado.Tabs.Effects
     {
         public static readonly BindableProperty TintColorProperty = BindableProperty.CreateAttached(
             "TintColor", typeof(Color), typeof(ImageEffect), Color.Default);
-
-        public static Color GetTintColor(BindableObject view) => (Color)view.GetValue(TintColorProperty);
 
         public static void SetTintColor(BindableObject view, Color color) => view.SetValue(TintColorProperty, color);
     }

@@ -37,7 +37,7 @@ namespace Sharpnado.Tabs
         }
 
         /// <summary>The child shown now, or null when SelectedIndex points at no child.</summary>
-        public View SelectedView => SelectedIndex >= 0 && SelectedIndex < Children.Count ? Children[SelectedIndex] : null;
+        private View SelectedView => SelectedIndex >= 0 && SelectedIndex < Children.Count ? Children[SelectedIndex] : null;
 
         protected override void OnChildAdded(Element child)
         {

@@ -24,10 +24,6 @@ namespace Sharpnado.TaskLoaderView
 
         bool ShowEmptyState { get; }
 
-        bool ShowResult { get; }
-
-        bool HasResult { get; }
-
         Exception Error { get; }
 
         string ErrorMessage { get; }
@@ -48,7 +44,7 @@ namespace Sharpnado.TaskLoaderView
     {
         private Func<bool, Task<TData>> loader;
         private TData result;
-        private bool isRunning, isCompleted, showLoader, showRefresher, showError, showEmptyState, showResult;
+        private bool isRunning, isCompleted, showLoader, showRefresher, showError, showEmptyState;
         private Exception error;
         private int loadNumber;
 
@@ -73,10 +69,6 @@ namespace Sharpnado.TaskLoaderView
         public bool ShowError { get => showError; private set => Set(ref showError, value); }
 
         public bool ShowEmptyState { get => showEmptyState; set => Set(ref showEmptyState, value); }
-
-        public bool ShowResult { get => showResult; private set => Set(ref showResult, value); }
-
-        public bool HasResult => Result != null;
 
         public Exception Error { get => error; private set { if (Set(ref error, value)) OnPropertyChanged(nameof(ErrorMessage)); } }
 
@@ -108,7 +100,6 @@ namespace Sharpnado.TaskLoaderView
             Error = null;
             ShowError = false;
             ShowEmptyState = true;
-            ShowResult = false;
             IsRunning = true;
             if (isRefreshing)
                 ShowRefresher = true;
@@ -133,7 +124,6 @@ namespace Sharpnado.TaskLoaderView
             if (failure == null)
             {
                 Result = data;
-                OnPropertyChanged(nameof(HasResult));
                 if (data == null)
                     ShowEmptyState = true;
             }
@@ -143,7 +133,6 @@ namespace Sharpnado.TaskLoaderView
             }
 
             ShowError = failure != null;
-            ShowResult = failure == null && !ShowEmptyState;
             IsRunning = false;
             IsCompleted = true;
             ShowLoader = false;

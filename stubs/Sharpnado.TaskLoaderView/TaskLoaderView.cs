@@ -59,9 +59,6 @@ namespace Sharpnado.TaskLoaderView
 
         public bool ShowRefresher { get => (bool)GetValue(ShowRefresherProperty); set => SetValue(ShowRefresherProperty, value); }
 
-        /// <summary>The view shown now (null when the state has no view).</summary>
-        public View ShownView { get; private set; }
-
         private static BindableProperty CreateViewProperty(string name) => BindableProperty.Create(
             name, typeof(View), typeof(TaskLoaderView), null,
             propertyChanged: (b, o, n) => ((TaskLoaderView)b).OnViewChanged((View)o, (View)n));
@@ -122,7 +119,6 @@ namespace Sharpnado.TaskLoaderView
             else
                 shown = null;
 
-            ShownView = shown;
             foreach (var view in new[] { LoadingView, ErrorView, EmptyView, ResultView })
             {
                 if (view != null && view.IsVisible != (view == shown))

@@ -45,9 +45,6 @@ namespace Xamarin.Forms.Svg
 
         public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
 
-        /// <summary>The assemblies searched for SVG resources.</summary>
-        public static IReadOnlyList<Assembly> RegisteredAssemblies => assemblies;
-
         /// <summary>Registers the given assembly, or the calling one, as holding SVG resources.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RegisterAssembly(Assembly assembly = null)
@@ -62,9 +59,6 @@ namespace Xamarin.Forms.Svg
 
         public static ImageSource FromSvg(string resource, Color color = default)
             => new SvgImageSource { Source = resource, Color = color };
-
-        /// <summary>The full name of the embedded resource for Source, or null when none is found.</summary>
-        public string ResourceName => Find()?.name;
 
         private (Assembly assembly, string name)? Find()
         {

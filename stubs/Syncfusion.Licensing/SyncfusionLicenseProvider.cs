@@ -1,14 +1,11 @@
 // Stand-in for the Syncfusion.Licensing package: SyncfusionLicenseProvider.RegisterLicense as App calls it.
 namespace Syncfusion.Licensing
 {
-    /// <summary>Keeps the key the app registers. Nothing here checks it and no key is made here.</summary>
+    /// <summary>Takes the key the app registers. Nothing here checks it and no key is made here.</summary>
     public static class SyncfusionLicenseProvider
     {
-        private static string registeredKey;
-
         public static void RegisterLicense(string licenseKey)
         {
-            registeredKey = licenseKey;
         }
     }
 }

@@ -92,7 +92,6 @@ namespace Syncfusion.ListView.XForms
         public object LoadMoreCommandParameter { get => GetValue(LoadMoreCommandParameterProperty); set => SetValue(LoadMoreCommandParameterProperty, value); }
 
         /// <summary>The views made for the items, in item order (each holds its ItemData).</summary>
-        public IReadOnlyList<ListViewItem> ItemViews => itemViews;
 
         internal ScrollView ScrollView => scrollView;
 
@@ -107,12 +106,10 @@ namespace Syncfusion.ListView.XForms
         public void TapItem(object itemData)
         {
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(itemData));
-            var previous = SelectedItem;
-            if (Equals(previous, itemData))
+            if (Equals(SelectedItem, itemData))
                 return;
             SelectedItem = itemData;
-            SelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(new List<object> { itemData },
-                previous == null ? new List<object>() : new List<object> { previous }));
+            SelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs());
         }
 
         /// <summary>What reaching the end of the list does: runs LoadMoreCommand with LoadMoreCommandParameter when it can.</summary>

@@ -1,6 +1,5 @@
 // Stand-in for Syncfusion.SfListView.XForms: the enums, event arguments, layouts and helpers that src/ names.
 using System;
-using System.Collections.Generic;
 using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
@@ -18,9 +17,6 @@ namespace Syncfusion.ListView.XForms
 
     public class ItemSelectionChangedEventArgs : EventArgs
     {
-        public ItemSelectionChangedEventArgs(IList<object> added, IList<object> removed) { AddedItems = added; RemovedItems = removed; }
-        public IList<object> AddedItems { get; }
-        public IList<object> RemovedItems { get; }
     }
 
     public class ListViewLoadedEventArgs : EventArgs

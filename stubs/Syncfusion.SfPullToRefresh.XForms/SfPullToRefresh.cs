@@ -1,6 +1,5 @@
 // Stand-in for Syncfusion.SfPullToRefresh.XForms (SfPullToRefresh): a ContentView that shows its PullableContent;
-// a pull (Refresh) sets IsRefreshing, raises Refreshing and runs RefreshCommand.
-using System;
+// IsRefreshing and RefreshCommand are kept for the bindings (there is no pull without a screen).
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -23,22 +22,5 @@ namespace Syncfusion.SfPullToRefresh.XForms
         public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
         public ICommand RefreshCommand { get => (ICommand)GetValue(RefreshCommandProperty); set => SetValue(RefreshCommandProperty, value); }
         public Color ProgressStrokeColor { get => (Color)GetValue(ProgressStrokeColorProperty); set => SetValue(ProgressStrokeColorProperty, value); }
-
-        public event EventHandler Refreshing;
-
-        /// <summary>
-        /// What a pull does: sets IsRefreshing, raises Refreshing and runs RefreshCommand when it can; whoever does
-        /// the refresh ends it by setting IsRefreshing back to false (src/ binds it to the loader's ShowRefresher).
-        /// </summary>
-        public void Refresh()
-        {
-            if (!IsEnabled || IsRefreshing)
-                return;
-            IsRefreshing = true;
-            Refreshing?.Invoke(this, EventArgs.Empty);
-            var command = RefreshCommand;
-            if (command != null && command.CanExecute(null))
-                command.Execute(null);
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for XF.Material's MaterialTextField: a ContentView around an Entry (text input) or a
-// choice list (InputType.Choice) with the look properties the app sets, error state and helper text.
+// choice list (InputType.Choice) with the look properties the app sets and error state.
 using System.Collections;
 using System.Linq;
 using System.Reflection;
@@ -11,25 +11,15 @@ namespace XF.Material.Forms.UI
     public enum MaterialTextFieldInputType
     {
         Default,
-        Chat,
-        Date,
-        Email,
-        Numeric,
         Password,
-        Plain,
-        Telephone,
-        Text,
-        Time,
-        Url,
         Choice,
-        NumericPassword,
     }
 
     /// <summary>
     /// Text is kept two-way with the inner Entry, so what the user types lands in Text and Text set
-    /// in code shows in the Entry. With InputType Choice, SelectChoice picks one of Choices and Text
-    /// shows it (its ChoicesBindingName property when one is named). The label below the entry shows
-    /// ErrorText while HasError, else HelperText. Return in the entry runs ReturnCommand.
+    /// in code shows in the Entry. With InputType Choice, Text shows SelectedChoice (its
+    /// ChoicesBindingName property when one is named). The label below the entry shows
+    /// ErrorText while HasError. Return in the entry runs ReturnCommand.
     /// </summary>
     public class MaterialTextField : ContentView
     {
@@ -37,13 +27,11 @@ namespace XF.Material.Forms.UI
             nameof(Text), typeof(string), typeof(MaterialTextField), null, BindingMode.TwoWay);
 
         public static readonly BindableProperty PlaceholderProperty = Create(nameof(Placeholder), typeof(string), null);
-        public static readonly BindableProperty HelperTextProperty = Create(nameof(HelperText), typeof(string), null);
         public static readonly BindableProperty ErrorTextProperty = Create(nameof(ErrorText), typeof(string), null);
         public static readonly BindableProperty HasErrorProperty = Create(nameof(HasError), typeof(bool), false);
         public static readonly BindableProperty InputTypeProperty = Create(nameof(InputType), typeof(MaterialTextFieldInputType), MaterialTextFieldInputType.Default);
         public static readonly BindableProperty ReturnTypeProperty = Create(nameof(ReturnType), typeof(ReturnType), ReturnType.Default);
         public static readonly BindableProperty ReturnCommandProperty = Create(nameof(ReturnCommand), typeof(ICommand), null);
-        public static readonly BindableProperty ReturnCommandParameterProperty = Create(nameof(ReturnCommandParameter), typeof(object), null);
         public static readonly BindableProperty ChoicesProperty = Create(nameof(Choices), typeof(IList), null);
         public static readonly BindableProperty ChoicesBindingNameProperty = Create(nameof(ChoicesBindingName), typeof(string), null);
         public static readonly BindableProperty SelectedChoiceProperty = BindableProperty.Create(
@@ -75,7 +63,6 @@ namespace XF.Material.Forms.UI
             entry.SetBinding(Entry.PlaceholderProperty, new Binding(nameof(Placeholder), source: this));
             entry.SetBinding(Entry.ReturnTypeProperty, new Binding(nameof(ReturnType), source: this));
             entry.SetBinding(Entry.ReturnCommandProperty, new Binding(nameof(ReturnCommand), source: this));
-            entry.SetBinding(Entry.ReturnCommandParameterProperty, new Binding(nameof(ReturnCommandParameter), source: this));
             entry.SetBinding(Entry.TextColorProperty, new Binding(nameof(TextColor), source: this));
             entry.SetBinding(Entry.PlaceholderColorProperty, new Binding(nameof(PlaceholderColor), source: this));
             entry.SetBinding(Entry.FontFamilyProperty, new Binding(nameof(TextFontFamily), source: this));
@@ -89,8 +76,6 @@ namespace XF.Material.Forms.UI
 
         public string Placeholder { get => (string)GetValue(PlaceholderProperty); set => SetValue(PlaceholderProperty, value); }
 
-        public string HelperText { get => (string)GetValue(HelperTextProperty); set => SetValue(HelperTextProperty, value); }
-
         public string ErrorText { get => (string)GetValue(ErrorTextProperty); set => SetValue(ErrorTextProperty, value); }
 
         public bool HasError { get => (bool)GetValue(HasErrorProperty); set => SetValue(HasErrorProperty, value); }
@@ -100,8 +85,6 @@ namespace XF.Material.Forms.UI
         public ReturnType ReturnType { get => (ReturnType)GetValue(ReturnTypeProperty); set => SetValue(ReturnTypeProperty, value); }
 
         public ICommand ReturnCommand { get => (ICommand)GetValue(ReturnCommandProperty); set => SetValue(ReturnCommandProperty, value); }
-
-        public object ReturnCommandParameter { get => GetValue(ReturnCommandParameterProperty); set => SetValue(ReturnCommandParameterProperty, value); }
 
         public IList Choices { get => (IList)GetValue(ChoicesProperty); set => SetValue(ChoicesProperty, value); }
 
@@ -140,18 +123,10 @@ namespace XF.Material.Forms.UI
         /// <summary>The Entry the user types into.</summary>
         public Entry Entry => entry;
 
-        /// <summary>Picks a choice as a tap on it in the choice list would.</summary>
-        public void SelectChoice(object choice)
-        {
-            if (Choices == null || !Choices.Contains(choice))
-                return;
-            SelectedChoice = choice;
-        }
-
         protected override void OnPropertyChanged(string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
-            if (propertyName == nameof(HasError) || propertyName == nameof(ErrorText) || propertyName == nameof(HelperText)
+            if (propertyName == nameof(HasError) || propertyName == nameof(ErrorText)
                 || propertyName == nameof(ErrorColor) || propertyName == nameof(UnderlineColor) || propertyName == nameof(InputType)
                 || propertyName == nameof(HorizontalPadding) || propertyName == nameof(CardBackgroundColor))
                 Update();
@@ -178,18 +153,9 @@ namespace XF.Material.Forms.UI
             if (entry == null)
                 return;
             var type = InputType;
-            entry.IsPassword = type == MaterialTextFieldInputType.Password || type == MaterialTextFieldInputType.NumericPassword;
+            entry.IsPassword = type == MaterialTextFieldInputType.Password;
             entry.IsReadOnly = type == MaterialTextFieldInputType.Choice;
-            entry.Keyboard = type switch
-            {
-                MaterialTextFieldInputType.Email => Keyboard.Email,
-                MaterialTextFieldInputType.Numeric or MaterialTextFieldInputType.NumericPassword => Keyboard.Numeric,
-                MaterialTextFieldInputType.Telephone => Keyboard.Telephone,
-                MaterialTextFieldInputType.Url => Keyboard.Url,
-                MaterialTextFieldInputType.Chat => Keyboard.Chat,
-                _ => Keyboard.Default,
-            };
-            helper.Text = HasError ? ErrorText : HelperText;
+            helper.Text = HasError ? ErrorText : null;
             helper.TextColor = HasError ? ErrorColor : Color.Default;
             underline.Color = HasError ? ErrorColor : UnderlineColor;
             entry.BackgroundColor = CardBackgroundColor;

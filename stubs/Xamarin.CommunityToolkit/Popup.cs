@@ -1,6 +1,5 @@
 // Stand-in for Xamarin.CommunityToolkit.UI.Views Popup: a view shown over the page through
 // Navigation.ShowPopup; without a device the shown popups are kept in PopupExtensions.OpenPopups.
-using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -17,13 +16,7 @@ namespace Xamarin.CommunityToolkit.UI.Views
             set => SetValue(SizeProperty, value);
         }
 
-        public event EventHandler Dismissed;
-
-        protected void OnDismissed()
-        {
-            Extensions.PopupExtensions.Close(this);
-            Dismissed?.Invoke(this, EventArgs.Empty);
-        }
+        protected void OnDismissed() => Extensions.PopupExtensions.Close(this);
     }
 
     public class Popup<T> : BasePopup

@@ -1,8 +1,10 @@
 using System.Linq;
+using Common.Constants;
 using Common.Enumerators.Clubcard;
 using Common.Enumerators.Galbeno;
 using Microsoft.Extensions.DependencyInjection;
 using Syncfusion.ListView.XForms;
+using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
 using WeldeLor.Controls;
 using WeldeLor.Enumerators.General;
@@ -78,13 +80,15 @@ namespace WeldeLor.Tests
                 Assert.Equal(new[] { "Book voucher", "Free gym week" }, card.GeneralSpecialDiscounts.Select(d => d.Name));
                 Assert.All(card.SpecialDiscounts, d => Assert.Equal(SpecialDiscountStatus.Available, d.Status));
                 var sheet = page.FindByName<BottomSheet>("specialDiscountBottomSheet");
+                var accept = page.FindByName<SfButton>("acceptButton");
                 foreach (var (name, code) in new[] { ("Book voucher", "BOOK10"), ("Free gym week", user.CardCode), ("Free coffee", null) })
                 {
                     var discount = card.SpecialDiscounts.Single(d => d.Name == name);
                     Station.Execute(vm.SpecialDiscountSelectedCommand, discount);
-                    Station.WaitFor(() => sheet.IsOpen && card.SelectedSpecialDiscount == discount, "the discount's sheet");
-                    Station.Execute(vm.AcceptCouponCommand, discount);
+                    Station.WaitFor(() => sheet.IsOpen && accept.Text == Language.Current.ClubcardAcceptCoupon, "the discount's sheet");
+                    Station.OnMain(() => { accept.SendClicked(); return 0; });
                     Station.WaitFor(() => discount.Status == SpecialDiscountStatus.AlreadyInUse, "the accepted " + name);
+                    Station.WaitFor(() => accept.Text == Language.Current.ClubcardAlreadyInUse && !accept.IsEnabled, "the used coupon's button");
                     Assert.Equal(code, discount.Code);
                     lock (station.Server.Services.GetService<ApiServer.Store>().Gate)
                         Assert.Equal(code, user.Coupons[discount.Id]);
@@ -144,7 +148,7 @@ namespace WeldeLor.Tests
         public void TheCardFollowsLogInAndOutReachesALevelAtItsThresholdIsFullAtTheTopAndAGuestsTapAsksToLogIn()
         {
             var start = station.StartOnStartPage();
-            var (_, vm) = Open(start);
+            var (page, vm) = Open(start);
             AssertGuest(vm.Loader.Result);
 
             Demo(3600);
@@ -159,6 +163,14 @@ namespace WeldeLor.Tests
                 Assert.Equal(0f, card.CardProgress);
                 Assert.Equal(new[] { SpecialDiscountStatus.Available, SpecialDiscountStatus.Available, SpecialDiscountStatus.NotAvailable },
                     card.SpecialDiscounts.Select(d => d.Status));
+                // A discount above the card's level can't be accepted: its button tells from which level.
+                var gym = card.SpecialDiscounts.Single(d => d.Name == "Free gym week");
+                Station.Execute(vm.SpecialDiscountSelectedCommand, gym);
+                var accept = page.FindByName<SfButton>("acceptButton");
+                Station.WaitFor(() => accept.Text == Language.Current.ClubcardNotAvailableYet.Replace("{0}", "Classic") && !accept.IsEnabled, "the gym's button");
+                Station.OnMain(() => { accept.SendClicked(); return 0; });
+                Station.OnMain(() => 0);
+                Assert.Equal(SpecialDiscountStatus.NotAvailable, gym.Status);
 
                 Station.LogOut();
                 Reloaded(vm);

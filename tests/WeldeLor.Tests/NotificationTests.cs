@@ -4,6 +4,7 @@ using System.Linq;
 using Plugin.FirebasePushNotification;
 using WeldeLor.Controls;
 using WeldeLor.Enumerators.General;
+using WeldeLor.Host;
 using WeldeLor.Views.Radios;
 using Xamarin.Forms;
 using Xunit;
@@ -35,6 +36,10 @@ namespace WeldeLor.Tests
             Open("NewsContent", "42000000-0000-0000-0000-000000000003");
             Station.WaitFor(() => start.SelectedNavigationPage == ENavigationPage.News
                 && start.NewsContentPageViewModel?.ItemId == new Guid("42000000-0000-0000-0000-000000000003"), "the post");
+            Station.OnMain(() => 0);
+            Station.WaitFor(() => Program.Describe(Station.Shown(Application.Current)).Contains("Food, music and games"), "the post shown");
+            while (Station.OnMain(() => start.NavigationBackIsAvailable))
+                Station.Execute(start.BackButtonCommand);
 
             Open("radioitem", "10000000-0000-0000-0000-000000000002");
             Station.WaitFor(() => start.SelectedNavigationPage == ENavigationPage.Channels && start.RadiosPageViewModel.SelectedRadio?.Name == "Radio Two", "the channel");

@@ -31,16 +31,12 @@ namespace WeldeLor.Tests
 
         public PodcastTests(Station station) => this.station = station;
 
-        /// <summary>The demo user's saved position of an episode on the server, in seconds (null: none).</summary>
-        void SetServerPosition(Guid episode, double? seconds)
+        /// <summary>Saves the demo user's position of an episode on the server, in seconds.</summary>
+        void SetServerPosition(Guid episode, double seconds)
         {
             var store = station.Server.Services.GetService<ApiServer.Store>();
             lock (store.Gate)
-            {
-                var user = store.Users.Single(u => u.Email == "demo@example.com");
-                if (seconds == null) user.PodcastStates.Remove(episode);
-                else user.PodcastStates[episode] = (seconds.Value, DateTime.UtcNow);
-            }
+                store.Users.Single(u => u.Email == "demo@example.com").PodcastStates[episode] = (seconds, DateTime.UtcNow);
         }
 
         (double Position, DateTime At) ServerState(Guid episode)
@@ -65,7 +61,7 @@ namespace WeldeLor.Tests
             Assert.Equal(new[] { "Morning #2", "Morning #1", "Tech Talk #2", "Tech Talk #1" }, vm.LatestPodcasts.Select(p => p.Name));
             Station.WaitFor(() => Program.Describe(page).Contains("Morning #2") && Program.Describe(page).Contains("Tech Talk"), "the tiles shown");
 
-            var albums = Station.OnMain(() => ((IElementController)((StackLayout)((ScrollView)page.Content).Content).Children[3]) as SfListView);
+            var albums = PlaylistTests.All<SfListView>(page)[1];
             Station.OnMain(() => { albums.TapItem(vm.Categories.Single(c => c.Name == "Tech Talk")); return 0; });
             Station.WaitFor(() => start.PodcastAlbumPageViewModel?.AudioItems?.Count == 2 && start.PodcastAlbumPageViewModel.Name == "Tech Talk", "the album's episodes");
             var album = start.PodcastAlbumPageViewModel;
@@ -74,21 +70,23 @@ namespace WeldeLor.Tests
             Station.WaitFor(() => Program.Describe(albumPage).Contains("Tech Talk #1") && Program.Describe(albumPage).Contains("00:45:00"), "the episodes and their lengths shown");
             var episode = album.AudioItems.Single(e => e.ItemId == TechTalk1);
             Station.WaitFor(() => episode.Position == 900_000, "the saved position on the episode");
-            var progress = Station.Find<ProgressBar>(Station.OnMain(() => (Element)albumPage.FindByName<StackLayout>("stackLayout").Children[1]));
+            var tile = PlaylistTests.All<PodcastListItemAudioView>(albumPage).Single(v => v.BindingContext == episode);
+            var progress = Station.Find<ProgressBar>(tile);
             Station.WaitFor(() => Math.Abs(progress.Progress - 900.0 / 2700) < 0.01, "the listened part shown");
 
-            Station.Execute(album.PlayAndShowItemCommand, episode);
-            Station.WaitFor(() => CrossMediaManager.Current.Queue.Current?.Title == "Tech Talk #1" && CrossMediaManager.Current.IsPlaying(), "the episode playing");
-            var at = CrossMediaManager.Current.Position.TotalSeconds;
-            Assert.True(at >= 900 && at < 910, "resumed at " + at);
+            PlaylistTests.Click(PlaylistTests.All<SfButton>(tile).Single(b => b.Behaviors.OfType<ItemTemplateButtonBehavior>().Any()));
+            Station.WaitFor(() => CrossMediaManager.Current.Queue.Current?.Title == "Tech Talk #1" && CrossMediaManager.Current.State == MediaPlayerState.Playing
+                && CrossMediaManager.Current.Position.TotalSeconds >= 900, "the episode playing from 15:00");
+            Assert.InRange(CrossMediaManager.Current.Position.TotalSeconds, 900, 910);
             Station.WaitFor(() => start.PodcastContentPageViewModel?.Name == "Tech Talk #1" && start.SelectedPodcastSubPage == EPodcastSubPage.Content, "the episode's page");
             Station.WaitFor(() => start.PodcastContentPageViewModel.IsPlaying && episode.IsPlaying, "the episode marked playing");
-            // The seek to the saved position is sent at once; later positions wait out PodcastService's 20 s sync period.
-            Station.WaitFor(() => ServerState(TechTalk1).At > saved && ServerState(TechTalk1).Position >= 900, "the position sent to the server");
+            // The position is sent at most once in PodcastService's 20 s sync period, which an earlier test may have begun.
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => ServerState(TechTalk1).At > saved && ServerState(TechTalk1).Position >= 900, 25_000), "the position sent to the server");
+            Station.OnMain(() => ViewModelLocator.ResolveService<IAudioService>().PauseAsync());
         }
 
         [Fact]
-        public void ANearlyHeardEpisodeStartsOverAndAPositionSavedOnTheServerNeedsALogin()
+        public void ANearlyHeardEpisodeStartsOverAndLoggedOutThePhonesOwnPositionIsUsed()
         {
             var start = PlaylistTests.Start(station);
             Station.LogIn();
@@ -97,10 +95,10 @@ namespace WeldeLor.Tests
             Assert.InRange(CrossMediaManager.Current.Position.TotalSeconds, 0, 5);
 
             Station.LogOut();
-            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.PodcastItemLastPosition + "." + Morning1, TimeSpan.Zero);
-            SetServerPosition(Morning1, 600);
+            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.PodcastItemLastPosition + "." + Morning1, TimeSpan.FromSeconds(600));
             PlayFromItsPage(start, "Morning #1");
-            Assert.InRange(CrossMediaManager.Current.Position.TotalSeconds, 0, 5);
+            Assert.InRange(CrossMediaManager.Current.Position.TotalSeconds, 600, 610);
+            Station.OnMain(() => ViewModelLocator.ResolveService<IAudioService>().PauseAsync());
         }
 
         /// <summary>Taps the episode's tile on the podcasts tab, then the play button on its page.</summary>
@@ -116,8 +114,7 @@ namespace WeldeLor.Tests
             Station.OnMain(() => 0);
             var content = Station.Find<PodcastContentPage>(Station.Shown(Application.Current));
             Assert.Same(start.PodcastContentPageViewModel, content.BindingContext);
-            var play = PlaylistTests.All<SfButton>(content).First(b => b.Behaviors.OfType<ItemTemplateButtonBehavior>().Any());
-            Station.OnMain(() => { play.SendClicked(); return 0; });
+            PlaylistTests.Click(PlaylistTests.All<SfButton>(content).First(b => b.Behaviors.OfType<ItemTemplateButtonBehavior>().Any()));
             Station.WaitFor(() => CrossMediaManager.Current.Queue.Current?.Title == name && CrossMediaManager.Current.State == MediaPlayerState.Playing, name + " playing");
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using MediaManager;
 using Microsoft.Extensions.DependencyInjection;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.Buttons;
@@ -7,7 +8,10 @@ using WeldeLor.Enumerators.General;
 using WeldeLor.Host;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Favorites;
+using WeldeLor.ViewModels.Radios;
+using WeldeLor.Views.Radios;
 using WeldeLor.Views.Poll;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xunit;
 using Store = ApiServer.Store;
@@ -91,12 +95,24 @@ namespace WeldeLor.Tests
                     Assert.Equal(2, Store.Votes.Count);
                 }
 
-                // An answer linked to a post opens the post on the poll tab.
-                var demo = poll.ActiveAnswers.Single(a => a.Name == "Demo");
-                Station.OnMain(() => { Walk(page).OfType<SfButton>().Single(b => b.CommandParameter == demo).SendClicked(); return 0; });
-                Station.WaitFor(() => start.PollContentPageViewModel?.Name == "A new album is out" && start.SelectedPollSubPage == EPollSubPage.Content, "the answer's post");
+                // An answer linked to a post opens the post on the poll tab; its video takes the audio over.
+                Station.OpenTab(start, ENavigationPage.Channels);
                 Station.OnMain(() => 0);
-                Station.WaitFor(() => Program.Describe(Station.Find<PollContentPage>(Station.Shown(Application.Current))).Contains("A new album is out"), "the post shown");
+                var radios = (RadiosPageViewModel)Station.Find<RadiosPage>(Station.Shown(Application.Current)).BindingContext;
+                Station.WaitFor(() => radios.RadioItems?.Count > 0, "the channels");
+                if (!CrossMediaManager.Current.IsPlaying()) Station.Execute(radios.TogglePlayCommand, radios.RadioItems[0]);
+                Station.WaitFor(() => CrossMediaManager.Current.IsPlaying(), "a channel playing");
+                Station.OpenTab(start, ENavigationPage.Poll);
+                var linked = poll.ActiveAnswers.Single(a => a.Name == "Localhost");
+                Station.OnMain(() => { Walk(page).OfType<SfButton>().Single(b => b.CommandParameter == linked).SendClicked(); return 0; });
+                Station.WaitFor(() => start.PollContentPageViewModel?.Name == "Tour dates announced" && start.SelectedPollSubPage == EPollSubPage.Content, "the answer's post");
+                Station.OnMain(() => 0);
+                var content = Station.Find<PollContentPage>(Station.Shown(Application.Current));
+                Station.WaitFor(() => Program.Describe(content).Contains("Test Band will play ten cities"), "the post shown");
+                var video = Station.OnMain(() => content.FindByName<MediaElement>("VideoMediaElement"));
+                Station.WaitFor(() => video.Source == "https://video.example.com/tour.mp4", "the post's video");
+                Station.OnMain(() => { video.Play(); return 0; });
+                Station.WaitFor(() => !CrossMediaManager.Current.IsPlaying(), "the channel stopped for the video");
                 Station.Execute(start.BackButtonCommand);
                 Assert.Equal(EPollSubPage.Main, start.SelectedPollSubPage);
                 Assert.Null(start.PollContentPageViewModel);

@@ -32,7 +32,8 @@ namespace WeldeLor.Tests
             ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.SelectedStreamQualityKey, quality);
             var page = Station.Shown(Application.Current);
             var radios = (RadiosPageViewModel)Station.Find<RadiosPage>(page).BindingContext;
-            Station.WaitFor(() => radios.RadioItems?.Count > 0 && radios.SelectedRadio != null && ConstantsSystem.isChannelStartedAutomatically, "the channels");
+            Station.WaitFor(() => radios.RadioItems?.Count > 0 && radios.SelectedRadio != null, "the channels");
+            Station.WaitFor(() => ConstantsSystem.isChannelStartedAutomatically, "the first channel's start");
             Station.OnMain(() => ViewModelLocator.ResolveService<IAudioService>().StopAsync()).Wait();
             Station.WaitFor(() => radios.RadioIdUnderPlaying == System.Guid.Empty, "nothing playing");
             return (page, radios);

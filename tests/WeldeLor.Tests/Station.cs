@@ -45,7 +45,16 @@ namespace WeldeLor.Tests
         }
 
         /// <summary>Creates App as the phone does and returns it once started.</summary>
-        public App Start() => Program.Start(Url);
+        public App Start()
+        {
+            // A phone runs one App at a time: the pages of the one before let go of the view models
+            // that the next shares with them (AppContainer's singletons live for the test run).
+            if (current?.MainPage is NavigationPage before)
+                OnMain(() => { foreach (var page in before.Navigation.NavigationStack) page.BindingContext = null; return 0; });
+            return current = Program.Start(Url);
+        }
+
+        static App current;
 
         /// <summary>A later start, logged out: StartPage on the channels tab; returns its view model.</summary>
         public StartPageViewModel StartOnStartPage()

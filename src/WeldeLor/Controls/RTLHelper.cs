@@ -22,9 +22,5 @@ namespace WeldeLor.Controls
                             : margin;
                     }
                 });
-
-        public static Thickness GetMargin(BindableObject view) => (Thickness)view.GetValue(MarginProperty);
-
-        public static void SetMargin(BindableObject view, Thickness value) => view.SetValue(MarginProperty, value);
     }
 }

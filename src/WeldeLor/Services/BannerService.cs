@@ -57,8 +57,7 @@ namespace WeldeLor.Services
             bannerRESTService.GetBannersAsync(new BannersRequest()).ContinueWith(p =>
             {
                 var notifyPositions = new HashSet<BannerPosition>();
-                // A failed request (no network) is handled as a null response, so the timer restarts.
-                if (!p.IsFaulted && p.Result != null)
+                if (p.Result != null)
                 {
                     // Remove unused banner
                     var allBannerPosition = p.Result.Select(r => r.Position);

@@ -187,6 +187,9 @@ namespace WeldeLor.Views
                 tab.SetBinding(CustomTabItem.LabelProperty, new Binding(label, source: Common.Constants.Language.Current));
                 TabHost.Tabs.Add(tab);
             }
+            // The poll tab takes its name and availability from the server's poll menu.
+            TabHost.Tabs[6].SetBinding(CustomTabItem.LabelProperty, "PollNavigationMenu.Name");
+            TabHost.Tabs[6].SetBinding(IsVisibleProperty, "PollNavigationMenu.IsAvailable");
             TabHost.SetBinding(TabHostView.SelectedIndexProperty, nameof(StartPageViewModel.SelectedNavigationPage), BindingMode.OneWay);
             TabHost.SelectedTabIndexChanged += (sender, e) =>
             {

@@ -431,10 +431,8 @@ namespace WeldeLor.ViewModels.Clubcard
 
         private void ClubcardLoaderViewModel_OnPartnerFilterChanged(string selectedPartnerCity, string selectedPartnerCategory)
         {
-            // The request is not awaited; the continuation runs on a thread-pool thread, so the
-            // list is replaced in one step on the main thread: overlapping filter requests (both
-            // combo boxes write back when a new Result replaces the old) then cannot interleave
-            // their removals and additions and show partners twice.
+            // The request is not awaited; the continuation runs on a thread-pool thread, which is
+            // why each change is dispatched to the main thread.
             this.clubcardRESTService.GetPartnersAsync(new ClubcardPartnerRequest(
                 selectedPartnerCity,
                 selectedPartnerCategory,
@@ -446,7 +444,6 @@ namespace WeldeLor.ViewModels.Clubcard
                     await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({t.Exception.HResult})");
                 }
 
-                Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => {
                 if (this.Loader.Result != null)
                 {
                     // Iterates over a copy so removals do not change the collection being
@@ -488,7 +485,6 @@ namespace WeldeLor.ViewModels.Clubcard
                         }
                     }
                 }
-                });
             });
         }
 

@@ -55,7 +55,7 @@ namespace WeldeLor.Views.Poll
             // every other property too.
             if (e.PropertyName == "CurrentState")
             {
-                if (BindingContext is ViewModels.General.PostContentViewModel viewModel)
+                if (BindingContext is PollContentViewModel viewModel)
                 {
                     await viewModel.HandleAudioFocusAsync(VideoMediaElement.CurrentState);
                 }

@@ -28,23 +28,13 @@ namespace WeldeLor.Controls
 
         public static bool GetHasTooltip(BindableObject view) => (bool)view.GetValue(HasTooltipProperty);
 
-        public static void SetHasTooltip(BindableObject view, bool value) => view.SetValue(HasTooltipProperty, value);
-
         public static string GetText(BindableObject view) => (string)view.GetValue(TextProperty);
-
-        public static void SetText(BindableObject view, string value) => view.SetValue(TextProperty, value);
 
         public static Color GetTextColor(BindableObject view) => (Color)view.GetValue(TextColorProperty);
 
-        public static void SetTextColor(BindableObject view, Color value) => view.SetValue(TextColorProperty, value);
-
         public static Color GetBackgroundColor(BindableObject view) => (Color)view.GetValue(BackgroundColorProperty);
 
-        public static void SetBackgroundColor(BindableObject view, Color value) => view.SetValue(BackgroundColorProperty, value);
-
         public static string GetPosition(BindableObject view) => (string)view.GetValue(PositionProperty);
-
-        public static void SetPosition(BindableObject view, string value) => view.SetValue(PositionProperty, value);
 
         private static void OnHasTooltipChanged(BindableObject bindable, object oldValue, object newValue)
         {
