@@ -29,13 +29,14 @@ namespace WeldeLor.Tests
         internal static (Page Page, RadiosPageViewModel Radios) OpenChannels(Station station, EStreamQuality quality)
         {
             Station.OpenTab(station.StartOnStartPage(), ENavigationPage.Channels);
-            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.SelectedStreamQualityKey, quality);
             var page = Station.Shown(Application.Current);
             var radios = (RadiosPageViewModel)Station.Find<RadiosPage>(page).BindingContext;
             Station.WaitFor(() => radios.RadioItems?.Count > 0 && radios.SelectedRadio != null, "the channels");
             Station.WaitFor(() => ConstantsSystem.isChannelStartedAutomatically, "the first channel's start");
-            Station.OnMain(() => ViewModelLocator.ResolveService<IAudioService>().StopAsync()).Wait();
-            Station.WaitFor(() => radios.RadioIdUnderPlaying == System.Guid.Empty, "nothing playing");
+            var audio = ViewModelLocator.ResolveService<IAudioService>();
+            Station.OnMain(() => audio.StopAsync()).Wait();
+            Station.WaitFor(() => radios.RadioIdUnderPlaying == System.Guid.Empty && audio.MediaPlayerState == MediaPlayerState.Stopped, "nothing playing");
+            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.SelectedStreamQualityKey, quality);
             return (page, radios);
         }
 
