@@ -62,6 +62,7 @@ namespace WeldeLor.Tests
                 Station.OnMain(() => { Station.Find<SfListView>(page).TapItem(favorites.Loader.Result.FavoriteRadios[0]); return 0; });
                 Station.WaitFor(() => start.SelectedNavigationPage == ENavigationPage.Channels && radios.SelectedRadio?.Name == "Radio Two", "the tapped channel selected");
                 Station.Execute(start.FavoritesButtonCommand);
+                Station.WaitFor(() => !channel.Favorite.IsFavoriteChangeInProgress && favorites.Loader.Result?.FavoriteRadios?.Count == 1, "the favourites again");
                 Station.Execute(favorites.RadioItemFavoriteCommand, favorites.Loader.Result.FavoriteRadios[0]);
                 Station.WaitFor(() => favorites.Loader.Result?.FavoriteRadios?.Count != 1, "the channel removed");
                 Station.WaitFor(() => { lock (store.Gate) return !Demo.Favorites.Any(f => f.Type == 0); }, "the channel removed on the server");
