@@ -82,24 +82,5 @@ namespace WeldeLor.Views.Podcasts
                     return 0d;
             }
         }
-
-        /// <summary>
-        /// Page resources take precedence over application resources. Returns null when the key is
-        /// missing or is not a Style, which leaves the label unstyled.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var local))
-            {
-                return local as Style;
-            }
-
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out var global))
-            {
-                return global as Style;
-            }
-
-            return null;
-        }
     }
 }

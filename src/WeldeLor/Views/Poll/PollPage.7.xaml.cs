@@ -2,7 +2,6 @@ using Common.ViewModels.Poll;
 using WeldeLor.Behaviors;
 using WeldeLor.Controls;
 using WeldeLor.ViewModels.Favorites;
-using WeldeLor.ViewModels.SongCatalog;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 using Syncfusion.XForms.Border;
@@ -18,15 +17,8 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Poll 
 {
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel> 
     {
-        public PollPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Page-level resources take priority over application-wide ones. If neither has the key,
         /// the application dictionary indexer throws rather than returning null.

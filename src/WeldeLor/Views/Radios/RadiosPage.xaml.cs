@@ -293,27 +293,5 @@ namespace WeldeLor.Views.Radios
                 DependencyService.Get<IDependencyServiceListView>().SetNestedScrollingEnabled((Syncfusion.ListView.XForms.SfListView)sender);
             }
         }
-
-        // Moved from RadiosPage.9.xaml.cs, which stays out of the build (a repeat of the constructor).
-        /// <summary>
-        /// A new DataTemplate is built on every read of this property, so callers get distinct
-        /// template instances.
-        /// </summary>
-        private DataTemplate RadioItemTemplate => new DataTemplate(() =>
-        {
-            var nameLabel = new Label();
-            // Binding paths are relative to each item's BindingContext, expected to be a
-            // PlaylistItemViewModel.
-            nameLabel.SetBinding(Label.TextProperty, nameof(Common.ViewModels.Playlist.PlaylistItemViewModel.Name));
-
-            // The smaller font sets the stream address below the station name.
-            var mediaLabel = new Label { FontSize = 12 };
-            mediaLabel.SetBinding(Label.TextProperty, nameof(Common.ViewModels.Playlist.PlaylistItemViewModel.Media));
-
-            return new StackLayout
-            {
-                Children = { nameLabel, mediaLabel }
-            };
-        });
     }
 }
