@@ -76,7 +76,8 @@ namespace WeldeLor.Tests
                 && ItemView(category, "Tour dates announced") != null, "the category's posts shown");
 
             Tap(ItemView(category, "Tour dates announced"));
-            Station.WaitFor(() => start.NewsContentPageViewModel?.Name == "Tour dates announced" && start.NewsContentPageViewModel.RelatedStories != null, "the post");
+            Station.WaitFor(() => start.NewsContentPageViewModel?.Name == "Tour dates announced" && start.NewsContentPageViewModel.RelatedStories != null
+                && start.NewsContentPageViewModel.Slug != null, "the post");
             var post = start.NewsContentPageViewModel;
             Assert.Equal(ENewsSubPage.Content, start.SelectedNewsSubPage);
             Assert.Equal("Bela Editor", post.Author);
