@@ -68,6 +68,8 @@ namespace WeldeLor
             if (!isFirstStartup && !isUserLoggedIn)
             {
                 MainPage = new NavigationPage(new OnBoardingPage());
+                // The walkthrough stands over the onboarding page: Next on its last slide pops it.
+                MainPage.Navigation.PushAsync(new OnBoardingAnimationPage(), false);
             }
             else
             {

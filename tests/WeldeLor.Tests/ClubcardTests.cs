@@ -84,7 +84,12 @@ namespace WeldeLor.Tests
                 foreach (var (name, code) in new[] { ("Book voucher", "BOOK10"), ("Free gym week", user.CardCode), ("Free coffee", null) })
                 {
                     var discount = card.SpecialDiscounts.Single(d => d.Name == name);
-                    Station.Execute(vm.SpecialDiscountSelectedCommand, discount);
+                    // A tap on the discount's row in the list, through the list's tap behaviour; the featured
+                    // one stands in the rotator above it.
+                    if (card.GeneralSpecialDiscounts.Contains(discount))
+                        Station.OnMain(() => { page.FindByName<SfListView>("specialDiscounts").TapItem(discount); return 0; });
+                    else
+                        Station.Execute(vm.SpecialDiscountSelectedCommand, discount);
                     Station.WaitFor(() => sheet.IsOpen && accept.Text == Language.Current.ClubcardAcceptCoupon, "the discount's sheet");
                     Station.OnMain(() => { accept.SendClicked(); return 0; });
                     Station.WaitFor(() => discount.Status == SpecialDiscountStatus.AlreadyInUse, "the accepted " + name);

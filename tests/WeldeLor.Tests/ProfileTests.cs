@@ -55,7 +55,8 @@ namespace WeldeLor.Tests
             Station.WaitFor(() => profile.IsLoaded, "the user's data");
             Assert.Equal(("Jakab", "Bodnar", "Fo utca 1"), (profile.FirstName.Value, profile.LastName.Value, profile.Address.Value));
             var page = Station.Find<ProfilePage>(Station.Shown(Application.Current));
-            AccountTests.Type(page, null, "Jakob", null, null, null, "Kossuth ter 2");
+            Assert.Null(Station.Find<WeldeLor.Views.General.EmailEntry>(page));
+            AccountTests.Type(page, "Jakob", null, null, null, "Kossuth ter 2");
             Station.Execute(profile.SaveCommand);
             Station.WaitFor(() => profile.ErrorMessage == Common.Constants.Language.Current.MessageValidationInfoSuccessfullyChanged, "the save");
             var store = station.Server.Services.GetService(typeof(ApiServer.Store)) as ApiServer.Store;
@@ -80,7 +81,7 @@ namespace WeldeLor.Tests
             var page = Station.Find<ProfilePage>(Station.Shown(Application.Current));
             foreach (var (first, second, field, message) in new[] { ("Secret456", "Secret457", 2, language.MessageValidationErrorPasswordNotMatch), ("weak", "weak", 1, language.MessageValidationErrorPassword) })
             {
-                AccountTests.Type(page, null, null, null, null, null, null, first, second);
+                AccountTests.Type(page, null, null, null, null, null, first, second);
                 Station.Execute(profile.SaveCommand);
                 Assert.Equal(message, (field == 1 ? profile.Password.Item1 : profile.Password.Item2).Errors.First());
             }

@@ -40,7 +40,9 @@ namespace WeldeLor.Tests
             Assert.Equal(new[] { EStreamQuality.Mobile, EStreamQuality.SD, EStreamQuality.Normal, EStreamQuality.HD }, settings.StreamQualityOptions.Select(o => o.Key));
 
             var combo = Station.Find<SfComboBox>(page);
-            Station.OnMain(() => combo.SelectedItem = settings.StreamQualityOptions.Single(o => o.Key == EStreamQuality.HD));
+            // From another choice (the settings page lives on between the tests' starts).
+            Station.OnMain(() => combo.SelectedItem = settings.StreamQualityOptions.Single(o => o.Key == EStreamQuality.Normal));
+            Assert.Equal(1, HdWarnings(() => Station.OnMain(() => combo.SelectedItem = settings.StreamQualityOptions.Single(o => o.Key == EStreamQuality.HD))));
             Assert.Equal(EStreamQuality.HD, settings.SelectedStreamQuality.Key);
             Assert.True(ViewModelLocator.ResolveService<ISettingsService>().TryGetSettings(SettingsKey.SelectedStreamQualityKey, out EStreamQuality saved));
             Assert.Equal(EStreamQuality.HD, saved);
@@ -51,6 +53,29 @@ namespace WeldeLor.Tests
             Station.OpenTab(start, ENavigationPage.Channels);
             Station.Execute(radios.TogglePlayCommand, radios.RadioItems.Single(r => r.Name == "Radio One"));
             RadioTests.WaitForStream("https://stream.example.com/one/hd.aac");
+        }
+
+        /// <summary>How many times the shown page warns of HD's traffic while the action runs (the start pages
+        /// of the tests' earlier starts are still alive and show the same alerts).</summary>
+        static int HdWarnings(System.Action action)
+        {
+            var count = 0;
+            var subscriber = new object();
+            var shown = Station.Shown(Application.Current);
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, Page.AlertSignalName,
+                (page, alert) => { if (page == shown && alert.Message == Language.Current.MessageWarningHighNetworkTraffic) count++; });
+            try { action(); Station.OnMain(() => 0); }
+            finally { MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, Page.AlertSignalName); }
+            return count;
+        }
+
+        [Fact]
+        public void OpeningSettingsWithHdSavedShowsNoWarning()
+        {
+            var start = station.StartOnStartPage();
+            ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.SelectedStreamQualityKey, EStreamQuality.HD);
+            Station.OnMain(() => start.SettingsPageViewModel = null);
+            Assert.Equal(0, HdWarnings(() => Assert.Equal(EStreamQuality.HD, OpenSettings(start).ViewModel.SelectedStreamQuality.Key)));
         }
 
         [Fact]

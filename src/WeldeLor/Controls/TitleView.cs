@@ -26,6 +26,9 @@ namespace WeldeLor.Controls
                 var trailing = new ContentView();
                 trailing.SetBinding(ContentView.ContentProperty,
                     new Binding(nameof(TrailingView), source: RelativeBindingSource.TemplatedParent));
+                // The template's views inherit no binding context, so the bar's buttons take the header's.
+                trailing.SetBinding(BindingContextProperty,
+                    new Binding(nameof(BindingContext), source: RelativeBindingSource.TemplatedParent));
 
                 var grid = new Grid
                 {

@@ -57,11 +57,11 @@ namespace WeldeLor.ViewModels.Settings
             }
             set
             {
-                // The warning shows only when switching to HD from an existing choice, so
-                // restoring a saved HD setting during initialization, when the field is still
-                // null, stays silent. The alert is not awaited; the setter continues and saves at
-                // once.
-                if (value?.Key == EStreamQuality.HD && selectedStreamQuality is not null)
+                // The warning shows only when switching to HD from another choice, so restoring a
+                // saved HD setting during initialization, when the field is still null, stays
+                // silent, and so does the same HD that the combo box's two-way binding writes back.
+                // The alert is not awaited; the setter continues and saves at once.
+                if (value?.Key == EStreamQuality.HD && selectedStreamQuality is not null && selectedStreamQuality != value)
                 {
                     DisplayAlertHelper.ShowDisplayAlert(Language.Current.DialogAlert, Language.Current.MessageWarningHighNetworkTraffic, Language.Current.DialogOK).ConfigureAwait(false);
                 }

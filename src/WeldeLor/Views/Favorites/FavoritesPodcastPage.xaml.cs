@@ -35,8 +35,7 @@ namespace WeldeLor.Views.Favorites
             favoritePodcastAlbums.LoadMoreTemplate = CreateAlbumsLoadMoreTemplate();
         }
 
-        // Moved from FavoritesPodcastPage.11.xaml.cs, which stays out of the build (a repeat of the
-        // constructor). The favourite command's path is a parameter, so the episode tile of
+        // The favourite command's path is a parameter, so the episode tile of
         // FavoritesPodcastPage.2.xaml (PodcastItemFavoriteCommand) is built by it as well.
         private View CreatePodcastItemView (string favoriteCommandPath)
         {
@@ -120,8 +119,7 @@ namespace WeldeLor.Views.Favorites
             return Application.Current.Resources[key];
         }
 
-        // Moved from FavoritesPodcastPage.12.xaml.cs, which stays out of the build (a repeat of
-        // CreateLoadMoreTemplate, FavoritesPodcastPage.7); renamed for the albums list.
+        // The albums list's own copy of CreateLoadMoreTemplate (FavoritesPodcastPage.7).
         /// <summary>
         /// Builds the template for the list's load-more footer: a spinner that runs and shows only
         /// while the list reports IsBusy.
