@@ -12,6 +12,8 @@ using WeldeLor.Interfaces.Services;
 using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Radios;
 using WeldeLor.Views.Radios;
+using Syncfusion.XForms.Buttons;
+using WeldeLor.Views.General;
 using Xamarin.Forms;
 using Xunit;
 
@@ -84,6 +86,15 @@ namespace WeldeLor.Tests
             Station.Execute(radios.TogglePlayCommand, two);
             Station.WaitFor(() => CrossMediaManager.Current.State == MediaPlayerState.Paused && !player.IsPlaying, "the pause");
             Station.Execute(radios.TogglePlayCommand, two);
+            WaitForStream("https://stream.example.com/two/mobile.aac");
+
+            // The player bar's play button does the same for the live channel; its seek bar stays off.
+            var bar = Station.Find<PlayerView>(page);
+            var barPlay = Station.Find<SfButton>(bar, b => b.Command == player.TogglePlayCommand);
+            Assert.False(Station.OnMain(() => Station.Find<Slider>(bar).IsEnabled));
+            PlaylistTests.Click(barPlay);
+            Station.WaitFor(() => CrossMediaManager.Current.State == MediaPlayerState.Paused && !player.IsPlaying, "the pause from the player bar");
+            PlaylistTests.Click(barPlay);
             WaitForStream("https://stream.example.com/two/mobile.aac");
         }
 

@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Syncfusion.XForms.Buttons;
+using Sharpnado.Tabs;
 using Syncfusion.SfRotator.XForms;
 using WeldeLor.Views;
+using WeldeLor.Controls;
+using WeldeLor.Enumerators.General;
 using WeldeLor.ViewModels.Radios;
 using WeldeLor.Views.OnBoarding;
 using WeldeLor.Views.Radios;
@@ -60,6 +63,49 @@ namespace WeldeLor.Tests
                 }
             }
             Assert.Equal(new[] { "OnBoardingAnimationPage", "StartPage", "StartPage", "AuthenticationPage" }, shown);
+        }
+
+        /// <summary>A tap on the tab bar's tab.</summary>
+        static void TapTab(TabHostView bar, ENavigationPage tab) =>
+            Station.OnMain(() => { bar.Tabs[(int)tab].GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(bar.Tabs[(int)tab]); return 0; });
+
+        [Fact]
+        public void TheTabBarShowsTheOpenPageAfterTapsAndHeaderButtons()
+        {
+            var start = station.StartOnStartPage();
+            var page = Station.Shown(Application.Current);
+            var bar = Station.Find<TabHostView>(page);
+            TapTab(bar, ENavigationPage.News);
+            Assert.Equal(ENavigationPage.News, start.SelectedNavigationPage);
+            // The header's gear opens the settings; the bar follows, and its old tab opens the news again.
+            PlaylistTests.Click(Station.Find<SfButton>(page, b => b.Command == start.SettingsButtonCommand));
+            Station.WaitFor(() => start.SelectedNavigationPage == ENavigationPage.Settings && bar.SelectedIndex == (int)ENavigationPage.Settings, "the settings in the bar");
+            TapTab(bar, ENavigationPage.News);
+            Assert.Equal(ENavigationPage.News, start.SelectedNavigationPage);
+            PlaylistTests.Click(Station.Find<SfButton>(page, b => b.Command == start.FavoritesButtonCommand));
+            Station.WaitFor(() => bar.SelectedIndex == (int)ENavigationPage.Favorites, "the favourites in the bar");
+            TapTab(bar, ENavigationPage.Channels);
+            Assert.Equal(ENavigationPage.Channels, start.SelectedNavigationPage);
+        }
+
+        [Fact]
+        public void TheFirstChannelIsChosenWhicheverOfPageAndDataComesFirst()
+        {
+            station.StartOnStartPage();
+            foreach (var pageFirst in new[] { true, false })
+            {
+                var vm = Station.OnMain(() => new RadiosPageViewModel());
+                RadiosPage page = pageFirst ? Station.OnMain(() => new RadiosPage { BindingContext = vm }) : null;
+                Station.WaitFor(() => vm.RadioItems?.Count > 0, "the channels");
+                if (!pageFirst)
+                {
+                    Station.OnMain(() => 0);
+                    page = Station.OnMain(() => new RadiosPage { BindingContext = vm });
+                }
+                var first = vm.RadioItems[0];
+                Station.WaitFor(() => vm.SelectedRadio == first && Station.Find<SynchronizedCoverFlowView>(page).SelectedItem == first, "the first channel chosen");
+                Station.WaitFor(() => Station.Find<NowPlaylingView>(page)?.BindingContext == first, "its now-playing card");
+            }
         }
     }
 }

@@ -86,12 +86,12 @@ namespace WeldeLor.Tests
         /// <summary>The page that the app shows now.</summary>
         public static Page Shown(Application app) => OnMain(() => Program.ShownPage(app));
 
-        /// <summary>The first element of type T under the root, or null.</summary>
-        public static T Find<T>(Element root) where T : Element => OnMain(() =>
+        /// <summary>The first element of type T under the root (that fits the condition, where one is given), or null.</summary>
+        public static T Find<T>(Element root, Func<T, bool> where = null) where T : Element => OnMain(() =>
         {
             T Walk(Element element)
             {
-                if (element is T found) return found;
+                if (element is T found && (where == null || where(found))) return found;
                 foreach (var child in ((IElementController)element).LogicalChildren)
                     if (Walk(child) is T inner) return inner;
                 return null;

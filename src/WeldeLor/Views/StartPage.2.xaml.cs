@@ -190,7 +190,8 @@ namespace WeldeLor.Views
             // The poll tab takes its name and availability from the server's poll menu.
             TabHost.Tabs[6].SetBinding(CustomTabItem.LabelProperty, "PollNavigationMenu.Name");
             TabHost.Tabs[6].SetBinding(IsVisibleProperty, "PollNavigationMenu.IsAvailable");
-            TabHost.SetBinding(TabHostView.SelectedIndexProperty, nameof(StartPageViewModel.SelectedNavigationPage), BindingMode.OneWay);
+            // Two-way: a tap sets the bar's index, which would drop a one-way binding.
+            TabHost.SetBinding(TabHostView.SelectedIndexProperty, nameof(StartPageViewModel.SelectedNavigationPage), BindingMode.TwoWay);
             TabHost.SelectedTabIndexChanged += (sender, e) =>
             {
                 if (BindingContext is StartPageViewModel viewModel && (int)viewModel.SelectedNavigationPage != e.SelectedPosition)

@@ -268,6 +268,9 @@ namespace WeldeLor.ViewModels.Radios
                         }).ContinueWith(async (result) =>
                         {
                             RadioItems = await radioRESTService.GetRadioItemsAsync(cancellationTokenSource);
+                            // The carousel's two-way binding pushes its first channel back only when
+                            // it is live; otherwise the first channel is chosen here, after it.
+                            Device.BeginInvokeOnMainThread(() => SelectedRadio ??= RadioItems?.FirstOrDefault());
                         }),
                 });
                 await Task.WhenAll(new List<Task>
