@@ -28,7 +28,7 @@ namespace WeldeLor.Tests
         public NewsTests(Station station) => this.station = station;
 
         /// <summary>A tap on an item's view: runs the first tap gesture command under it.</summary>
-        static void Tap(Element view) => Station.OnMain(() =>
+        internal static void Tap(Element view) => Station.OnMain(() =>
         {
             var tap = Walk(view).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
             tap.Command.Execute(tap.CommandParameter);

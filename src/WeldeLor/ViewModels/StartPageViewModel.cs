@@ -53,6 +53,7 @@ namespace WeldeLor.ViewModels
         private PostListByCategoryViewModel newsListByCategoryViewModel;
         private PostContentViewModel newsContentViewModel;
         private PostContentViewModel marketingContentViewModel;
+        private MarketingPageViewModel marketingPageViewModel;
         private FavoritesPageViewModel favoritesPageViewModel;
         private PlayerPageViewModel playerPageViewModel;
         private SettingsPageViewModel settingsPageViewModel;
@@ -181,6 +182,12 @@ namespace WeldeLor.ViewModels
         {
             get => marketingContentViewModel;
             set => this.RaiseAndSetIfChanged(ref marketingContentViewModel, value);
+        }
+
+        public MarketingPageViewModel MarketingPageViewModel
+        {
+            get => marketingPageViewModel;
+            set => this.RaiseAndSetIfChanged(ref marketingPageViewModel, value);
         }
 
         public FavoritesPageViewModel FavoritesPageViewModel
@@ -519,8 +526,8 @@ namespace WeldeLor.ViewModels
             else if (viewModel is PostContentViewModel postContentViewModel)
             {
                 // The same PostContentViewModel type is routed to Marketing or to News depending
-                // on IsPromotion.
-                if (postContentViewModel.IsPromotion)
+                // on IsPromotion, or on the marketing tab that it is opened from.
+                if (postContentViewModel.IsPromotion || SelectedNavigationPage == ENavigationPage.Marketing)
                 {
                     SelectedNavigationPage = navigationPage != ENavigationPage.None ? navigationPage : ENavigationPage.Marketing;
                     SelectedMarketingSubPage = (EMarketingSubPage)(subPageIndex != -1 ? subPageIndex : 2);
@@ -600,6 +607,7 @@ namespace WeldeLor.ViewModels
                     {
                         MessagingCenter.Send<object, bool>(this, "PlayerStateRequest", false);
                     }
+                    MarketingPageViewModel = MarketingPageViewModel ?? new MarketingPageViewModel();
                     // Marketing opens straight into content only when a latest promotion id
                     // exists. An existing content view model is reused as it stands.
                     if (RadiosPageViewModel?.LatestMarketingContentId != null)

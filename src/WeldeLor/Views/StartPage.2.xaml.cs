@@ -124,6 +124,7 @@ namespace WeldeLor.Views
             MarketingSwitcher = new ViewSwitcher();
             MarketingSwitcher.SetBinding(ViewSwitcher.SelectedIndexProperty, nameof(StartPageViewModel.SelectedMarketingSubPage));
             marketingPage = new LazyView<PostPage>();
+            marketingPage.SetBinding(BindingContextProperty, nameof(StartPageViewModel.MarketingPageViewModel));
             MarketingSwitcher.Children.Add(marketingPage);
             marketingListByCategoryPage = new LazyView<PostListByCategoryPage>();
             MarketingSwitcher.Children.Add(marketingListByCategoryPage);

@@ -278,6 +278,7 @@ namespace WeldeLor.ViewModels.General
         {
             // Clean before showing the Promotion Registration
             ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>()?.Clear();
+            ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>().PromotionPost = this;
 
             StartPage.StartPageNavigation?.ShowPopup(new PromotionRegistrationPopup());
 

@@ -41,6 +41,11 @@ namespace WeldeLor.ViewModels.Marketing
             set => this.RaiseAndSetIfChanged(ref isPromotionRulesAccepted, value);
         }
 
+        /// <summary>
+        /// The promotion post whose "I want to play" opened the popup; the registration is sent for it.
+        /// </summary>
+        public General.PostContentViewModel PromotionPost { get; set; }
+
         public Command PromotionRulesCommand { get; set; }
 
         public PromotionRegistrationPopupViewModel()
@@ -64,12 +69,9 @@ namespace WeldeLor.ViewModels.Marketing
         {
             if (!string.IsNullOrEmpty(FirstName) && !string.IsNullOrEmpty(LastName) && !string.IsNullOrEmpty(EmailAddress) && IsPromotionRulesAccepted)
             {
-                // The actual registration is delegated to the start page's marketing view model;
-                // if either is unavailable nothing happens.
-                var marketingContentPageViewModel = ViewModelLocator.Container.ResolveService<StartPageViewModel>()?.MarketingContentPageViewModel;
-
-                if (marketingContentPageViewModel != null)
-                    await marketingContentPageViewModel.RegisterClickAsync();
+                // The actual registration is delegated to the promotion post that opened the popup.
+                if (PromotionPost != null)
+                    await PromotionPost.RegisterClickAsync();
             }
         }
 
