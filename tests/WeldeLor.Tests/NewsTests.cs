@@ -11,6 +11,7 @@ using Syncfusion.SfRotator.XForms;
 using WeldeLor.Enumerators.General;
 using WeldeLor.Host;
 using WeldeLor.ViewModels;
+using WeldeLor.ViewModels.General;
 using WeldeLor.Views;
 using WeldeLor.Views.General;
 using Xamarin.CommunityToolkit.UI.Views;
@@ -41,6 +42,17 @@ namespace WeldeLor.Tests
         /// <summary>The element of type T under the root that shows the given view model (news and marketing share page types).</summary>
         internal static T PageOf<T>(Element root, object viewModel) where T : Element =>
             Station.OnMain(() => Walk(root).OfType<T>().FirstOrDefault(p => p.BindingContext == viewModel && viewModel != null));
+
+        /// <summary>The featured post tapped in the slider of the news or marketing home; returns the slider.</summary>
+        internal static SfRotator TapFeatured(PostPageViewModel home, string name)
+        {
+            Station.WaitFor(() => home.FeaturedStories?.Count > 0, "the featured posts");
+            SfRotator rotator = null;
+            Station.WaitFor(() => PageOf<PostPage>(Station.Shown(Application.Current), home) is PostPage page && (rotator = Station.Find<SfRotator>(page)) != null, "the featured posts shown");
+            Station.OnMain(() => rotator.SelectedIndex = home.FeaturedStories.IndexOf(home.FeaturedStories.Single(p => p.Name == name)));
+            Tap(rotator);
+            return rotator;
+        }
 
         static IEnumerable<Element> Walk(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Walk));
@@ -137,12 +149,7 @@ namespace WeldeLor.Tests
             Station.LogOut();
             var start = station.StartOnStartPage();
             Station.OpenTab(start, ENavigationPage.News);
-            var news = start.NewsPageViewModel;
-            Station.WaitFor(() => news.FeaturedStories?.Count > 0, "the featured posts");
-            SfRotator rotator = null;
-            Station.WaitFor(() => PageOf<PostPage>(Station.Shown(Application.Current), news) is PostPage home && (rotator = Station.Find<SfRotator>(home)) != null, "the featured posts shown");
-            Station.OnMain(() => rotator.SelectedIndex = news.FeaturedStories.IndexOf(news.FeaturedStories.Single(p => p.ItemId == id)));
-            Tap(rotator);
+            var rotator = TapFeatured(start.NewsPageViewModel, "City festival this weekend");
             Station.WaitFor(() => start.NewsContentPageViewModel?.Name == "City festival this weekend", "the post");
             var post = start.NewsContentPageViewModel;
             Assert.False(post.Favorite.CanMarkAsFavorite);

@@ -12,7 +12,6 @@ using WeldeLor.ViewModels.General;
 using WeldeLor.ViewModels.OnBoarding;
 using WeldeLor.ViewModels.Radios;
 using WeldeLor.Views.General;
-using Syncfusion.SfRotator.XForms;
 using WeldeLor.Views.Authentication;
 using WeldeLor.Views.Marketing;
 using Xamarin.CommunityToolkit.Extensions;
@@ -83,16 +82,6 @@ namespace WeldeLor.Tests
             Assert.Equal((Guid.Parse("60000000-0000-0000-0000-000000000001"), "Jakab Bodnar"), (ApiServer.J.G(registration, "PromotionId"), ApiServer.J.S(registration, "Name")));
         }
 
-        /// <summary>The featured post tapped in the slider of the news or marketing home.</summary>
-        static void TapFeatured(PostPageViewModel home, string name)
-        {
-            Station.WaitFor(() => home.FeaturedStories?.Count > 0, "the featured posts");
-            SfRotator rotator = null;
-            Station.WaitFor(() => NewsTests.PageOf<PostPage>(Station.Shown(Application.Current), home) is PostPage page && (rotator = Station.Find<SfRotator>(page)) != null, "the featured posts shown");
-            Station.OnMain(() => rotator.SelectedIndex = home.FeaturedStories.IndexOf(home.FeaturedStories.Single(p => p.Name == name)));
-            NewsTests.Tap(rotator);
-        }
-
         [Fact]
         public void WithNoRunningPromotionTheMarketingTabListsPostsUnderItsHeadersAndOpensThemInItsContentPage()
         {
@@ -109,7 +98,7 @@ namespace WeldeLor.Tests
                 Station.WaitFor(() => marketing?.LatestStories?.Count > 0 && marketing.FirstRowCategories?.Count > 0, "the marketing home");
                 var text = Station.OnMain(() => Program.Describe(NewsTests.PageOf<PostPage>(Station.Shown(Application.Current), marketing)));
                 Assert.All(new[] { Common.Constants.Language.Current.MarketingFeatured, Common.Constants.Language.Current.MarketingCategories, "Local", "Tour dates announced" }, t => Assert.Contains(t, text));
-                TapFeatured(marketing, "A new album is out");
+                NewsTests.TapFeatured(marketing, "A new album is out");
                 Station.WaitFor(() => start.MarketingContentPageViewModel?.Name == "A new album is out", "the post");
                 Assert.Equal((ENavigationPage.Marketing, EMarketingSubPage.Content), (start.SelectedNavigationPage, start.SelectedMarketingSubPage));
                 Station.Execute(start.BackButtonCommand);
@@ -125,7 +114,7 @@ namespace WeldeLor.Tests
             // The marketing tab has opened no content (as on a new start).
             Station.OnMain(() => start.MarketingContentPageViewModel = null);
             Station.OpenTab(start, ENavigationPage.News);
-            TapFeatured(start.NewsPageViewModel, "Win concert tickets");
+            NewsTests.TapFeatured(start.NewsPageViewModel, "Win concert tickets");
             Station.WaitFor(() => start.NewsContentPageViewModel?.Name == "Win concert tickets" && start.NewsContentPageViewModel.IsPromotion, "the promotion's post");
             var email = "jb" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
             Assert.Equal(Common.Constants.Language.Current.MarketingPromotionInfoRegistered, Register(start.NewsContentPageViewModel, "Bodnar", "Jakab", email, () => true));

@@ -276,9 +276,10 @@ namespace WeldeLor.ViewModels.General
         /// </summary>
         async Task IWannaPlayClick()
         {
-            // Clean before showing the Promotion Registration
-            ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>()?.Clear();
-            ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>().PromotionPost = this;
+            // Clean before showing the Promotion Registration, which registers for this post
+            var promotionRegistration = ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>();
+            promotionRegistration.Clear();
+            promotionRegistration.PromotionPost = this;
 
             StartPage.StartPageNavigation?.ShowPopup(new PromotionRegistrationPopup());
 
