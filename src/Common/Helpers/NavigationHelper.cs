@@ -30,6 +30,10 @@ namespace Common.Helpers
             {
                 await GoBackOrOpenStartPageAsync();
             }
+            else
+            {
+                return;
+            }
 
             viewModel.Dispose();
         }
