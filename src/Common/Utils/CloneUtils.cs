@@ -53,13 +53,6 @@ namespace Common.Utils
 
         public static void CopyProperties<T1, T2>(this T1 itemFrom, T2 itemTo) where T1 : class, new() where T2 : class
         {
-            CopyProperties(itemFrom, ref itemTo);
-        }
-
-        public static void CopyProperties<T1, T2>(this T1 itemFrom, ref T2 itemTo) where T1 : class, new() where T2 : class
-        {
-            itemTo = itemFrom.GetType().IsDeepClonable() && itemFrom.GetType() == itemTo.GetType() ? (T2)CloneMethod.Invoke(itemFrom, null) : itemTo;
-
             var typeFrom = itemFrom.GetType().GetProperties();
 
             var typeTo = itemTo.GetType().GetProperties();
@@ -75,6 +68,13 @@ namespace Common.Utils
                     toProperty.SetValue(itemTo, newFromValue);
                 }
             }
+        }
+
+        public static void CopyProperties<T1, T2>(this T1 itemFrom, ref T2 itemTo) where T1 : class, new() where T2 : class
+        {
+            itemTo = itemFrom.GetType().IsDeepClonable() && itemFrom.GetType() == itemTo.GetType() ? (T2)CloneMethod.Invoke(itemFrom, null) : itemTo;
+
+            itemFrom.CopyProperties(itemTo);
         }
 
         public static T1 CopyPropertiesIntoNewItem<T1>(this object itemFrom) where T1 : class, new()
