@@ -34,9 +34,9 @@ namespace Common.Utils
                 type = converter.UnderlyingType;
             }
 
-            if (type.IsEnum && Enum.IsDefined(typeof(T), stringValue))
+            if (type.IsEnum && Enum.IsDefined(type, stringValue))
             {
-                convertedValue = (T)Enum.Parse(typeof(T), stringValue);
+                convertedValue = (T)Enum.Parse(type, stringValue);
 
                 return true;
             }
