@@ -73,7 +73,7 @@ namespace Common.Utils
 
         public static int ComputeLevenshteinDistance(this string source, string target)
         {
-            if ((source == null || target == null) || (source.Length == 0 || target.Length == 0)) return 0;
+            if (source == null || target == null) return 0;
             if (source == target) return 0;
 
             int sourceWordCount = source.Length;
