@@ -75,13 +75,13 @@ namespace Common.ViewModels.Banner
         }
 
         /// <summary>
-        /// Assets are compared with Except, which is one-way and ignores duplicates. Extra assets
+        /// Assets are compared one-way by element equality, ignoring duplicates. Extra assets
         /// in other do not make the two unequal. Both lists must not be null.
         /// </summary>
         public bool Equals(BannerContentViewModel other)
         {
             return TargetUrl == other.TargetUrl &&
-                   !Assets.Except(other.Assets).Any();
+                   Assets.All(a => other.Assets.Contains(a));
         }
     }
 }
