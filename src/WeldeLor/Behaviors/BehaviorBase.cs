@@ -22,7 +22,7 @@ public class BehaviorBase<T> : Behavior<T> where T : BindableObject
     {
         base.OnAttachedTo(bindable);
         AssociatedObject = bindable;
-        if (bindable?.BindingContext != null)
+        if (bindable != null)
         {
             // Copies the control's context so bindings declared on the behaviour resolve against
             // the same object.
