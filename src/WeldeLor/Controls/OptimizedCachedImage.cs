@@ -43,8 +43,11 @@ namespace WeldeLor.Controls
             await UpdateImageSourceAsync(width, height, SourceToOptimize);
         }
 
+        private int _sourceVersion;
+
         private async Task UpdateImageSourceAsync(double width, double height, ImageSource value)
         {
+            _sourceVersion++;
             // Non-URI sources, and URIs without a string, are passed through unchanged.
             if (value is UriImageSource uriImageSource &&
                 uriImageSource.Uri?.OriginalString != null)
@@ -91,7 +94,13 @@ namespace WeldeLor.Controls
             // own entry.
             var optimizedImageUriFormatted = ImageService.Instance.Config.MD5Helper.MD5(optimizedImageUri);
 
+            var version = _sourceVersion;
             var imageStream = await ImageService.Instance.Config.DiskCache.TryGetStreamAsync(optimizedImageUriFormatted);
+            if (version != _sourceVersion)
+            {
+                imageStream?.Dispose();
+                return;
+            }
             if (imageStream != null)
             {
                 this.Source = ImageSource.FromStream(() => imageStream);
