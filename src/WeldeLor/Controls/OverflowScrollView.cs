@@ -23,23 +23,27 @@ namespace WeldeLor.Controls
         {
             startPageViewModel = ViewModelLocator.ResolveService<StartPageViewModel>();
             playerViewModel = ViewModelLocator.ResolveService<PlayerPageViewModel>();
+            var weakSelf = new WeakReference<OverflowScrollView>(this);
             IsPlayerViewVisibleSubscription = startPageViewModel
                 .WhenAnyValue(pp => pp.IsPlayerViewVisible)
                 .Subscribe(p =>
                 {
-                    OnPlayerViewChanged();
+                    if (weakSelf.TryGetTarget(out var self))
+                        self.OnPlayerViewChanged();
                 });
             PlayerViewHeightSubscription = playerViewModel
                 .WhenAnyValue(pp => pp.PlayerViewHeight)
                 .Subscribe(p =>
                 {
-                    OnPlayerViewChanged();
+                    if (weakSelf.TryGetTarget(out var self))
+                        self.OnPlayerViewChanged();
                 });
             PlayerViewIsPlayerExpandedSubscription = playerViewModel
                 .WhenAnyValue(pp => pp.IsPlayerExpanded)
                 .Subscribe(p =>
                 {
-                    OnPlayerViewChanged();
+                    if (weakSelf.TryGetTarget(out var self))
+                        self.OnPlayerViewChanged();
                 });
 
             OnPlayerViewChanged();
