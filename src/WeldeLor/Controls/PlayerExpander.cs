@@ -18,7 +18,7 @@ namespace WeldeLor.Controls
     {
         /// <summary>
         /// Static and shared by every instance, keyed by recognizer Id. It holds the command and
-        /// parameter removed on disable, and no entry is ever deleted.
+        /// parameter removed on disable, and an entry is deleted once it is put back.
         /// </summary>
         private static Dictionary<Guid, (ICommand command, object commandParameter)> tapGestureRecognizersCache =
             new Dictionary<Guid, (ICommand command, object commandParameter)>();
@@ -65,8 +65,9 @@ namespace WeldeLor.Controls
                     if (!isEnabled)
                     {
                         // Saved before clearing so that enabling can put them back.
-                        tapGestureRecognizersCache[tapGesture.Id] =
-                            (tapGesture.Command, tapGesture.CommandParameter);
+                        if (!tapGestureRecognizersCache.ContainsKey(tapGesture.Id))
+                            tapGestureRecognizersCache[tapGesture.Id] =
+                                (tapGesture.Command, tapGesture.CommandParameter);
                         tapGesture.Command = null;
                         tapGesture.CommandParameter = null;
                     }
@@ -78,6 +79,7 @@ namespace WeldeLor.Controls
                         {
                             tapGesture.Command = storedGestureRecognizer.command;
                             tapGesture.CommandParameter = storedGestureRecognizer.commandParameter;
+                            tapGestureRecognizersCache.Remove(tapGesture.Id);
                         }
                     }
                 });
