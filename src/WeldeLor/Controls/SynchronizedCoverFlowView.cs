@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using WeldeLor.Helpers;
 using PanCardView;
@@ -81,18 +82,31 @@ namespace WeldeLor.Controls
         public SynchronizedCoverFlowView()
         {
             SetPanGesture();
-            RadioCarouselHelper.ForceSelectItem += RadioCarouselHelper_OnForceSelectItem;
+            SubscribeWeakly(this);
         }
 
         public SynchronizedCoverFlowView(IProcessor processor) : base(processor)
         {
             SetPanGesture();
-            RadioCarouselHelper.ForceSelectItem += RadioCarouselHelper_OnForceSelectItem;
+            SubscribeWeakly(this);
+        }
+
+        private Action<object> forceSelectItemHandler;
+
+        private static void SubscribeWeakly(SynchronizedCoverFlowView view)
+        {
+            var weakView = new WeakReference<SynchronizedCoverFlowView>(view);
+            view.forceSelectItemHandler = selectedItem =>
+            {
+                if (weakView.TryGetTarget(out var target))
+                    target.RadioCarouselHelper_OnForceSelectItem(selectedItem);
+            };
+            RadioCarouselHelper.ForceSelectItem += view.forceSelectItemHandler;
         }
 
         ~SynchronizedCoverFlowView()
         {
-            RadioCarouselHelper.ForceSelectItem -= RadioCarouselHelper_OnForceSelectItem;
+            RadioCarouselHelper.ForceSelectItem -= forceSelectItemHandler;
         }
 
         public PanUpdatedEventArgs ChangedPanUpdated
