@@ -337,8 +337,8 @@ namespace WeldeLor.Services
                     MessagingCenter.Send<object, bool>(this, "PlayerStateRequest", false);
 
                     // SpinUntil returns true as soon as the player reports any state other than
-                    // Playing, and false after 2.5 seconds. The saved position is applied only in
-                    // the true case.
+                    // Playing, and false after 2.5 seconds. A saved position is applied in both
+                    // cases.
                     bool buffering = await Task.Run(() =>
                     {
                         return SpinWait.SpinUntil(() =>
@@ -347,7 +347,7 @@ namespace WeldeLor.Services
                         }, TimeSpan.FromSeconds(2.5));
                     });
 
-                    if (buffering)
+                    if (buffering || startAt > TimeSpan.Zero)
                     {
                         await CrossMediaManager.Current.MediaPlayer.SeekTo(startAt);
                     }
