@@ -56,6 +56,14 @@ namespace WeldeLor.Services
 
             bannerRESTService.GetBannersAsync(new BannersRequest()).ContinueWith(p =>
             {
+                if (p.Status != TaskStatus.RanToCompletion)
+                {
+                    // Observe the failure and keep checking on the regular period.
+                    _ = p.Exception;
+                    bannerTimer.Change(checkPeriod, checkPeriod);
+                    return;
+                }
+
                 var notifyPositions = new HashSet<BannerPosition>();
                 if (p.Result != null)
                 {
