@@ -36,6 +36,7 @@ namespace WeldeLor.Services
 
         private void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
+            var previousAccess = NetworkAccess;
             NetworkAccess = e.NetworkAccess;
             // Full Internet access shows nothing; every weaker state shows a warning.
             switch (e.NetworkAccess)
@@ -53,6 +54,12 @@ namespace WeldeLor.Services
                     else
                     {
                         DependencyService.Get<IMessageHelper>().ShowLongAlert(Language.Current.MessageWarningNoInternetConnection);
+                    }
+                    break;
+                case NetworkAccess.Internet:
+                    if (previousAccess != NetworkAccess.Internet)
+                    {
+                        Reconnected?.Invoke();
                     }
                     break;
             }
