@@ -24,7 +24,7 @@ namespace WeldeLor.Tests
         [Fact]
         public void ListeningTimeIsSentWhilePlayingAndLoggedInAndTheServerSumsIt()
         {
-            var (_, radios) = RadioTests.OpenChannels(station, EStreamQuality.HD);
+            var (page, radios) = RadioTests.OpenChannels(station, EStreamQuality.HD);
             Station.LogIn();
             var store = station.Server.Services.GetService<ApiServer.Store>();
             var user = store.UserByEmail("demo@example.com");
@@ -62,9 +62,17 @@ namespace WeldeLor.Tests
                 Tick();
                 Thread.Sleep(500);
                 Assert.Equal(total + 120, Seconds());
+
+                // A podcast played after a channel is not counted as the channel.
+                Station.LogIn();
+                PodcastTests.PlayFromItsPage((StartPageViewModel)page.BindingContext, "Morning #1");
+                Tick();
+                Thread.Sleep(500);
+                Assert.Equal(total + 120, Seconds());
             }
             finally
             {
+                Station.LogOut();
                 timer.Change(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60));
             }
         }

@@ -102,7 +102,7 @@ namespace WeldeLor.Tests
         }
 
         /// <summary>Taps the episode's tile on the podcasts tab, then the play button on its page.</summary>
-        static void PlayFromItsPage(StartPageViewModel start, string name)
+        internal static void PlayFromItsPage(StartPageViewModel start, string name)
         {
             PlaylistTests.OpenTabRoot(start, ENavigationPage.Podcasts);
             var page = Station.Find<PodcastsPage>(Station.Shown(Application.Current));

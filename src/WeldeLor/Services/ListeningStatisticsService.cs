@@ -47,7 +47,7 @@ namespace WeldeLor.Services
         {
             get;
             set;
-        } = new UpdateListeningStatisticRequest();
+        }
 
         #endregion
 
@@ -94,10 +94,11 @@ namespace WeldeLor.Services
                 return Task.CompletedTask;
             }
 
-            // Only live media updates the statistic. Non-live media leaves the last live values in
-            // place, and they keep being sent while IsPlaying is true.
+            // Only live media sets the statistic. Non-live media clears it, so nothing is sent
+            // while it plays.
             if (media.IsLive)
             {
+                this.Statistic = new UpdateListeningStatisticRequest();
                 this.Statistic.Source = ListeningStatisticsSourceType.App;
 
                 switch (media.Type)
@@ -114,6 +115,10 @@ namespace WeldeLor.Services
                 }
 
                 this.Statistic.ContentId = media.Id;
+            }
+            else
+            {
+                this.Statistic = null;
             }
             
             return Task.CompletedTask;
@@ -146,7 +151,8 @@ namespace WeldeLor.Services
 
         private void tmrUpdateStatistics_Tick(object state)
         {
-            if (this.IsPlaying == false || this.Statistic == null)
+            var statistic = this.Statistic;
+            if (this.IsPlaying == false || statistic == null)
             {
                 return;
             }
@@ -157,7 +163,7 @@ namespace WeldeLor.Services
 
             this.authorizationService.IsLoggedInAsync().ContinueWith((loginTask) =>
             {
-                if (loginTask.Result == false)
+                if (loginTask.Exception != null || loginTask.IsCanceled || loginTask.Result == false)
                 {
                     // Each path through the continuation has to re-arm the timer with the 60
                     // second interval. A path that skips this leaves the timer stopped for good.
@@ -167,7 +173,7 @@ namespace WeldeLor.Services
 
                 // The timer is re-armed when the upload task completes, whether it succeeded or
                 // failed, because the continuation does not look at the task's outcome.
-                this.listeningStatistcsRESTService.UpdateListeningStatisticAsync(this.Statistic).ContinueWith((task) =>
+                this.listeningStatistcsRESTService.UpdateListeningStatisticAsync(statistic).ContinueWith((task) =>
                 {
                     this.tmrUpdateStatistics.Change(this._interval, this._interval);
                 });
