@@ -39,9 +39,8 @@ namespace WeldeLor.Services
         {
             try
             {
-                // Task.Factory.StartNew with an async lambda returns a Task<Task>, so the timeout
-                // applies to the outer task, which completes at the lambda's first await rather
-                // than when navigation finishes.
+                // Task.Factory.StartNew with an async lambda returns a Task<Task>, so it is
+                // unwrapped and the timeout applies until navigation finishes.
                 await TaskUtils.TimeoutAfter(Task.Factory.StartNew(async () =>
                 {
                     // A notification can be opened before the shell pages have registered their
@@ -131,7 +130,10 @@ namespace WeldeLor.Services
                         default:
                             break;
                     }
-                }), TimeSpan.FromMilliseconds(navigateTimeout), default(CancellationToken));
+
+                    // TimeoutAfter waits for a task with a result.
+                    return true;
+                }).Unwrap(), TimeSpan.FromMilliseconds(navigateTimeout), default(CancellationToken));
             }
             catch (Exception ex)
             {
