@@ -80,13 +80,17 @@ namespace WeldeLor.Services
                 {
                     try
                     {
-                        if (mediaItem != null && mediaItem.IsLive && RadioNowPlayingItemsByRadioId.TryGetValue(mediaItem.Id, out ConcurrentDictionary<Guid, NowPlayingViewModel> nowPlayingItems))
+                        if (mediaItem != null && mediaItem.IsLive)
                         {
+                            RadioNowPlayingItemsByRadioId.TryGetValue(mediaItem.Id, out ConcurrentDictionary<Guid, NowPlayingViewModel> nowPlayingItems);
                             this.mediaItem = mediaItem;
                             // Reschedules the next poll to 1 second from now, so data for the
                             // newly played radio arrives quickly instead of waiting up to a
                             // minute.
-                            nowPlayingCheckTimer.Change(1000, nowPlayingCheckPeriod);
+                            if (fromPlayer)
+                            {
+                                nowPlayingCheckTimer.Change(1000, nowPlayingCheckPeriod);
+                            }
 
                             if (!radioIdsByPlayingState.ContainsKey(true) || (radioIdsByPlayingState[true] != mediaItem.Id))
                             {
