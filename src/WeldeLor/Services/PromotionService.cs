@@ -7,6 +7,7 @@ using WeldeLor.Interfaces.Services.REST;
 using WeldeLor.Models.Messages;
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace WeldeLor.Services
@@ -36,12 +37,21 @@ namespace WeldeLor.Services
             // callbacks.
             promotionTimer.Change(-1, -1);
 
-            // The continuation runs even if the request failed. In that case p.Result throws
-            // inside the continuation, and the timer is not restarted.
+            // The continuation runs even if the request failed. In that case the result is
+            // skipped, and the timer is still restarted.
             promotionRESTService.GetPromotion(null).ContinueWith(p =>
             {
-                latestMarketingContent = p.Result;
-                OnBannerChanged?.Invoke(p.Result);
+                if (p.Status == TaskStatus.RanToCompletion)
+                {
+                    latestMarketingContent = p.Result;
+                    OnBannerChanged?.Invoke(p.Result);
+                }
+                else
+                {
+                    // Observes the failure.
+                    _ = p.Exception;
+                }
+
                 // Restarts polling 15 seconds after this response arrives, not 15 seconds after
                 // the previous tick.
                 promotionTimer.Change(15000, 15000);
