@@ -31,7 +31,7 @@ namespace WeldeLor.Validators
         /// When CleanOnChange is on, setting a value clears the invalid state until the next
         /// Validate.
         /// </summary>
-        public DateTime? Value { get => value; set { this.value = value; if (CleanOnChange) IsValid = true; } }
+        public DateTime? Value { get => value; set { this.value = value; NotifyPropertyChanged(); if (CleanOnChange) IsValid = true; } }
 
         public bool IsValid { get => isValid; set { isValid = value; NotifyPropertyChanged(); } }
 
