@@ -131,6 +131,7 @@ namespace WeldeLor.Tests
             Type(forgot, email);
             Station.Execute(forgotVm.SendCommand);
             Station.WaitFor(() => forgotVm.ErrorMessage == language.MessageValidationInfoRenewalEmailSent, "the new password sent");
+            Assert.Equal("", Station.Find<MaterialTextField>(forgot).Text);
             var password = Mailed(station, email).Result;
             Station.Execute(forgotVm.LoginCommand);
             var login = LoginForm(page);

@@ -35,7 +35,7 @@ namespace WeldeLor.Validators
         /// <summary>
         /// The value that has to be validated by the validation rules in IValidationRule.
         /// </summary>
-        public T Value { get => value; set { this.value = value; if (CleanOnChange) IsValid = true; } }
+        public T Value { get => value; set { this.value = value; NotifyPropertyChanged(); if (CleanOnChange) IsValid = true; } }
 
         /// <summary>
         /// Returns False if any of the validations were unsuccessful.
