@@ -25,7 +25,7 @@ namespace WeldeLor.Validators
         /// <summary>
         /// Contains all the validation error messages (if any error found during the validation process).
         /// </summary>
-        public List<string> Errors { get => errors; private set { errors = value; NotifyPropertyChanged(); } }
+        public List<string> Errors { get => errors; set { errors = value; NotifyPropertyChanged(); } }
 
         /// <summary>
         /// If True, then when manually changing the Value then the IsValid will immediately be returned to True (so the command such as Save can be enabled again).

@@ -44,8 +44,7 @@ namespace WeldeLor.Validators
 
                 // Pair-level errors are put on Item2, so the view shows them under the second
                 // field.
-                Item2.Errors.Clear();
-                Item2.Errors.AddRange(Errors);
+                Item2.Errors = new List<string>(Errors);
                 Item2.IsValid = !Errors.Any();
             }
 
