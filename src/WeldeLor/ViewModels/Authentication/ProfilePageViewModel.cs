@@ -78,36 +78,44 @@ namespace WeldeLor.ViewModels.Authentication
 
         private async Task InitializeAsync()
         {
-            var user = await authorizationService.GetUserAsync();
-
-            if (user != null)
+            try
             {
-                // New validatable objects replace the ones bound so far. Rules added before this
-                // would be lost, which is why AddValidationRules runs only afterwards.
-                FirstName = new Validators.ValidatableObject<string> { Value = user.FirstName };
-                LastName = new Validators.ValidatableObject<string> { Value = user.LastName };
+                var user = await authorizationService.GetUserAsync();
 
-                Password = new ValidatablePair<string>();
+                if (user != null)
+                {
+                    // New validatable objects replace the ones bound so far. Rules added before this
+                    // would be lost, which is why AddValidationRules runs only afterwards.
+                    FirstName = new Validators.ValidatableObject<string> { Value = user.FirstName };
+                    LastName = new Validators.ValidatableObject<string> { Value = user.LastName };
 
-                // With no match on the key, FirstOrDefault yields a default pair whose text is
-                // null. SaveClickedAsync reads that as no value selected.
-                AgeGroup = new ValidatableObject<KeyValuePair<DateTime, string>> { Value = AgeGroups.FirstOrDefault(g => g.Key == user.DayOfBirth) };
-                Gender = new ValidatableObject<KeyValuePair<Common.Enumerators.User.EUserGender, string>> { Value = Genders.FirstOrDefault(g => g.Key == user.Gender) };
+                    Password = new ValidatablePair<string>();
 
-                // The country is always set to this one fixed pair, whatever the stored user data
-                // says.
-                Country = new ValidatableObject<KeyValuePair<string, string>> { Value = new KeyValuePair<string, string>("HU", "Magyarország") };
-                Address = new ValidatableObject<string> { Value = user.Address };
+                    // With no match on the key, FirstOrDefault yields a default pair whose text is
+                    // null. SaveClickedAsync reads that as no value selected.
+                    AgeGroup = new ValidatableObject<KeyValuePair<DateTime, string>> { Value = AgeGroups.FirstOrDefault(g => g.Key == user.DayOfBirth) };
+                    Gender = new ValidatableObject<KeyValuePair<Common.Enumerators.User.EUserGender, string>> { Value = Genders.FirstOrDefault(g => g.Key == user.Gender) };
 
-                SubscribeToNewsletters = new ValidatableObject<bool> { Value = user.SubscribedToNewsletters };
+                    // The country is always set to this one fixed pair, whatever the stored user data
+                    // says.
+                    Country = new ValidatableObject<KeyValuePair<string, string>> { Value = new KeyValuePair<string, string>("HU", "Magyarország") };
+                    Address = new ValidatableObject<string> { Value = user.Address };
 
-                IsLoaded = true;
+                    SubscribeToNewsletters = new ValidatableObject<bool> { Value = user.SubscribedToNewsletters };
+
+                    IsLoaded = true;
+                }
+                else
+                    await authorizationService.LogoutAsync();
             }
-            else
-                await authorizationService.LogoutAsync();
+            catch (Exception e)
+            {
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(e, new Dictionary<string, string> { { "Message", "Error when trying to load user." }, { "ProfilePageViewModel", nameof(InitializeAsync) } });
+                ErrorMessage = Common.Constants.Language.Current.MessageValidationErrorUnknown;
+            }
 
-            // Runs on both branches. On the logout path the rules attach to the objects created
-            // before the load.
+            // Runs on all paths. On the logout or error path the rules attach to the objects
+            // created before the load.
             AddValidationRules();
         }
 
