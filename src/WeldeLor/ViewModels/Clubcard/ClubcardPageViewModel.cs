@@ -92,9 +92,9 @@ namespace WeldeLor.ViewModels.Clubcard
         }
 
         /// <summary>
-        /// Event handlers and the timer are released only when the finalizer runs. The service
-        /// holds a reference back through the handlers, so this only happens once both are
-        /// unreachable.
+        /// Event handlers and the timer are released in Dispose, and again here if Dispose was
+        /// not called. The service holds a reference back through the handlers, so this only
+        /// happens once both are unreachable.
         /// </summary>
         ~ClubcardPageViewModel()
         {
@@ -337,8 +337,8 @@ namespace WeldeLor.ViewModels.Clubcard
 
                 if (newPartners == null)
                 {
-                    // A null page returns early, and the list view's busy flag set above is not
-                    // cleared here.
+                    // A null page returns early; the list view's busy flag set above is cleared
+                    // in the finally block.
                     return;
                 }
 
@@ -384,6 +384,13 @@ namespace WeldeLor.ViewModels.Clubcard
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
             }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                {
+                    busyListView.IsBusy = false;
+                }
+            }
         }
 
         private async Task LoadMoreSpecialDiscountsAsync(object sender)
@@ -427,6 +434,13 @@ namespace WeldeLor.ViewModels.Clubcard
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
             }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                {
+                    busyListView.IsBusy = false;
+                }
+            }
         }
 
         private void ClubcardLoaderViewModel_OnPartnerFilterChanged(string selectedPartnerCity, string selectedPartnerCategory)
@@ -442,6 +456,7 @@ namespace WeldeLor.ViewModels.Clubcard
                 if (t.IsFaulted)
                 {
                     await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({t.Exception.HResult})");
+                    return;
                 }
 
                 if (this.Loader.Result != null)
@@ -535,6 +550,11 @@ namespace WeldeLor.ViewModels.Clubcard
 
         public override void Dispose()
         {
+            this.authorizationService.OnUserLoggedInAsync -= AuthorizationService_OnUserLoggedInAsync;
+            this.authorizationService.OnUserLoggedOutAsync -= AuthorizationService_OnUserLoggedOutAsync;
+            var timer = this.tmrCheckCard;
+            this.tmrCheckCard = null;
+            timer?.Dispose();
             base.Dispose();
         }
     }
