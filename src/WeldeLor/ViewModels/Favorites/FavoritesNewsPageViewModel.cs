@@ -110,8 +110,8 @@ namespace WeldeLor.ViewModels.Favorites
 				// example, 10 items loaded asks for items 10 to 19.
 				var bookmarkedNewsItems = await favoritesService.LoadBookmarkedNewsAsync(Loader.Result?.BookmarkedNewsItems?.Count ?? 0, itemsToLoad, false);
 
-				// On a null result the list's busy flag is left set, since this return skips the
-				// reset below.
+				// On a null result the list's busy flag is still cleared by the finally block
+				// below.
 				if (bookmarkedNewsItems == null)
 					return;
 
@@ -132,6 +132,11 @@ namespace WeldeLor.ViewModels.Favorites
 			catch (Exception ex)
 			{
 				await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
+			}
+			finally
+			{
+				if (sender is SfListView listView3)
+					listView3.IsBusy = false;
 			}
 		}
 
