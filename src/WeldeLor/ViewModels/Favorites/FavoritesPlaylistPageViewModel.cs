@@ -109,7 +109,7 @@ namespace WeldeLor.ViewModels.Favorites
                 // loaded the next page starts at 16.
                 var favoriteCatalogueItems = await favoritesService.LoadFavoritePlaylistsAsync(Loader.Result?.FavoritePlaylistItems?.Count ?? 0, itemsToLoad, false);
 
-                // Returning here leaves the busy flag on the list view set.
+                // Returning here still clears the busy flag on the list view in the finally block.
                 if (favoriteCatalogueItems == null)
                     return;
 
@@ -129,6 +129,11 @@ namespace WeldeLor.ViewModels.Favorites
             catch (Exception ex)
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
+            }
+            finally
+            {
+                if (sender is SfListView listView3)
+                    listView3.IsBusy = false;
             }
         }
 
