@@ -132,7 +132,7 @@ namespace WeldeLor.ViewModels.Favorites
 
                 // Verify if some items are actually being played
                 continueListeningItems
-                    .ForEach(p => p.IsPlaying = audioService.MediaPlayerState is not MediaPlayerState.Paused and not MediaPlayerState.Stopped && audioService.MediaId == p.ItemId);
+                    ?.ForEach(p => p.IsPlaying = audioService.MediaPlayerState is not MediaPlayerState.Paused and not MediaPlayerState.Stopped && audioService.MediaId == p.ItemId);
 
                 return new FavoritesPodcastLoaderViewModel
                 {
@@ -184,8 +184,7 @@ namespace WeldeLor.ViewModels.Favorites
                 if (podcastItem is null)
                     return;
 
-                // The loader overlay stays on if the REST call throws, because the catch block
-                // never resets it.
+                // The catch block resets the loader overlay if the REST call throws.
                 Loader.ShowLoader = true;
 
                 //Reset the media player position to zero
@@ -209,6 +208,7 @@ namespace WeldeLor.ViewModels.Favorites
             }
             catch (Exception ex)
             {
+                Loader.ShowLoader = false;
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
             }
         }
@@ -228,7 +228,7 @@ namespace WeldeLor.ViewModels.Favorites
                 // Offset is the number of albums already shown, or 0 before the first load.
                 var continueListeningItems = await favoritesService.LoadFavoritePodcastAlbumsAsync(Loader.Result?.FavoriteAlbums?.Count ?? 0, itemsToLoad, false);
 
-                // Returning here, or throwing, leaves IsBusy true on the list view.
+                // Returning here, or throwing, still resets IsBusy on the list view in the finally block.
                 if (continueListeningItems is null)
                     return;
 
@@ -251,6 +251,11 @@ namespace WeldeLor.ViewModels.Favorites
             catch (Exception ex)
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
+            }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                    busyListView.IsBusy = false;
             }
         }
 
@@ -289,6 +294,11 @@ namespace WeldeLor.ViewModels.Favorites
             catch (Exception ex)
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
+            }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                    busyListView.IsBusy = false;
             }
         }
 
@@ -331,6 +341,11 @@ namespace WeldeLor.ViewModels.Favorites
             catch (Exception ex)
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync($"{Language.Current.MessageValidationErrorUnknown} ({ex.HResult})");
+            }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                    busyListView.IsBusy = false;
             }
         }
 
@@ -494,6 +509,9 @@ namespace WeldeLor.ViewModels.Favorites
         {
             // Unsubscribe to messages
             MessagingCenter.Unsubscribe<FavoritesService, FavoritesChangedMessage>(this, "FavoritesChanged");
+
+            if (audioService is not null)
+                audioService.StateChanged -= OnStateChanged;
 
             base.Dispose();
         }
