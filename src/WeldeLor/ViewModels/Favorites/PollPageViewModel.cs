@@ -225,7 +225,7 @@ namespace WeldeLor.ViewModels.Favorites
                 {
                     // Moving forward needs an answer for the current question. After voting, free
                     // browsing is allowed.
-                    if (Loader.Result?.Poll != null && (Loader.Result.ActiveQuestionAnswerId != Guid.Empty || Loader.Result.IsAlreadyVoted))
+                    if (Loader.Result?.Poll != null && !Loader.Result.IsLastQuestion && (Loader.Result.ActiveQuestionAnswerId != Guid.Empty || Loader.Result.IsAlreadyVoted))
                     {
                         // Moves to the question with the lowest Order above the current one.
                         // Questions are traversed by Order, not by list position.
@@ -284,6 +284,8 @@ namespace WeldeLor.ViewModels.Favorites
 
         public override void Dispose()
         {
+            authorizationService.OnUserLoggedInAsync -= AuthorizationService_OnUserLoggedInAsync;
+            authorizationService.OnUserLoggedOutAsync -= AuthorizationService_OnUserLoggedOutAsync;
             base.Dispose();
         }
 
