@@ -343,13 +343,13 @@ namespace WeldeLor.ViewModels.General
                 // DREG means data error at registering.
                 if (result != EPromotionRegistrationStatus.AlreadyRegistered && result != EPromotionRegistrationStatus.Registered)
                 {
-                    var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", "Invalid data or result is invalid." }, { "FirstName", popupResult?.FirstName ?? string.Empty }, { "LastName", popupResult?.LastName ?? string.Empty }, { "EmailAddress", popupResult?.EmailAddress ?? string.Empty } };
+                    var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", "Invalid data or result is invalid." }, { "FirstName", string.IsNullOrWhiteSpace(popupResult?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(popupResult?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(popupResult?.EmailAddress) ? "empty" : "provided" } };
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(new Exception(""), properties);
                 }
             }
             catch (Exception e)
             {
-                var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", e.ToString() }, { "FirstName", popupResult?.FirstName ?? string.Empty }, { "LastName", popupResult?.LastName ?? string.Empty }, { "EmailAddress", popupResult?.EmailAddress ?? string.Empty } };
+                var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", e.ToString() }, { "FirstName", string.IsNullOrWhiteSpace(popupResult?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(popupResult?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(popupResult?.EmailAddress) ? "empty" : "provided" } };
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(e, properties);
                 // EREG shows Error's value if the call threw, or the server's status if the
                 // exception came from the alert afterwards.
