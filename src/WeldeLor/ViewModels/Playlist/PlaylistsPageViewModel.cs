@@ -102,9 +102,9 @@ namespace WeldeLor.ViewModels.Playlist
         {
             await Task.Run(() =>
             {
-                // Clear runs on a worker thread while the Add calls below are posted to the main
-                // thread, so a bound view may see the clear and the adds at different times.
-                PlaylistsItemsByCategory.Clear();
+                // Clear is posted to the main thread ahead of the Add calls below, so a bound view
+                // sees the clear before the adds.
+                Application.Current.Dispatcher.BeginInvokeOnMainThread(() => PlaylistsItemsByCategory.Clear());
 
                 var result = PlaylistCategories?.Select(pc => new PlaylistCategoryViewModel
                 {
