@@ -298,6 +298,11 @@ namespace WeldeLor.ViewModels.Podcast
             // straight away.
             Favorite.Dispose();
 
+            if (audioService != null)
+            {
+                audioService.StateChanged -= OnStateChanged;
+            }
+
             base.Dispose();
         }
 
