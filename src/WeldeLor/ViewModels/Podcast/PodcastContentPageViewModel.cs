@@ -411,6 +411,11 @@ namespace WeldeLor.ViewModels.Podcast
 
         public override void Dispose()
         {
+            if (audioService != null)
+            {
+                audioService.StateChanged -= OnStateChanged;
+            }
+
             // Disposing creates the favourite first if it was never accessed.
             Favorite.Dispose();
 
