@@ -353,9 +353,9 @@ namespace WeldeLor.ViewModels.Settings
 
         private async Task OnUserLoggedOutAsync()
         {
-            // The properties are set on a pool thread, so change notifications are raised off the
+            // The properties are set on the main thread, so change notifications are raised on the
             // UI thread.
-            await Task.Run(() =>
+            await MainThread.InvokeOnMainThreadAsync(() =>
             {
                 IsUserLoggedIn = false;
                 UserFullName = null;
