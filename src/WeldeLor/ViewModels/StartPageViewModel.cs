@@ -308,10 +308,9 @@ namespace WeldeLor.ViewModels
         }
 
         /// <summary>
-        /// This reads the stack of the current page, so it depends on a stack existing for that
-        /// page.
+        /// This reads the stack of the current page. A page without a stack reports false.
         /// </summary>
-        public bool NavigationBackIsAvailable => !NavigationStack[SelectedNavigationPage].IsEmpty;
+        public bool NavigationBackIsAvailable => NavigationStack.TryGetValue(SelectedNavigationPage, out var currentStack) && !currentStack.IsEmpty;
 
         public bool SettingsMenuIsVisible => false;
         public bool ClubcardMenuIsVisible => true;
@@ -442,7 +441,7 @@ namespace WeldeLor.ViewModels
         private void HandleNavigationPopAction()
         {
             // An empty stack makes this a no-op apart from refreshing the back-availability flag.
-            if (NavigationStack[SelectedNavigationPage].TryPop(out var navigationItemRemoved))
+            if (NavigationStack.TryGetValue(SelectedNavigationPage, out var currentStack) && currentStack.TryPop(out var navigationItemRemoved))
             {
                 // The popped view model is disposed here, so it must not be shown again after this
                 // point.
