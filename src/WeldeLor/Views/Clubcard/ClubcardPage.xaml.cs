@@ -48,6 +48,14 @@ public partial class ClubcardPage : ReactiveContentView<ClubcardPageViewModel>
         MessagingCenter.Subscribe<object>(this, "ClubcardScrollToBottom", OnScrollToBottom);
     }
 
+    protected override void OnParentSet()
+    {
+        base.OnParentSet();
+        audioService.StateChanged -= AudioService_StateChanged;
+        if (Parent is not null)
+            audioService.StateChanged += AudioService_StateChanged;
+    }
+
     ~ClubcardPage()
     {
         // The null check allows for the case where the service was never resolved.
