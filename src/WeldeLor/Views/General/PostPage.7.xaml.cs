@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.General
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PostPage
     {
         public PostPage()
