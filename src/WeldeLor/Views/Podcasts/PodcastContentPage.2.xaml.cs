@@ -201,6 +201,14 @@ namespace WeldeLor.Views.Podcasts
             Value = new Binding("Width", converter: sizeByRatioConverter, converterParameter: 0.5625, source: gridVideo),
          });
          gridVideo.Triggers.Add(showYouTubeVideoTrigger);
+         var showSelfHostedVideoTrigger = new DataTrigger(typeof(Grid)) { Binding = new Binding("IsSelfHostedVideo"), Value = "True" };
+         showSelfHostedVideoTrigger.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = true });
+         showSelfHostedVideoTrigger.Setters.Add(new Setter
+         {
+            Property = VisualElement.HeightRequestProperty,
+            Value = new Binding("Width", converter: sizeByRatioConverter, converterParameter: 0.5625, source: gridVideo),
+         });
+         gridVideo.Triggers.Add(showSelfHostedVideoTrigger);
 
          var selfHostedVideoGrid = new Grid();
          selfHostedVideoGrid.SetBinding(VisualElement.IsVisibleProperty, "IsSelfHostedVideo");
