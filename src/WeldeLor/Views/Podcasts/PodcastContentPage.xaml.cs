@@ -55,6 +55,18 @@ namespace WeldeLor.Views.Podcasts
             VideoMediaElement.PropertyChanged -= OnVideoMediaElementPropertyChanged;
             MessagingCenter.Unsubscribe<Object>(this, "WebViewClicked");
         }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+
+            if (audioService == null)
+                return;
+
+            audioService.StateChanged -= AudioService_StateChanged;
+            if (Parent != null)
+                audioService.StateChanged += AudioService_StateChanged;
+        }
         #endregion Constructor and Deconstructor
 
         #region Methods 
