@@ -47,13 +47,13 @@ namespace WeldeLor.Views.Podcasts
                         view.EpisodeListView.ItemsSource)
                     .DisposeWith(disposable);
 
-                this.WhenAnyValue(x => x.ViewModel.EpisodeViewModels.Count)
-                    .Select(count => count != 0 && !ViewModel.ListViewLoader.IsRunning)
+                this.WhenAnyValue(x => x.ViewModel.EpisodeViewModels.Count, x => x.ViewModel.ListViewLoader.IsRunning,
+                        (count, isRunning) => count != 0 && !isRunning)
                     .BindTo(this, v => v.EpisodesScrollView.IsVisible)
                     .DisposeWith(disposable);
 
-                this.WhenAnyValue(x => x.ViewModel.EpisodeViewModels.Count)
-                    .Select(count => count == 0 && !ViewModel.ListViewLoader.IsRunning)
+                this.WhenAnyValue(x => x.ViewModel.EpisodeViewModels.Count, x => x.ViewModel.ListViewLoader.IsRunning,
+                        (count, isRunning) => count == 0 && !isRunning)
                     .BindTo(this, v => v.NoEpisodesLabel.IsVisible)
                     .DisposeWith(disposable);
 
@@ -94,7 +94,7 @@ namespace WeldeLor.Views.Podcasts
                 _categoryDisposable?.Dispose();
                 _categoryDisposable = vm.WhenAnyValue(x => x.SelectedCategory)
                     .WhereNotNull()
-                    .Select(category => (category.Media, true))
+                    .Select(category => (category.Media, category.Name))
                     .BindTo(this, view => view.CategoryComboBox.SelectedValue);
             }
         }
@@ -130,7 +130,11 @@ namespace WeldeLor.Views.Podcasts
                             AdmobBannerViewHelper.SubscribeToAdmobEvents<AdmobBannerView>("AppStoreAdsAppear");
                             await Task.Delay(6000);
 #endif
-                            _ = Navigation.PushBottomSheetAsync(page);
+                            var nextPage = new EpisodeDetailsPage(episodeViewModel, position,
+                                async bottomSheetDragged =>
+                                    await EpisodeListView.ScrollToAsync(
+                                        EpisodeListView.FindId(episodeViewModel.Description), ScrollToPosition.MakeVisible, true));
+                            _ = Navigation.PushBottomSheetAsync(nextPage);
                         }
                     }
                 }
@@ -175,7 +179,9 @@ namespace WeldeLor.Views.Podcasts
         {
             try
             {
-                if (CategoryComboBox.SelectedValue is PodcastCategoryViewModel categoryCatalog &&
+                var categoryCatalog = ViewModel?.PodcastCategories?
+                    .FirstOrDefault(category => Equals((category.Media, category.Name), CategoryComboBox.SelectedValue));
+                if (categoryCatalog != null &&
                     ViewModel != null)
                 {
                     ViewModel.SelectedCategory = categoryCatalog;
