@@ -16,6 +16,7 @@ namespace WeldeLor.Views.Poll
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel>
     {
+        ActiveAnswerContainer _lastAnswers;
         
         public PollPage()
         {
@@ -54,8 +55,9 @@ namespace WeldeLor.Views.Poll
                     .Select(it => it?.ActiveAnswers)
                     .Subscribe(it =>
                     {
-                        var (parentList, childList) = (pollAnswers.ItemsSource as ActiveAnswerContainer,
+                        var (parentList, childList) = (_lastAnswers,
                             new ActiveAnswerContainer(it));
+                        _lastAnswers = childList;
 
                         // The same collection instance means nothing was added, so the scroll is
                         // skipped.
