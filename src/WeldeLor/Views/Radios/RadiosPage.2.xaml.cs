@@ -14,23 +14,23 @@ namespace WeldeLor.Views.Radios
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RadiosPage
     {
-        public Thickness CoverMargin { get; set; }
+        public Thickness CoverMargin { get => (Thickness)GetValue(CoverMarginProperty); set => SetValue(CoverMarginProperty, value); }
 
-        public Thickness LogoCarouselMargin { get; set; }
+        public Thickness LogoCarouselMargin { get => (Thickness)GetValue(LogoCarouselMarginProperty); set => SetValue(LogoCarouselMarginProperty, value); }
 
-        public GridLength CoverRowHeight { get; set; }
+        public GridLength CoverRowHeight { get => (GridLength)GetValue(CoverRowHeightProperty); set => SetValue(CoverRowHeightProperty, value); }
 
-        public GridLength NowPlayingRowHeight { get; set; }
+        public GridLength NowPlayingRowHeight { get => (GridLength)GetValue(NowPlayingRowHeightProperty); set => SetValue(NowPlayingRowHeightProperty, value); }
 
-        public Thickness NowPlayingMargin { get; set; }
+        public Thickness NowPlayingMargin { get => (Thickness)GetValue(NowPlayingMarginProperty); set => SetValue(NowPlayingMarginProperty, value); }
 
-        public double BannerWidth { get; set; }
+        public double BannerWidth { get => (double)GetValue(BannerWidthProperty); set => SetValue(BannerWidthProperty, value); }
 
-        public double BannerHeight { get; set; }
+        public double BannerHeight { get => (double)GetValue(BannerHeightProperty); set => SetValue(BannerHeightProperty, value); }
 
-        public Thickness BannerMargin { get; set; }
+        public Thickness BannerMargin { get => (Thickness)GetValue(BannerMarginProperty); set => SetValue(BannerMarginProperty, value); }
 
-        public Thickness FixedBannerMargin { get; set; }
+        public Thickness FixedBannerMargin { get => (Thickness)GetValue(FixedBannerMarginProperty); set => SetValue(FixedBannerMarginProperty, value); }
 
         /// <summary>
         /// With no default given, this margin starts as a zero Thickness. The other Thickness
