@@ -8,13 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeLor.Views.Radios
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RadiosPage : ReactiveContentView<RadiosPageViewModel>
     {
-        public RadiosPage()
-        {
-        }
-
         /// <summary>
         /// A new DataTemplate is built on every read of this property, so callers get distinct
         /// template instances.
