@@ -183,16 +183,16 @@ namespace WeldeLor.Views.Radios
             {
                 // Layout depends on device type and orientation. When width is zero, before the
                 // first real allocation, the values are left unchanged.
-                if (height > width)
+                if (height > width && width > 0)
                 {
                     // Portrait
-                    double coverHeight = width - 360;
+                    double coverHeight = Math.Max(0, width - 360);
                     double coverMargin = width / 2 - coverHeight / 2;
 
                     CoverRowHeight = new GridLength(coverHeight + UIGlobal.TitleViewHeight + 85);
                     CoverMargin = new Thickness(coverMargin, 85 + UIGlobal.TitleViewHeight, coverMargin, 5);
                     // At width 768, (788 / 4) - 55 gives a row height of 142.
-                    NowPlayingRowHeight = new GridLength(((width + 20) / 4) - 55);
+                    NowPlayingRowHeight = new GridLength(Math.Max(0, ((width + 20) / 4) - 55));
                     NowPlayingMargin = new Thickness(144, 0);
                     BannerWidth = width;
                     // The banner is scaled to a fixed height-to-width ratio after the 48 side
