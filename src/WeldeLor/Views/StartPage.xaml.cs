@@ -18,6 +18,10 @@ namespace WeldeLor.Views
     {
         public static INavigation StartPageNavigation;
 
+        static StartPage _subscribedPage;
+
+        double _lastAllocatedWidth;
+
         public StartPage()
         {
             // Kept in a static field so other code can reach this page's navigation stack. The
@@ -25,8 +29,17 @@ namespace WeldeLor.Views
             StartPageNavigation = Navigation;
 
             // Alerts, prompts and option sheets raised anywhere through DisplayAlertHelper are
-            // shown on this page. The handlers are static events, so they hold a reference to this
-            // instance until the finalizer removes them.
+            // shown on this page. The handlers are static events, so the previously constructed
+            // page's handlers are removed here before this instance subscribes.
+            if (_subscribedPage != null)
+            {
+                DisplayAlertHelper.DisplayAlert -= _subscribedPage.OnDisplayAlert;
+                DisplayAlertHelper.DisplayPrompt -= _subscribedPage.OnDisplayPrompt;
+                DisplayAlertHelper.DisplayOptionsPrompt -= _subscribedPage.OnDisplayOptionsPrompt;
+                DependencyService.Get<IPiPHelper>().OnPictureInPictureStateChanging -= _subscribedPage.PiPHelper_OnPictureInPictureStateChanging;
+            }
+            _subscribedPage = this;
+
             DisplayAlertHelper.DisplayAlert += OnDisplayAlert;
             DisplayAlertHelper.DisplayPrompt += OnDisplayPrompt;
             DisplayAlertHelper.DisplayOptionsPrompt += OnDisplayOptionsPrompt;
@@ -57,11 +70,12 @@ namespace WeldeLor.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            // Width still holds the previous size here, so the player height is recomputed only
+            // The last allocated width is kept, so the player height is recomputed only
             // when a positive width actually changes, such as on rotation, and not on repeated
             // allocations of the same width.
-            if (width > 0 && Width != width)
+            if (width > 0 && _lastAllocatedWidth != width)
             {
+                _lastAllocatedWidth = width;
                 // The player view model may not be registered yet, in which case nothing is
                 // resized.
                 ViewModelLocator.ResolveService<PlayerPageViewModel>()?.SetupPlayerViewHeight();
