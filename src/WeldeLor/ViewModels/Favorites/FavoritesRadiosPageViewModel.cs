@@ -174,7 +174,7 @@ namespace WeldeLor.ViewModels.Favorites
                 }
 
                 // The offset is the count already held, so with 16 loaded the next page starts at
-                // 16; a null result leaves the list as it is and the busy flag set.
+                // 16; a null result leaves the list as it is, and the busy flag is cleared below.
                 var favoriteRadios = await favoritesService.LoadFavoriteRadiosAsync(Loader.Result?.FavoriteRadios?.Count ?? 0, itemsToLoad, false);
                 if (favoriteRadios == null) { return; }
 
@@ -203,6 +203,13 @@ namespace WeldeLor.ViewModels.Favorites
             catch (Exception ex)
             {
                 await SnackBarHelper.DisplayErrorSnackBarAsync(string.Format("{0} ({1})", Language.Current.MessageValidationErrorUnknown, ex.HResult));
+            }
+            finally
+            {
+                if (sender is SfListView busyListView)
+                {
+                    busyListView.IsBusy = false;
+                }
             }
         }
 
