@@ -159,7 +159,7 @@ namespace WeldeLor.ViewModels.Playlist
                 ViewModelLocator.ResolveService<IPlaylistRESTService>();
 
             // This subscription keeps the view model reachable from the audio service, so it is
-            // removed only in the finalizer.
+            // removed in Dispose, and in the finalizer.
             audioService.StateChanged += OnStateChanged;
 
             PlayOrOpenPlayerCommand = new AsyncCommand<int>(PlayOrOpenPlayerAsync, allowsMultipleExecutions: false);
@@ -315,6 +315,8 @@ namespace WeldeLor.ViewModels.Playlist
         {
             // Favorite is created on first access, so disposing may build it just to dispose it.
             Favorite.Dispose();
+
+            audioService.StateChanged -= OnStateChanged;
 
             base.Dispose();
         }

@@ -39,6 +39,27 @@ namespace WeldeLor.Views.Poll
             MessagingCenter.Unsubscribe<object>(this, "WebViewClicked");
         }
 
+        /// <summary>
+        /// Detaches the audio handler when the view leaves its parent and attaches it again when
+        /// the view is placed in a parent.
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+
+            if (audioService == null)
+            {
+                return;
+            }
+
+            audioService.StateChanged -= AudioService_StateChanged;
+
+            if (Parent != null)
+            {
+                audioService.StateChanged += AudioService_StateChanged;
+            }
+        }
+
         private async void OnWebViewClicked(object sender)
         {
             if (BindingContext is PollContentViewModel viewModel)
