@@ -186,6 +186,7 @@ namespace WeldeLor.Tests
             MediaElement video = null;
             Station.WaitFor(() => (video = Station.Find<MediaElement>(PageOf<PostContentPage>(page, start.NewsContentPageViewModel) ?? (Element)page)) != null
                 && video.Source == "https://video.example.com/tour.mp4", "the post's video");
+            Assert.True(Station.OnMain(() => PageOf<PostContentPage>(page, start.NewsContentPageViewModel).FindByName<Grid>("gridVideo").IsVisible));
             Station.OnMain(() => { video.Play(); return true; });
             Station.WaitFor(() => !RadioPlays(), "the radio stopped by the video");
             Station.Execute(radios.TogglePlayCommand, radio);

@@ -111,6 +111,7 @@ namespace WeldeLor.Tests
                 Station.WaitFor(() => Program.Describe(content).Contains("Test Band will play ten cities"), "the post shown");
                 var video = Station.OnMain(() => content.FindByName<MediaElement>("VideoMediaElement"));
                 Station.WaitFor(() => video.Source == "https://video.example.com/tour.mp4", "the post's video");
+                Assert.True(Station.OnMain(() => content.FindByName<Grid>("gridVideo").IsVisible));
                 Station.OnMain(() => { video.Play(); return 0; });
                 Station.WaitFor(() => !CrossMediaManager.Current.IsPlaying(), "the channel stopped for the video");
                 Station.Execute(start.BackButtonCommand);
