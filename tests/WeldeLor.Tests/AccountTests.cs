@@ -14,7 +14,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 2: logging in, signing up and asking for a new password on AuthenticationPage.</summary>
+    /// <summary>Logging in, signing up and asking for a new password on AuthenticationPage.</summary>
     [Collection("app")]
     public class AccountTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 14: the banners of each position, their clicks and their options menu.</summary>
+    /// <summary>The banners of each position, their clicks and their options menu.</summary>
     [Collection("app")]
     public class BannerTests
     {

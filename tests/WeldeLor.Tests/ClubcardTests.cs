@@ -19,7 +19,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 12: the clubcard tab: the card, its level, special discounts and partners.</summary>
+    /// <summary>The clubcard tab: the card, its level, special discounts and partners.</summary>
     [Collection("app")]
     public class ClubcardTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 17: the connectivity watcher that the app starts.</summary>
+    /// <summary>The connectivity watcher that the app starts.</summary>
     [Collection("app")]
     public class ConnectivityTests
     {

@@ -18,7 +18,7 @@ using User = ApiServer.User;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 10: favourites added from the content, listed on the favourites pages and removed.</summary>
+    /// <summary>Favourites added from the content, listed on the favourites pages and removed.</summary>
     [Collection("app")]
     public class FavoritesTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 16: while audio plays, the listening time is sent and the server sums it.</summary>
+    /// <summary>While audio plays, the listening time is sent and the server sums it.</summary>
     [Collection("app")]
     public class ListeningStatisticsTests
     {

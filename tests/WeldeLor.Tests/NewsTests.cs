@@ -20,7 +20,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 8: the news tab, a category's posts, a post with its related posts, bookmark and share.</summary>
+    /// <summary>The news tab, a category's posts, a post with its related posts, bookmark and share.</summary>
     [Collection("app")]
     public class NewsTests
     {

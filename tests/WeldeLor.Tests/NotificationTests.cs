@@ -11,7 +11,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 15: push notification topics and what an opened notification opens.</summary>
+    /// <summary>Push notification topics and what an opened notification opens.</summary>
     [Collection("app")]
     public class NotificationTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 5: the player's controls move the audio and the player shows what plays.</summary>
+    /// <summary>The player's controls move the audio and the player shows what plays.</summary>
     [Collection("app")]
     public class PlayerTests
     {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 6: the playlists tab, a playlist's page and its items played.</summary>
+    /// <summary>The playlists tab, a playlist's page and its items played.</summary>
     [Collection("app")]
     public class PlaylistTests
     {

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 7: the podcasts tab, an album's episodes and an episode played from its saved position.</summary>
+    /// <summary>The podcasts tab, an album's episodes and an episode played from its saved position.</summary>
     [Collection("app")]
     public class PodcastTests
     {

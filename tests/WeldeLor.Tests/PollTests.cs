@@ -18,7 +18,7 @@ using Store = ApiServer.Store;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 11: the poll tab, its questions answered one by one, the answers submitted and counted.</summary>
+    /// <summary>The poll tab, its questions answered one by one, the answers submitted and counted.</summary>
     [Collection("app")]
     public class PollTests
     {

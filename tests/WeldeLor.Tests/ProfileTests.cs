@@ -14,7 +14,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 3: the profile opened from the settings page, saved, logged out of and deleted.</summary>
+    /// <summary>The profile opened from the settings page, saved, logged out of and deleted.</summary>
     [Collection("app")]
     public class ProfileTests
     {

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 9: the marketing tab's promotion, its registration popup and the onboarding promotion slide.</summary>
+    /// <summary>The marketing tab's promotion, its registration popup and the onboarding promotion slide.</summary>
     [Collection("app")]
     public class PromotionTests
     {

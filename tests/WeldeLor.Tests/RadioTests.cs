@@ -19,7 +19,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 4: the channels tab plays the chosen channel and tells what is on air.</summary>
+    /// <summary>The channels tab plays the chosen channel and tells what is on air.</summary>
     [Collection("app")]
     public class RadioTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 13: the settings page's stream quality, links and feedback mail.</summary>
+    /// <summary>The settings page's stream quality, links and feedback mail.</summary>
     [Collection("app")]
     public class SettingsTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>Job 1: the app's start, as the phone creates App again and again.</summary>
+    /// <summary>The app's start, as the phone creates App again and again.</summary>
     [Collection("app")]
     public class StartTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace WeldeLor.Tests
 {
-    /// <summary>The account forms (job 2) refuse empty or invalid fields with the validators' messages.</summary>
+    /// <summary>The account forms refuse empty or invalid fields with the validators' messages.</summary>
     public class ValidatorsTests
     {
         [Fact]
