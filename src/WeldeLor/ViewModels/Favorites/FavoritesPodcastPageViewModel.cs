@@ -226,13 +226,13 @@ namespace WeldeLor.ViewModels.Favorites
                     listView.IsBusy = true;
 
                 // Offset is the number of albums already shown, or 0 before the first load.
-                var continueListeningItems = await favoritesService.LoadFavoritePodcastAlbumsAsync(Loader.Result?.FavoriteAlbums?.Count ?? 0, itemsToLoad, false);
+                var favoriteAlbums = await favoritesService.LoadFavoritePodcastAlbumsAsync(Loader.Result?.FavoriteAlbums?.Count ?? 0, itemsToLoad, false);
 
                 // Returning here, or throwing, still resets IsBusy on the list view in the finally block.
-                if (continueListeningItems is null)
+                if (favoriteAlbums is null)
                     return;
 
-                foreach (var favoriteAlbum in continueListeningItems)
+                foreach (var favoriteAlbum in favoriteAlbums)
                 {
                     // Off the main thread, additions are queued to the UI thread, so they may
                     // still be pending when this method returns.
@@ -272,12 +272,12 @@ namespace WeldeLor.ViewModels.Favorites
                     listView.IsBusy = true;
 
                 // Offset is the number of favourite episodes already shown.
-                var continueListeningItems = await favoritesService.LoadFavoritePodcastEpisodesAsync(Loader.Result?.FavoriteItems?.Count ?? 0, itemsToLoad, false);
+                var favoriteItems = await favoritesService.LoadFavoritePodcastEpisodesAsync(Loader.Result?.FavoriteItems?.Count ?? 0, itemsToLoad, false);
 
-                if (continueListeningItems is null)
+                if (favoriteItems is null)
                     return;
 
-                foreach (var favoriteItem in continueListeningItems)
+                foreach (var favoriteItem in favoriteItems)
                 {
                     if (!MainThread.IsMainThread)
                     {
