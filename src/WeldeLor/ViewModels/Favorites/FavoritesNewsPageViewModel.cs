@@ -135,8 +135,8 @@ namespace WeldeLor.ViewModels.Favorites
 			}
 			finally
 			{
-				if (sender is SfListView listView3)
-					listView3.IsBusy = false;
+				if (sender is SfListView busyListView)
+					busyListView.IsBusy = false;
 			}
 		}
 
