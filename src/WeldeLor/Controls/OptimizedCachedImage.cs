@@ -43,11 +43,11 @@ namespace WeldeLor.Controls
             await UpdateImageSourceAsync(width, height, SourceToOptimize);
         }
 
-        private int _sourceVersion;
+        private int sourceVersion;
 
         private async Task UpdateImageSourceAsync(double width, double height, ImageSource value)
         {
-            _sourceVersion++;
+            sourceVersion++;
             // Non-URI sources, and URIs without a string, are passed through unchanged.
             if (value is UriImageSource uriImageSource &&
                 uriImageSource.Uri?.OriginalString != null)
@@ -94,9 +94,9 @@ namespace WeldeLor.Controls
             // own entry.
             var optimizedImageUriFormatted = ImageService.Instance.Config.MD5Helper.MD5(optimizedImageUri);
 
-            var version = _sourceVersion;
+            var version = sourceVersion;
             var imageStream = await ImageService.Instance.Config.DiskCache.TryGetStreamAsync(optimizedImageUriFormatted);
-            if (version != _sourceVersion)
+            if (version != sourceVersion)
             {
                 imageStream?.Dispose();
                 return;

@@ -18,9 +18,9 @@ namespace WeldeLor.Views
     {
         public static INavigation StartPageNavigation;
 
-        static StartPage _subscribedPage;
+        static StartPage subscribedPage;
 
-        double _lastAllocatedWidth;
+        double lastAllocatedWidth;
 
         public StartPage()
         {
@@ -31,14 +31,14 @@ namespace WeldeLor.Views
             // Alerts, prompts and option sheets raised anywhere through DisplayAlertHelper are
             // shown on this page. The handlers are static events, so the previously constructed
             // page's handlers are removed here before this instance subscribes.
-            if (_subscribedPage != null)
+            if (subscribedPage != null)
             {
-                DisplayAlertHelper.DisplayAlert -= _subscribedPage.OnDisplayAlert;
-                DisplayAlertHelper.DisplayPrompt -= _subscribedPage.OnDisplayPrompt;
-                DisplayAlertHelper.DisplayOptionsPrompt -= _subscribedPage.OnDisplayOptionsPrompt;
-                DependencyService.Get<IPiPHelper>().OnPictureInPictureStateChanging -= _subscribedPage.PiPHelper_OnPictureInPictureStateChanging;
+                DisplayAlertHelper.DisplayAlert -= subscribedPage.OnDisplayAlert;
+                DisplayAlertHelper.DisplayPrompt -= subscribedPage.OnDisplayPrompt;
+                DisplayAlertHelper.DisplayOptionsPrompt -= subscribedPage.OnDisplayOptionsPrompt;
+                DependencyService.Get<IPiPHelper>().OnPictureInPictureStateChanging -= subscribedPage.PiPHelper_OnPictureInPictureStateChanging;
             }
-            _subscribedPage = this;
+            subscribedPage = this;
 
             DisplayAlertHelper.DisplayAlert += OnDisplayAlert;
             DisplayAlertHelper.DisplayPrompt += OnDisplayPrompt;
@@ -73,9 +73,9 @@ namespace WeldeLor.Views
             // The last allocated width is kept, so the player height is recomputed only
             // when a positive width actually changes, such as on rotation, and not on repeated
             // allocations of the same width.
-            if (width > 0 && _lastAllocatedWidth != width)
+            if (width > 0 && lastAllocatedWidth != width)
             {
-                _lastAllocatedWidth = width;
+                lastAllocatedWidth = width;
                 // The player view model may not be registered yet, in which case nothing is
                 // resized.
                 ViewModelLocator.ResolveService<PlayerPageViewModel>()?.SetupPlayerViewHeight();

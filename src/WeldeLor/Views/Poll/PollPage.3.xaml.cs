@@ -16,7 +16,7 @@ namespace WeldeLor.Views.Poll
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel>
     {
-        ActiveAnswerContainer _lastAnswers;
+        ActiveAnswerContainer lastAnswers;
         
         public PollPage()
         {
@@ -55,9 +55,9 @@ namespace WeldeLor.Views.Poll
                     .Select(it => it?.ActiveAnswers)
                     .Subscribe(it =>
                     {
-                        var (parentList, childList) = (_lastAnswers,
+                        var (parentList, childList) = (lastAnswers,
                             new ActiveAnswerContainer(it));
-                        _lastAnswers = childList;
+                        lastAnswers = childList;
 
                         // The same collection instance means nothing was added, so the scroll is
                         // skipped.
