@@ -24,8 +24,9 @@ namespace WeldeLor.Views.Favorites
             // before it.
             InitializeComponent();
 
-            // The lists' templates are built in code (FavoritesPodcastPage.4, .5, .7, .10 and the
-            // members below); the XAML holds empty placeholders for them.
+            // The lists' templates are built in code (the PodcastItemTemplate, DeleteButtonTemplate,
+            // LoadMoreTemplate and LoadMoreIndicatorTemplate pieces of this class and the members
+            // below); the XAML holds empty placeholders for them.
             podcastAudioList.ItemTemplate = CreatePodcastItemTemplate();
             podcastAudioList.RightSwipeTemplate = new DataTemplate(new ContinueListeningDeleteButtonTemplate().LoadDataTemplate);
             podcastAudioList.LoadMoreTemplate = new DataTemplate(CreateLoadMoreTemplate);
@@ -36,7 +37,7 @@ namespace WeldeLor.Views.Favorites
         }
 
         // The favourite command's path is a parameter, so the episode tile of
-        // FavoritesPodcastPage.2.xaml (PodcastItemFavoriteCommand) is built by it as well.
+        // FavoritesPodcastPage.EpisodeTile.xaml (PodcastItemFavoriteCommand) is built by it as well.
         private View CreatePodcastItemView (string favoriteCommandPath)
         {
             var grid = new Grid { RowSpacing = 2 };
@@ -119,7 +120,7 @@ namespace WeldeLor.Views.Favorites
             return Application.Current.Resources[key];
         }
 
-        // The albums list's own copy of CreateLoadMoreTemplate (FavoritesPodcastPage.7).
+        // The albums list's own copy of CreateLoadMoreTemplate (FavoritesPodcastPage.LoadMoreTemplate.xaml.cs).
         /// <summary>
         /// Builds the template for the list's load-more footer: a spinner that runs and shows only
         /// while the list reports IsBusy.

@@ -17,7 +17,7 @@ namespace WeldeLor.Views.Poll
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PollPage : ReactiveContentView<PollPageViewModel>
     {
-        // Named elements of the code-built InitializeComponent (PollPage.2.xaml.cs).
+        // Named elements of the code-built InitializeComponent (PollPage.InitializeComponent.xaml.cs).
         private PollPage pollPage;
         private Sharpnado.TaskLoaderView.TaskLoaderView taskLoaderView;
         private SfListView pollAnswers;
@@ -53,7 +53,7 @@ namespace WeldeLor.Views.Poll
 
         /// <summary>
         /// Scrolls the answer list to the last answer of the newly active question, as
-        /// PollPage.3.xaml.cs does when the active answers grow.
+        /// PollPage.ConstructorWithScroll.xaml.cs does when the active answers grow.
         /// </summary>
         private void OnActiveAnswersAvailable(int activeAnswersCount)
         {
@@ -61,7 +61,7 @@ namespace WeldeLor.Views.Poll
         }
 
         /// <summary>
-        /// Header of the answer list: the poll header that PollPage.5.xaml.cs builds.
+        /// Header of the answer list: the poll header that PollPage.Header.xaml.cs builds.
         /// </summary>
         private sealed class HeaderTemplateLoader
         {
