@@ -15,7 +15,7 @@ namespace Common.Utils
 
         public static T CloneItem<T>(this T itemFrom) where T : class, new()
         {
-            if (itemFrom != null && typeof(IList).IsAssignableFrom(((object)itemFrom).GetType()))
+            if (itemFrom != null && typeof(IList).IsAssignableFrom(itemFrom.GetType()))
             {
                 var elementType = itemFrom.GetType().GetGenericArguments().First();
                 var newList = Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
