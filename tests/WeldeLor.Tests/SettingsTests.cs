@@ -55,15 +55,14 @@ namespace WeldeLor.Tests
             RadioTests.WaitForStream("https://stream.example.com/one/hd.aac");
         }
 
-        /// <summary>How many times the shown page warns of HD's traffic while the action runs (the start pages
-        /// of the tests' earlier starts are still alive and show the same alerts).</summary>
+        /// <summary>How many times a page warns of HD's traffic while the action runs; the start pages of the tests'
+        /// earlier starts are still alive, and only the newest one shows alerts.</summary>
         static int HdWarnings(System.Action action)
         {
             var count = 0;
             var subscriber = new object();
-            var shown = Station.Shown(Application.Current);
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, Page.AlertSignalName,
-                (page, alert) => { if (page == shown && alert.Message == Language.Current.MessageWarningHighNetworkTraffic) count++; });
+                (page, alert) => { if (alert.Message == Language.Current.MessageWarningHighNetworkTraffic) count++; });
             try { action(); Station.OnMain(() => 0); }
             finally { MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, Page.AlertSignalName); }
             return count;
