@@ -16,6 +16,7 @@ using WeldeLor.ViewModels;
 using WeldeLor.ViewModels.Podcast;
 using WeldeLor.Views.Podcasts;
 using Xamarin.Forms;
+using Xamarin.CommunityToolkit.UI.Views;
 using Xunit;
 
 namespace WeldeLor.Tests
@@ -98,6 +99,11 @@ namespace WeldeLor.Tests
             ViewModelLocator.ResolveService<ISettingsService>().TrySetSettings(SettingsKey.PodcastItemLastPosition + "." + Morning1, TimeSpan.FromSeconds(600));
             PlayFromItsPage(start, "Morning #1");
             Assert.InRange(CrossMediaManager.Current.Position.TotalSeconds, 600, 610);
+
+            // An episode with its own video shows the video's container.
+            PlayFromItsPage(start, "Morning #2");
+            var video = Station.Find<MediaElement>(Station.Find<PodcastContentPage>(Station.Shown(Application.Current)));
+            Station.WaitFor(() => Station.OnMain(() => ((VisualElement)video.Parent.Parent).IsVisible), "the episode's video shown");
             Station.OnMain(() => ViewModelLocator.ResolveService<IAudioService>().PauseAsync());
         }
 
