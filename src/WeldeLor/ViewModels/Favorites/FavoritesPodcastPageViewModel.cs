@@ -228,7 +228,8 @@ namespace WeldeLor.ViewModels.Favorites
                 // Offset is the number of albums already shown, or 0 before the first load.
                 var favoriteAlbums = await favoritesService.LoadFavoritePodcastAlbumsAsync(Loader.Result?.FavoriteAlbums?.Count ?? 0, itemsToLoad, false);
 
-                // Returning here, or throwing, still resets IsBusy on the list view in the finally block.
+                // Returning here, or throwing, still resets IsBusy on the list view in the finally
+                // block.
                 if (favoriteAlbums is null)
                     return;
 
