@@ -53,13 +53,13 @@ namespace Common.Utils
 
         public static void CopyProperties<T1, T2>(this T1 itemFrom, T2 itemTo) where T1 : class, new() where T2 : class
         {
-            var typeFrom = itemFrom.GetType().GetProperties();
+            var fromProperties = itemFrom.GetType().GetProperties();
 
-            var typeTo = itemTo.GetType().GetProperties();
+            var toProperties = itemTo.GetType().GetProperties();
 
-            foreach (var fromProperty in typeFrom)
+            foreach (var fromProperty in fromProperties)
             {
-                var toProperty = typeTo.FirstOrDefault(p => p.Name == fromProperty.Name);
+                var toProperty = toProperties.FirstOrDefault(p => p.Name == fromProperty.Name);
 
                 if (toProperty != null && toProperty.PropertyType == fromProperty.PropertyType && toProperty.CanWrite && fromProperty.CanRead)
                 {

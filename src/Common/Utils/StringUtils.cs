@@ -76,23 +76,23 @@ namespace Common.Utils
             if (source == null || target == null) return 0;
             if (source == target) return 0;
 
-            int sourceWordCount = source.Length;
-            int targetWordCount = target.Length;
+            int sourceLength = source.Length;
+            int targetLength = target.Length;
 
-            if (sourceWordCount == 0)
-                return targetWordCount;
+            if (sourceLength == 0)
+                return targetLength;
 
-            if (targetWordCount == 0)
-                return sourceWordCount;
+            if (targetLength == 0)
+                return sourceLength;
 
-            var distance = new int[sourceWordCount + 1, targetWordCount + 1];
+            var distance = new int[sourceLength + 1, targetLength + 1];
 
-            for (var i = 0; i <= sourceWordCount; distance[i, 0] = i++) ;
-            for (var j = 0; j <= targetWordCount; distance[0, j] = j++) ;
+            for (var i = 0; i <= sourceLength; distance[i, 0] = i++) ;
+            for (var j = 0; j <= targetLength; distance[0, j] = j++) ;
 
-            for (var i = 1; i <= sourceWordCount; i++)
+            for (var i = 1; i <= sourceLength; i++)
             {
-                for (var j = 1; j <= targetWordCount; j++)
+                for (var j = 1; j <= targetLength; j++)
                 {
                     var cost = (target[j - 1] == source[i - 1]) ? 0 : 1;
 
@@ -100,7 +100,7 @@ namespace Common.Utils
                 }
             }
 
-            return distance[sourceWordCount, targetWordCount];
+            return distance[sourceLength, targetLength];
         }
 
         public static double CalculateSimilarity(this string source, string target)
@@ -109,7 +109,7 @@ namespace Common.Utils
             if (source == target) return 1;
 
             var stepsToSame = source.ComputeLevenshteinDistance(target);
-            return (1.0 - ((double)stepsToSame / (double)Math.Max(source.Length, target.Length)));
+            return (1.0 - ((double)stepsToSame / Math.Max(source.Length, target.Length)));
         }
 
         public static string GetEncodedUrl(this string url, bool convertHttps = true)

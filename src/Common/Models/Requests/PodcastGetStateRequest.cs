@@ -13,7 +13,7 @@ namespace Common.Models.Requests
 
         public PodcastGetStateRequest(List<Guid> podcastIds)
         {
-            PodcastIds = podcastIds ?? null;
+            PodcastIds = podcastIds;
         }
     }
 }

@@ -175,19 +175,19 @@ namespace Common.ViewModels.Clubcard
             }
 
             // Force to reload the image (forcce the refresh of the transformation)
-            var mw = MediaWeb;
+            var mediaWeb = MediaWeb;
             // Setting an empty string first makes the second assignment a real change, so
             // RaiseAndSetIfChanged notifies and the image reloads with the new transformations;
             // assigning the same value directly would raise nothing.
             MediaWeb = string.Empty;
-            MediaWeb = mw;
+            MediaWeb = mediaWeb;
 
             // Force to reload the image (forcce the refresh of the transformation)
-            var mm = MediaMobile;
+            var mediaMobile = MediaMobile;
             // Same reload trick as for MediaWeb; both images must be cycled because either may be
             // the one on screen.
             MediaMobile = string.Empty;
-            MediaMobile = mm;
+            MediaMobile = mediaMobile;
         }
 
         /// <summary>

@@ -20,10 +20,7 @@ namespace Common.ViewModels.General
         private string mediaUrl;
         private EStreamFormat format;
         private EStreamType type;
-        /// <summary>
-        /// Despite its name, this field stores IsLive; no other member uses it.
-        /// </summary>
-        private bool itemId;
+        private bool isLive;
         private bool isPodcast;
         /// <summary>
         /// Length and Position are TimeSpans here, while podcast audio keeps its position as a
@@ -90,8 +87,8 @@ namespace Common.ViewModels.General
 
         public bool IsLive
         {
-            get => itemId;
-            set => this.RaiseAndSetIfChanged(ref itemId, value);
+            get => isLive;
+            set => this.RaiseAndSetIfChanged(ref isLive, value);
         }
 
         public bool IsPodcast
