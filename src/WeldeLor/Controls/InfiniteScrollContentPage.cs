@@ -13,17 +13,17 @@ namespace WeldeLor.Controls
         private int lockIsLoading = 0;
         public void ScrollView_OnScrolled(object sender, ScrolledEventArgs e)
         {
-            var s = sender as ScrollView;
-            if (s is null)
+            var scrollView = sender as ScrollView;
+            if (scrollView is null)
             {
                 return;
             }
             // Loading starts 330 units before the bottom. For example, content 2000 high in an 800
             // viewport gives a maximum scroll of 1200, so loading starts at ScrollY 870.
-            int quantity = -330;
-            var num = (s.ContentSize.Height - s.Height) + quantity;
+            int loadMoreOffset = -330;
+            var loadStartScrollY = (scrollView.ContentSize.Height - scrollView.Height) + loadMoreOffset;
             // If content exceeds the viewport by 330 or less, loading is never triggered.
-            if (num <= 0 || Math.Floor(num) > Math.Floor(e.ScrollY))
+            if (loadStartScrollY <= 0 || Math.Floor(loadStartScrollY) > Math.Floor(e.ScrollY))
             {
                 return;
             }

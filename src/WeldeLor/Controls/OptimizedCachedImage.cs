@@ -88,14 +88,13 @@ namespace WeldeLor.Controls
             width *= displayInfo.Density;
             height *= displayInfo.Density;
 
-            var typedUri = uri.ToString();
-            var optimizedImageUri = GetOptimizedImageUrl(width, height, typedUri);
+            var optimizedImageUri = GetOptimizedImageUrl(width, height, uri.ToString());
             // The cache key is the MD5 of the full resized URL, so each size of one image has its
             // own entry.
-            var optimizedImageUriFormatted = ImageService.Instance.Config.MD5Helper.MD5(optimizedImageUri);
+            var cacheKey = ImageService.Instance.Config.MD5Helper.MD5(optimizedImageUri);
 
             var version = sourceVersion;
-            var imageStream = await ImageService.Instance.Config.DiskCache.TryGetStreamAsync(optimizedImageUriFormatted);
+            var imageStream = await ImageService.Instance.Config.DiskCache.TryGetStreamAsync(cacheKey);
             if (version != sourceVersion)
             {
                 imageStream?.Dispose();

@@ -71,7 +71,7 @@ namespace WeldeLor.Controls
             BindingMode.OneWay);
 
         public static readonly BindableProperty IsInitAnimationEnabledProperty = BindableProperty.Create(
-            "IsPanInteractionEnabled",
+            nameof(IsInitAnimationEnabled),
             typeof(bool),
             typeof(CardsView),
             true,

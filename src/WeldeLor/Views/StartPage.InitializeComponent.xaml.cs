@@ -189,8 +189,8 @@ namespace WeldeLor.Views
                 TabHost.Tabs.Add(tab);
             }
             // The poll tab takes its name and availability from the server's poll menu.
-            TabHost.Tabs[6].SetBinding(CustomTabItem.LabelProperty, "PollNavigationMenu.Name");
-            TabHost.Tabs[6].SetBinding(IsVisibleProperty, "PollNavigationMenu.IsAvailable");
+            TabHost.Tabs[(int)Enumerators.General.ENavigationPage.Poll].SetBinding(CustomTabItem.LabelProperty, "PollNavigationMenu.Name");
+            TabHost.Tabs[(int)Enumerators.General.ENavigationPage.Poll].SetBinding(IsVisibleProperty, "PollNavigationMenu.IsAvailable");
             // Two-way: a tap sets the bar's index, which would drop a one-way binding.
             TabHost.SetBinding(TabHostView.SelectedIndexProperty, nameof(StartPageViewModel.SelectedNavigationPage), BindingMode.TwoWay);
             TabHost.SelectedTabIndexChanged += (sender, e) =>

@@ -144,9 +144,8 @@ namespace WeldeLor.Views
         {
             if (bannerSticky.HeightRequest > 0 && bannerSticky.IsVisible)
             {
-              double buffer = bannerSticky.HeightRequest + ((Device.RuntimePlatform == Device.Android) ? 30 : 40);
-              var newRow = new GridLength(buffer);
-              BannerRow.Height = newRow;
+              double rowHeight = bannerSticky.HeightRequest + ((Device.RuntimePlatform == Device.Android) ? 30 : 40);
+              BannerRow.Height = new GridLength(rowHeight);
             }
             else if (!bannerSticky.IsVisible)
             {

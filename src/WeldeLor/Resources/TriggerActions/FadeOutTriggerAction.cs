@@ -10,8 +10,8 @@ namespace WeldeLor.Resources.TriggerActions
             sender.AbortAnimation("FadeVisualElement");
 
             var animation = new Animation();
-            var fadeInAnimation = new Animation(d => sender.Opacity = d, sender.Opacity, 0, Easing.SpringOut);
-            animation.Add(0, 1, fadeInAnimation);
+            var fadeOutAnimation = new Animation(d => sender.Opacity = d, sender.Opacity, 0, Easing.SpringOut);
+            animation.Add(0, 1, fadeOutAnimation);
 
             // Runs 300 ms at 16 ms ticks; the finished callback returning false stops it
             // repeating.

@@ -139,7 +139,7 @@ namespace WeldeLor.Views.Clubcard
                 // Each tier's column is its enum value minus 2, so tiers must map to 0..4 to fit
                 // the five columns; for example a level with value 4 lands in column 2. A value
                 // outside that range is placed outside the defined columns.
-                var levelColumn = (int) cardLevel - 2;
+                var levelColumn = (int) cardLevel - (int)CardLevel.Basic;
                 
                 ((Grid) Content).Children.Add(discountLabel,levelColumn,0);
                 ((Grid) Content).Children.Add(levelLabel,levelColumn,1);

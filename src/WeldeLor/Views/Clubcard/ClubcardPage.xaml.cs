@@ -90,9 +90,9 @@ public partial class ClubcardPage : ReactiveContentView<ClubcardPageViewModel>
         }
     }
 
-    private async void OpenOrClosePartnerBottomSheet(object sender, ClubcardPartnerViewModel specialDiscount)
+    private async void OpenOrClosePartnerBottomSheet(object sender, ClubcardPartnerViewModel partner)
     {
-        if (specialDiscount is null)
+        if (partner is null)
             await partnerBottomSheet.Close();
         else
         {

@@ -18,7 +18,7 @@ namespace WeldeLor.Views.Podcasts
 {
     public partial class PodcastsPage : ReactiveContentView<PodcastPageViewModel>
     {
-        private PodcastsPage podcastList;
+        private PodcastsPage podcastsPage;
         private ListView LatestPodcastTile;
         private ListView CategoryTile;
 
@@ -38,7 +38,7 @@ namespace WeldeLor.Views.Podcasts
             Resources.Add("BoolToStringConverter", new BooleanToStringConverter());
             Resources.Add("collectionNullOrEmptyToVisibilityConverter", collectionNullOrEmptyToVisibilityConverter);
 
-            podcastList = this;
+            podcastsPage = this;
             SetDynamicResource(BackgroundColorProperty, "Gray-White");
             NavigationPage.SetHasNavigationBar(this, false);
 
@@ -67,7 +67,7 @@ namespace WeldeLor.Views.Podcasts
                 new Binding("LatestPodcasts", converter: collectionNullOrEmptyToVisibilityConverter, converterParameter: false));
             var latestTapBehavior = new SfListViewTapBehavior();
             latestTapBehavior.SetBinding(SfListViewTapBehavior.CommandProperty,
-                new Binding("BindingContext.ItemSelectedCommand", source: podcastList));
+                new Binding("BindingContext.ItemSelectedCommand", source: podcastsPage));
             LatestPodcastTile.Behaviors.Add(latestTapBehavior);
             LatestPodcastTile.ItemTemplate = new DataTemplate(new LatestPodcastTemplate { root = this }.LoadDataTemplate);
             LatestPodcastTile.LayoutManager = new GridLayout { SpanCount = Device.Idiom == TargetIdiom.Desktop ? 4 : 1 };
@@ -95,7 +95,7 @@ namespace WeldeLor.Views.Podcasts
                 new Binding("Categories", converter: collectionNullOrEmptyToVisibilityConverter, converterParameter: false));
             var categoryTapBehavior = new SfListViewTapBehavior();
             categoryTapBehavior.SetBinding(SfListViewTapBehavior.CommandProperty,
-                new Binding("BindingContext.CategorySelectedCommand", source: podcastList));
+                new Binding("BindingContext.CategorySelectedCommand", source: podcastsPage));
             CategoryTile.Behaviors.Add(categoryTapBehavior);
             CategoryTile.ItemTemplate = new DataTemplate(new CategoryTemplate { root = this }.LoadDataTemplate);
             CategoryTile.LayoutManager = new GridLayout { SpanCount = Device.Idiom == TargetIdiom.Desktop ? 4 : 2 };

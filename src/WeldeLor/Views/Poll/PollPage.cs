@@ -8,7 +8,7 @@ using Xamarin.Forms;
 namespace WeldeLor.Views.Poll {
 	public partial class PollPage : global::ReactiveUI.XamForms.ReactiveContentView<global::WeldeLor.ViewModels.Favorites.PollPageViewModel> {
 
-		private sealed partial class ah {
+		private sealed partial class FooterTemplate {
 
 			internal object LoadDataTemplate() {
 				// Both child grids sit in the same single cell and overlap. Their visibility

@@ -79,7 +79,7 @@ namespace WeldeLor.Views.Poll
             internal object[] parentValues;
             internal PollPage root;
 
-            internal object LoadDataTemplate() => new ah { parentValues = parentValues }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new FooterTemplate { parentValues = parentValues }.LoadDataTemplate();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace WeldeLor.Views.Poll
             internal object LoadDataTemplate() => root.CreatePollAnswerTemplate().CreateContent();
         }
 
-        private sealed partial class ah
+        private sealed partial class FooterTemplate
         {
             internal object[] parentValues;
         }

@@ -4,7 +4,7 @@ using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 namespace WeldeLor.Views.Radios {
     public partial class RadiosPage : ReactiveUI.XamForms.ReactiveContentView<RadiosPageViewModel> {
-        private sealed partial class ab {
+        private sealed partial class PodcastItemTemplateLoader {
             internal object LoadDataTemplate() {
                 var grid = new Grid {
                     RowSpacing = 8d
