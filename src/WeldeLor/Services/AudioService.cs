@@ -354,7 +354,7 @@ namespace WeldeLor.Services
                 }
                 else
                 {
-                    MediaItem hlsMediaItem = new MediaItem
+                    MediaItem audioMediaItem = new MediaItem
                     {
                         Id = mediaItem.Id.ToString(),
                         IsLive = mediaItem.IsLive,
@@ -365,7 +365,7 @@ namespace WeldeLor.Services
                         MediaType = GetMediaType(mediaItem),
                         MediaUri = mediaItem.MediaUrl
                     };
-                    CrossMediaManager.Current.Queue.Add(hlsMediaItem);
+                    CrossMediaManager.Current.Queue.Add(audioMediaItem);
 
                     await CrossMediaManager.Current.PlayQueueItem(0);
                     AdvertiseRadiovisionState(false);

@@ -82,7 +82,7 @@ namespace WeldeLor.Services
                     {
                         // Notifies only for new positions or a changed LastUpdated; unchanged
                         // banners are still overwritten.
-                        if (!bannersByPosition.TryGetValue(bannerToAdd.Position, out var bannerTemp) || bannerTemp?.LastUpdated != bannerToAdd.LastUpdated)
+                        if (!bannersByPosition.TryGetValue(bannerToAdd.Position, out var cachedBanner) || cachedBanner?.LastUpdated != bannerToAdd.LastUpdated)
                         {
                             notifyPositions.Add(bannerToAdd.Position);
                         }

@@ -80,7 +80,7 @@ namespace WeldeLor.Utils
             {
                 try
                 {
-                    var stopwatchTicks = DateTime.Now.TimeOfDay;
+                    var startTimeOfDay = DateTime.Now.TimeOfDay;
                     // The sleep is skipped when the last flush began at least
                     // MustEventOutThreshold ms ago. Example: with 200 ms, a flush started 250 ms
                     // ago means no wait.
@@ -133,7 +133,7 @@ namespace WeldeLor.Utils
 
                         // Elapsed time is measured from before the sleep. Example: with a 50 ms
                         // delay and a 200 ms threshold, about 150 ms remain for collecting.
-                        if (!(mustEventOutThresholdMilliseconds >= (stopwatchDurationMilliseconds = DateTime.Now.TimeOfDay - stopwatchTicks).TotalMilliseconds))
+                        if (!(mustEventOutThresholdMilliseconds >= (stopwatchDurationMilliseconds = DateTime.Now.TimeOfDay - startTimeOfDay).TotalMilliseconds))
                         {
                             break;
                         }

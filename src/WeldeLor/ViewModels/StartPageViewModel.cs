@@ -616,8 +616,8 @@ namespace WeldeLor.ViewModels
                     }
                     break;
                 case ENavigationPage.Favorites:
-                    var audioServiceTmp = ViewModelLocator.ResolveService<IAudioService>();
-                    if (!audioServiceTmp.IsRadiovision)
+                    audioService = ViewModelLocator.ResolveService<IAudioService>();
+                    if (!audioService.IsRadiovision)
                     {
                         MessagingCenter.Send<object, bool>(this, "PlayerStateRequest", false);
                     }

@@ -123,15 +123,15 @@ namespace WeldeLor.ViewModels.Authentication
         /// </summary>
         protected virtual bool AreFieldsValid()
         {
-            var emailValid = FirstName.Validate();
-            var passwordValid = LastName.Validate();
+            var firstNameValid = FirstName.Validate();
+            var lastNameValid = LastName.Validate();
             var ageGroupValid = AgeGroup.Validate();
             var genderValid = Gender.Validate();
             var countryValid = Country.Validate();
             var addressValid = Address.Validate();
             var subsribeValid = SubscribeToNewsletters.Validate();
 
-            return emailValid && passwordValid && ageGroupValid && genderValid && countryValid && addressValid && subsribeValid;
+            return firstNameValid && lastNameValid && ageGroupValid && genderValid && countryValid && addressValid && subsribeValid;
         }
 
         protected virtual void InitializeProperties()

@@ -170,10 +170,10 @@ namespace WeldeLor.ViewModels.Favorites
 				{
 					if (Loader?.Result?.BookmarkedNewsItems != null)
 					{
-						var itemPlaylist = Loader.Result.BookmarkedNewsItems.FirstOrDefault(p => p.ItemId == message.ItemId);
-						if (itemPlaylist != null)
+						var newsItem = Loader.Result.BookmarkedNewsItems.FirstOrDefault(p => p.ItemId == message.ItemId);
+						if (newsItem != null)
 						{
-							Loader.Result.BookmarkedNewsItems.Remove(itemPlaylist);
+							Loader.Result.BookmarkedNewsItems.Remove(newsItem);
 
 							// When the last item goes, a full reload brings the loader back to its
 							// empty state.

@@ -114,13 +114,13 @@ namespace WeldeLor.ViewModels.Favorites
                     return;
 
                 // Add elements to an collection - for better performance add it is done on main(UI) thread.
-                foreach (var subscription in favoriteCatalogueItems)
+                foreach (var playlistItem in favoriteCatalogueItems)
                 {
                     // Collection changes update the bound list, so they run on the UI thread.
                     if (!MainThread.IsMainThread)
-                        MainThread.BeginInvokeOnMainThread(() => { Loader.Result?.FavoritePlaylistItems?.Add(subscription); });
+                        MainThread.BeginInvokeOnMainThread(() => { Loader.Result?.FavoritePlaylistItems?.Add(playlistItem); });
                     else
-                        Loader.Result?.FavoritePlaylistItems?.Add(subscription);
+                        Loader.Result?.FavoritePlaylistItems?.Add(playlistItem);
                 }
 
                 if (sender is SfListView listView2)

@@ -416,11 +416,11 @@ namespace WeldeLor.ViewModels.Favorites
                 {
                     if (!message.IsFavorite && Loader?.Result?.FavoriteItems is not null)
                     {
-                        var podcastCategory = Loader.Result.FavoriteItems.FirstOrDefault(p => p.ItemId == message.ItemId);
+                        var podcastItem = Loader.Result.FavoriteItems.FirstOrDefault(p => p.ItemId == message.ItemId);
 
-                        if (podcastCategory is not null)
+                        if (podcastItem is not null)
                         {
-                            Loader.Result.FavoriteItems.Remove(podcastCategory);
+                            Loader.Result.FavoriteItems.Remove(podcastItem);
 
                             if (!Loader.Result.FavoriteItems.Any())
                                 Loader.Load(false);

@@ -291,22 +291,22 @@ namespace WeldeLor.ViewModels.General
             // Starts as Error, so a DREG code, and an EREG code raised before the server answers,
             // carry Error's numeric value.
             EPromotionRegistrationStatus result = EPromotionRegistrationStatus.Error;
-            var popupResult = ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>();
+            var promotionRegistration = ViewModelLocator.ResolveService<PromotionRegistrationPopupViewModel>();
             try
             {
                 // First name, last name and email are checked in that order; a blank value in any
                 // of them gives the same DREG message without calling the server.
-                if (!string.IsNullOrWhiteSpace(popupResult?.FirstName))
+                if (!string.IsNullOrWhiteSpace(promotionRegistration?.FirstName))
                 {
-                    if (!string.IsNullOrWhiteSpace(popupResult?.LastName))
+                    if (!string.IsNullOrWhiteSpace(promotionRegistration?.LastName))
                     {
-                        if (!string.IsNullOrWhiteSpace(popupResult?.EmailAddress))
+                        if (!string.IsNullOrWhiteSpace(promotionRegistration?.EmailAddress))
                         {
                             result = await promotionRegistrationRESTService.RegisterAsync(new PromotionRegistrationViewModel()
                             {
                                 PromotionId = ItemId,
-                                Name = popupResult?.FirstName + " " + popupResult?.LastName,
-                                EmailAddress = popupResult.EmailAddress
+                                Name = promotionRegistration?.FirstName + " " + promotionRegistration?.LastName,
+                                EmailAddress = promotionRegistration.EmailAddress
                             }, cancellationTokenSource);
 
                             if (result == EPromotionRegistrationStatus.Registered)
@@ -343,13 +343,13 @@ namespace WeldeLor.ViewModels.General
                 // DREG means data error at registering.
                 if (result != EPromotionRegistrationStatus.AlreadyRegistered && result != EPromotionRegistrationStatus.Registered)
                 {
-                    var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", "Invalid data or result is invalid." }, { "FirstName", string.IsNullOrWhiteSpace(popupResult?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(popupResult?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(popupResult?.EmailAddress) ? "empty" : "provided" } };
+                    var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", "Invalid data or result is invalid." }, { "FirstName", string.IsNullOrWhiteSpace(promotionRegistration?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(promotionRegistration?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(promotionRegistration?.EmailAddress) ? "empty" : "provided" } };
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(new Exception(""), properties);
                 }
             }
             catch (Exception e)
             {
-                var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", e.ToString() }, { "FirstName", string.IsNullOrWhiteSpace(popupResult?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(popupResult?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(popupResult?.EmailAddress) ? "empty" : "provided" } };
+                var properties = new Dictionary<string, string> { { "Description", "There was an error while registering user to the promotion." }, { "EPromotionRegistrationStatus", result.ToString() }, { "Exception", e.ToString() }, { "FirstName", string.IsNullOrWhiteSpace(promotionRegistration?.FirstName) ? "empty" : "provided" }, { "LastName", string.IsNullOrWhiteSpace(promotionRegistration?.LastName) ? "empty" : "provided" }, { "EmailAddress", string.IsNullOrWhiteSpace(promotionRegistration?.EmailAddress) ? "empty" : "provided" } };
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(e, properties);
                 // EREG shows Error's value if the call threw, or the server's status if the
                 // exception came from the alert afterwards.

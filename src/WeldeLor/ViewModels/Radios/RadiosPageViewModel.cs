@@ -58,7 +58,7 @@ namespace WeldeLor.ViewModels.Radios
         private readonly ISettingsService settingsService;
         private readonly IAudioService audioService;
         private readonly INowPlayingService nowPlayingService;
-        private readonly IPromotionService bannerService;
+        private readonly IPromotionService promotionService;
         private readonly IAuthorizationService authorizationService;
         private ObservableCollection<RadioViewModel> radioItems;
         private List<ListeningOptionViewModel> radioListeningOptionItems;
@@ -207,7 +207,7 @@ namespace WeldeLor.ViewModels.Radios
             settingsService = ViewModelLocator.ResolveService<ISettingsService>();
             audioService = ViewModelLocator.ResolveService<IAudioService>();
             nowPlayingService = ViewModelLocator.ResolveService<INowPlayingService>();
-            bannerService = ViewModelLocator.ResolveService<IPromotionService>();
+            promotionService = ViewModelLocator.ResolveService<IPromotionService>();
             authorizationService = ViewModelLocator.ResolveService<IAuthorizationService>();
             ItemSelectedCommand = new Command<ReactiveViewModelBase>(OnItemSelected);
             TogglePlayCommand = new AsyncCommand<RadioViewModel>(TogglePlayAsync);
@@ -218,7 +218,7 @@ namespace WeldeLor.ViewModels.Radios
             audioService.StateChanged += OnAudioStateChangedAsync;
             nowPlayingService.OnNowPlayingChangedAsync += OnNowPlayingChangedAsync;
             // UpdateBanner is also called once from InitializeAsync with the fetched promotion.
-            bannerService.OnBannerChanged += UpdateBanner;
+            promotionService.OnBannerChanged += UpdateBanner;
                         
             //Subscriptions
             MessagingCenter.Subscribe<object, RadiovisionStateRequestMessage>(this, "RadiovisionStateRequest", (_, message) =>

@@ -343,11 +343,11 @@ namespace WeldeLor.ViewModels.Settings
         {
             IsUserLoggedIn = true;
 
-            (string UserEmailAddress, string UserFullName)? userData = await authorizationService.GetUserBasicDataAsync();
+            (string UserId, string FullName)? userData = await authorizationService.GetUserBasicDataAsync();
             if (userData.HasValue)
             {
-                UserEmailAddress = userData.Value.UserEmailAddress;
-                UserFullName = userData.Value.UserFullName;
+                UserEmailAddress = userData.Value.UserId;
+                UserFullName = userData.Value.FullName;
             }
         }
 
