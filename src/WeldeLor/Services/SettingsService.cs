@@ -52,14 +52,11 @@ namespace WeldeLor.Services
             }
             else if (typeof(TType).IsClass)
             {
-                string temp = null;
-
                 if (Preferences.ContainsKey(settingsKey))
                 {
-                    temp = Preferences.Get(settingsKey, null);
                     // Stored JSON that does not match TType throws here instead of returning
                     // false.
-                    value = JsonConvert.DeserializeObject<TType>(temp);
+                    value = JsonConvert.DeserializeObject<TType>(Preferences.Get(settingsKey, null));
                     flag = true;
                 }
             }

@@ -197,8 +197,7 @@ namespace WeldeLor.ViewModels.Clubcard
 
         private async Task LoadSpecialDiscountsAsync(ClubcardLoaderViewModel clubcardLoaderViewModel)
         {
-            var specialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(0, itemsToLoad));
-            clubcardLoaderViewModel.SpecialDiscounts = specialDiscounts;
+            clubcardLoaderViewModel.SpecialDiscounts = await clubcardRESTService.GetSpecialDiscountsAsync(new LazyLoadingRequest(0, itemsToLoad));
         }
 
         private Task PartnerSelectedAsync(ClubcardPartnerViewModel partner)

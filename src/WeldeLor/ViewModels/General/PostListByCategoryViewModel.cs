@@ -75,11 +75,10 @@ namespace WeldeLor.ViewModels.General
                 {
                     Task.Run(async () =>
                     {
-                        // A null id becomes Guid.Empty here.
-                        var response = await newsRESTService.GetNewsItemsAsync(new NewsRequest(itemIdToLoad.GetValueOrDefault(), 0, countToLoad), cancellationTokenSource);
-                        // Replaces the whole collection; LoadMoreStoriesAsync appends to whichever
-                        // collection is current when it runs.
-                        RelatedStories = response;
+                        // A null id becomes Guid.Empty here. Replaces the whole collection;
+                        // LoadMoreStoriesAsync appends to whichever collection is current when it
+                        // runs.
+                        RelatedStories = await newsRESTService.GetNewsItemsAsync(new NewsRequest(itemIdToLoad.GetValueOrDefault(), 0, countToLoad), cancellationTokenSource);
                     }),
 
                     Task.Run(async () =>

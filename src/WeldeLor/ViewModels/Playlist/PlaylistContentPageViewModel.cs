@@ -211,7 +211,7 @@ namespace WeldeLor.ViewModels.Playlist
                                 Description = playlist.Description;
                                 Media = playlist.Media;
                                 Editor = playlist.Editor;
-                                Date = playlist.Date ?? (DateTimeOffset?)null;
+                                Date = playlist.Date;
 
                                 AudioItems = playlist.AudioItems?.Select(i => i.CopyPropertiesIntoNewItem<PlaylistItemAudioViewModel>())
                                     .ToList();

@@ -77,8 +77,7 @@ namespace WeldeLor.ViewModels.Playlist
                     }),
                     Task.Run(async () =>
                     {
-                        ObservableCollection<PlaylistItemViewModel> items = await playlistRESTService.GetPlaylistLatestItemsAsync(new Common.Models.Requests.LazyLoadingRequest(0, 15), cancellationTokenSource);
-                        return LatestPlaylists = items;
+                        return LatestPlaylists = await playlistRESTService.GetPlaylistLatestItemsAsync(new Common.Models.Requests.LazyLoadingRequest(0, 15), cancellationTokenSource);
                     })
                 });
             }

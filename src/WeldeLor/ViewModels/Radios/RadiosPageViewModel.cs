@@ -260,11 +260,10 @@ namespace WeldeLor.ViewModels.Radios
                 {
                         Task.Run(async () =>
                         {
-                            var r = await radioRESTService.GetRadioListeningOptions(cancellationTokenSource);
                             // Radio items are requested only after the listening options have been
                             // assigned. Selecting a radio can start playback at once, and playback
                             // looks the stream up in RadioListeningOptionItems.
-                            return RadioListeningOptionItems = r;
+                            return RadioListeningOptionItems = await radioRESTService.GetRadioListeningOptions(cancellationTokenSource);
                         }).ContinueWith(async (result) =>
                         {
                             RadioItems = await radioRESTService.GetRadioItemsAsync(cancellationTokenSource);
@@ -279,18 +278,15 @@ namespace WeldeLor.ViewModels.Radios
                         {
                             // Only the first page of 15 items is requested; the same applies to
                             // podcasts and featured stories.
-                            var response = await playlistRESTService.GetPlaylistLatestItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
-                            return LatestPlaylists = response;
+                            return LatestPlaylists = await playlistRESTService.GetPlaylistLatestItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
                         }),
                         Task.Run(async () =>
                         {
-                            var response = await podcastRESTService.GetPodcastLatestItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
-                            return LatestPodcasts = response;
+                            return LatestPodcasts = await podcastRESTService.GetPodcastLatestItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
                         }),
                         Task.Run(async () =>
                         {
-                            var response = await newsRESTService.GetNewsFeaturedMusicItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
-                            return FeaturedStories = response;
+                            return FeaturedStories = await newsRESTService.GetNewsFeaturedMusicItemsAsync(new LazyLoadingRequest(0, 15), cancellationTokenSource);
                         }),
                         Task.Run(async () =>
                         {
