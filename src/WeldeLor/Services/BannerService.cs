@@ -52,7 +52,7 @@ namespace WeldeLor.Services
         {
             // Stops the timer while a fetch is pending so checks never overlap; restarted once
             // results are handled.
-            bannerTimer.Change(-1, -1);
+            bannerTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
             bannerRESTService.GetBannersAsync(new BannersRequest()).ContinueWith(p =>
             {

@@ -35,7 +35,7 @@ namespace WeldeLor.Services
         {
             // Stops the timer while the request is in flight, so slow responses cannot stack
             // callbacks.
-            promotionTimer.Change(-1, -1);
+            promotionTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
             // The continuation runs even if the request failed. In that case the result is
             // skipped, and the timer is still restarted.

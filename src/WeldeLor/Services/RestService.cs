@@ -1,6 +1,7 @@
 using Common.Utils;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
+using WeldeLor.Constants;
 using WeldeLor.Interfaces.Services;
 using Polly;
 using System;
@@ -32,7 +33,7 @@ namespace WeldeLor.Services
             // fails with a timeout.
             client = new HttpClient
             {
-                Timeout = TimeSpan.FromMilliseconds(10000),
+                Timeout = ConstantsSystem.connectionTimeout,
             };
             // The stream deserializer uses the same settings object as the string serializer, so
             // request and response JSON follow the same rules.

@@ -536,8 +536,8 @@ namespace WeldeLor.ViewModels.Clubcard
             if (this.Loader.Result != null)
             {
                 // Stops the timer before the refresh so a slow card request cannot overlap the
-                // next tick; -1 is Timeout.Infinite for both due time and period.
-                this.tmrCheckCard?.Change(-1, -1);
+                // next tick.
+                this.tmrCheckCard?.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 this.LoadCardAsync(this.Loader.Result).ContinueWith(p =>
                 {
                     // Restarts the timer in a continuation that runs whether the load succeeded or
