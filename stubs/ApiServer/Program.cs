@@ -197,11 +197,11 @@ public static class Program
         IEnumerable<JsonNode> Radios() => s.Items("radios").OrderBy(r => I(r, "Order") ?? 0);
         Post(V + "radio/items/get", c => Arr(Radios().Where(r => B(r, "IsActive") != false).Select(Radio)));
         Post(V + "radio/items/get/all", c => Arr(Radios().Select(Radio)));
-        Post(V + "radio/listeningoptions/get", c => Arr(Radios().SelectMany(r => Items(r, "Streams").Select((o, i) =>
+        Post(V + "radio/listeningoptions/get", c => Arr(Radios().SelectMany(r => Items(r, "Streams").Select((stream, i) =>
         {
-            var x = Pick(o, "StreamFormat", "StreamType", "Quality", "Uri");
-            x["Id"] = Derived($"{G(r, "Id")}/stream/{i}"); x["RadioId"] = G(r, "Id");
-            return (JsonNode)x;
+            var option = Pick(stream, "StreamFormat", "StreamType", "Quality", "Uri");
+            option["Id"] = Derived($"{G(r, "Id")}/stream/{i}"); option["RadioId"] = G(r, "Id");
+            return option;
         }))));
         Post(V + "radio/nowplayingitems/get", c =>
         {
@@ -246,7 +246,7 @@ public static class Program
             {
                 var x = Pick(a, "ItemId", "Artist", "Name", "Album", "ReleaseDate", "Length", "Audio", "Media");
                 x["Index"] = i;
-                return (JsonNode)x;
+                return x;
             }));
             return o;
         });
@@ -294,7 +294,7 @@ public static class Program
         Post(V + "podcast/getpodcaststates", c =>
         {
             var ids = Guids(c.Body, "PodcastIds");
-            return Arr(c.User.PodcastStates.Where(p => ids == null || ids.Contains(p.Key)).Select(p => (JsonNode)State(p.Key, p.Value)));
+            return Arr(c.User.PodcastStates.Where(p => ids == null || ids.Contains(p.Key)).Select(p => State(p.Key, p.Value)));
         }, auth: true);
         Post(V + "podcast/setpodcaststate", c =>
         {
@@ -413,7 +413,7 @@ public static class Program
         {
             var type = c.I("ContentType"); var ids = Guids(c.Body, "ContentIds");
             return Arr(c.Page(c.User.Favorites.Where(f => (type == null || f.Type == type) && (ids == null || ids.Contains(f.ContentId))))
-                .Select(f => (JsonNode)new JsonObject { ["Id"] = f.Id, ["UserId"] = c.User.Id, ["ContentId"] = f.ContentId, ["ContentType"] = f.Type }));
+                .Select(f => new JsonObject { ["Id"] = f.Id, ["UserId"] = c.User.Id, ["ContentId"] = f.ContentId, ["ContentType"] = f.Type }));
         }, auth: true);
         Post(V + "favorites/add", c =>
         {
@@ -459,7 +459,7 @@ public static class Program
                 var x = Pick(a, "Id", "QuestionId", "Name", "ImageUrl", "PostId", "Audio", "Order");
                 if (S(s.Find("posts", "ItemId", G(a, "PostId")), "Slug") is string slug) x["PostSlug"] = slug;
                 x["Votes"] = s.Votes.GetValueOrDefault((G(p, "Id").Value, G(a, "QuestionId").Value, G(a, "Id").Value));
-                return (JsonNode)x;
+                return x;
             }));
             return o;
         }
@@ -488,7 +488,7 @@ public static class Program
             return new JsonObject
             {
                 ["PollId"] = id,
-                ["Results"] = Arr(Items(p, "Answers").Select(a => (JsonNode)new JsonObject
+                ["Results"] = Arr(Items(p, "Answers").Select(a => new JsonObject
                 { ["QuestionId"] = G(a, "QuestionId"), ["AnswerId"] = G(a, "Id"), ["Votes"] = s.Votes.GetValueOrDefault((id, G(a, "QuestionId").Value, G(a, "Id").Value)) })),
             };
         }, auth: true);
@@ -534,7 +534,7 @@ public static class Program
             o["Status"] = status;
             if (status is 0 or 2 && S(d, "ClubcardCouponCode") is string code) o["ClubcardCouponCode"] = code;
             if (status == 2 && c.User.Coupons[id] is string used) o["Code"] = used;
-            return (JsonNode)o;
+            return o;
         })));
         Post(V + "clubcard/specialDiscounts/accept", c =>
         {

@@ -36,13 +36,13 @@ namespace Syncfusion.XForms.Core
                 return desktop;
             string orientation = IsLandscape() ? "Landscape" : "Portrait";
             string platform = Device.RuntimePlatform == Device.iOS ? "iOS" : Device.RuntimePlatform == Device.Android ? "Android" : "";
-            if (platform.Length > 0 && values.TryGetValue(platform + idiom + orientation, out var v1))
-                return v1;
-            if (values.TryGetValue(idiom + orientation, out var v2))
-                return v2;
+            if (platform.Length > 0 && values.TryGetValue(platform + idiom + orientation, out var platformValue))
+                return platformValue;
+            if (values.TryGetValue(idiom + orientation, out var idiomValue))
+                return idiomValue;
             if (hasDefault)
                 return defaultValue;
-            return values.TryGetValue("Phone" + orientation, out var v3) ? v3 : default(T);
+            return values.TryGetValue("Phone" + orientation, out var phoneValue) ? phoneValue : default(T);
         }
 
         object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider) => ProvideValue(serviceProvider);

@@ -1,4 +1,4 @@
-// Stand-in for Syncfusion.XForms.ComboBox (SfComboBox), used from code only: a view over DataSource that keeps the
+// Stand-in for Syncfusion.XForms.ComboBox (SfComboBox): a view over DataSource that keeps the
 // selected item and value in step (DisplayMemberPath names the shown member) and raises SelectionChanged.
 using System;
 using System.Collections;

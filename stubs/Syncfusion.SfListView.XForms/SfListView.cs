@@ -91,8 +91,7 @@ namespace Syncfusion.ListView.XForms
         public ICommand LoadMoreCommand { get => (ICommand)GetValue(LoadMoreCommandProperty); set => SetValue(LoadMoreCommandProperty, value); }
         public object LoadMoreCommandParameter { get => GetValue(LoadMoreCommandParameterProperty); set => SetValue(LoadMoreCommandParameterProperty, value); }
 
-        /// <summary>The views made for the items, in item order (each holds its ItemData).</summary>
-
+        /// <summary>The scroll view that holds the header, items, footer and load-more view.</summary>
         internal ScrollView ScrollView => scrollView;
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;

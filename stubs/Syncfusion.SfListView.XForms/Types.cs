@@ -53,7 +53,7 @@ namespace Syncfusion.ListView.XForms
 
         internal override int Span => Math.Max(1, SpanCount);
 
-        /// <summary>Scrolls the list to the row that holds the item at this index.</summary>
+        /// <summary>Scrolls the list to the start of this row (a row holds Span items).</summary>
         public void ScrollToRowIndex(int rowIndex, bool disableAnimation)
         {
             ListView?.ScrollToIndex(rowIndex * Span, ScrollToPosition.Start, !disableAnimation);

@@ -121,9 +121,9 @@ namespace WeldeLor.Tests
                 Station.OnMain(() => page.FindByName<SfComboBox>("categoryComboBox").SelectedItem = null);
                 Station.WaitFor(() => card.PartnerItems.Count == 5, "all partners again");
 
-                var store = card.PartnerItems.Single(p => p.Name == "Record Store");
-                Station.Execute(vm.PartnerSelectedCommand, store);
-                Station.WaitFor(() => page.FindByName<BottomSheet>("partnerBottomSheet").IsOpen && card.SelectedPartner == store, "the partner's sheet");
+                var recordStore = card.PartnerItems.Single(p => p.Name == "Record Store");
+                Station.Execute(vm.PartnerSelectedCommand, recordStore);
+                Station.WaitFor(() => page.FindByName<BottomSheet>("partnerBottomSheet").IsOpen && card.SelectedPartner == recordStore, "the partner's sheet");
                 Assert.Contains("1072 Budapest, Sample lane 5.", Program.Describe(page));
             }
             finally

@@ -28,6 +28,7 @@ namespace WeldeLor.Tests
             Station.LogIn();
             var store = station.Server.Services.GetService<ApiServer.Store>();
             var user = store.UserByEmail("demo@example.com");
+            var period = store.ListeningIntervalSeconds;
             var one = radios.RadioItems.Single(r => r.Name == "Radio One");
             int Seconds() { lock (store.Gate) return user.ListeningSeconds; }
             int Of(int type) { lock (store.Gate) return user.ListeningByContent.GetValueOrDefault($"{type}/{one.Id}"); }
@@ -43,12 +44,12 @@ namespace WeldeLor.Tests
                 Station.Execute(radios.TogglePlayCommand, one);
                 RadioTests.WaitForStream("https://stream.example.com/one/hd.aac");
                 Tick();
-                Station.WaitFor(() => Seconds() == total + 60 && Of(0) == radio + 60, "a minute of Radio One");
+                Station.WaitFor(() => Seconds() == total + period && Of(0) == radio + period, "a minute of Radio One");
 
                 Station.Execute(radios.ToggleRadiovisionCommand, one);
                 RadioTests.WaitForStream("https://stream.example.com/one/vision/index.m3u8");
                 Tick();
-                Station.WaitFor(() => Seconds() == total + 120 && Of(1) == vision + 60, "a minute of radiovision");
+                Station.WaitFor(() => Seconds() == total + 2 * period && Of(1) == vision + period, "a minute of radiovision");
 
                 // Nothing is sent while paused, nor while logged out.
                 Station.Execute(radios.ToggleRadiovisionCommand, one);
@@ -61,14 +62,14 @@ namespace WeldeLor.Tests
                 RadioTests.WaitForStream("https://stream.example.com/one/hd.aac");
                 Tick();
                 Thread.Sleep(500);
-                Assert.Equal(total + 120, Seconds());
+                Assert.Equal(total + 2 * period, Seconds());
 
                 // A podcast played after a channel is not counted as the channel.
                 Station.LogIn();
                 PodcastTests.PlayFromItsPage((StartPageViewModel)page.BindingContext, "Morning #1");
                 Tick();
                 Thread.Sleep(500);
-                Assert.Equal(total + 120, Seconds());
+                Assert.Equal(total + 2 * period, Seconds());
             }
             finally
             {

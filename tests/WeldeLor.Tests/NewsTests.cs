@@ -175,7 +175,7 @@ namespace WeldeLor.Tests
         public void APostsVideoStopsTheRadioAndTheRadioStopsTheVideo()
         {
             var (page, radios) = RadioTests.OpenChannels(station, Common.Enumerators.Settings.EStreamQuality.SD);
-            var start = (StartPageViewModel)((StartPage)page).BindingContext;
+            var start = (StartPageViewModel)page.BindingContext;
             bool RadioPlays() => CrossMediaManager.Current.State == MediaPlayerState.Playing;
             var radio = radios.RadioItems.Single(r => r.Name == "Radio One");
             Station.Execute(radios.TogglePlayCommand, radio);

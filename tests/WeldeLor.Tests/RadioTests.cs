@@ -62,7 +62,7 @@ namespace WeldeLor.Tests
             SwipeTo(page, radios, two);
             Button play = null;
             Station.WaitFor(() => (play = Station.Find<NowPlaylingView>(page)?.BindingContext == two ? Station.Find<Button>(Station.Find<NowPlaylingView>(page)) : null) != null, "Radio Two's play button");
-            Station.OnMain(() => { ((IButtonController)play).SendClicked(); return true; });
+            Station.OnMain(() => { play.SendClicked(); return true; });
             WaitForStream("https://stream.example.com/two/mobile.aac");
             Station.WaitFor(() => radios.RadioIdUnderPlaying == two.Id && player.MediaName == "Radio Two" && player.IsLive && !player.IsPlayerControlsEnabled, "Radio Two in the player");
 

@@ -83,7 +83,7 @@ namespace WeldeLor.Tests
             var (page, _) = OpenSettings(station.StartOnStartPage());
             var buttons = Station.OnMain(() => ((IElementController)((StackLayout)((ScrollView)page.Content).Content)).LogicalChildren.OfType<Button>().ToDictionary(b => b.Text));
             foreach (var name in new[] { "Terms and conditions", "Privacy policy", "Cookie policy", "Contact us", "Report a problem" })
-                Station.OnMain(() => { ((IButtonController)buttons[name]).SendClicked(); return true; });
+                Station.OnMain(() => { buttons[name].SendClicked(); return true; });
 
             foreach (var url in new[] { ConstantsSystem.termsAndConditionsUrl, ConstantsSystem.privacyPolicyUrl, ConstantsSystem.cookiePolicyUrl, ConstantsSystem.contactUrl })
                 Station.WaitFor(() => DeviceRequests.Made.Contains($"[Browser] open {url} (SystemPreferred)"), url);
