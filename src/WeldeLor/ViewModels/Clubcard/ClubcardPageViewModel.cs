@@ -370,7 +370,6 @@ namespace WeldeLor.ViewModels.Clubcard
 
                 if (sender is SfListView listView2)
                 {
-                    listView2.IsBusy = false;
                     // A page that adds nothing new is treated as the end and turns off further
                     // load-more requests.
                     if (!anyPartnerAdded)
@@ -422,11 +421,6 @@ namespace WeldeLor.ViewModels.Clubcard
                     {
                         this.Loader.Result?.SpecialDiscounts?.Add(specialDiscount);
                     }
-                }
-
-                if (sender is SfListView listView2)
-                {
-                    listView2.IsBusy = false;
                 }
             }
             catch (Exception ex)

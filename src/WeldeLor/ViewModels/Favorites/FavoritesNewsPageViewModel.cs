@@ -125,9 +125,6 @@ namespace WeldeLor.ViewModels.Favorites
 					else
 						Loader.Result?.BookmarkedNewsItems?.Add(bookmarkedNewsItem);
 				}
-
-				if (sender is SfListView listView2)
-					listView2.IsBusy = false;
 			}
 			catch (Exception ex)
 			{

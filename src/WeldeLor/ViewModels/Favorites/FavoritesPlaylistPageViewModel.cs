@@ -122,9 +122,6 @@ namespace WeldeLor.ViewModels.Favorites
                     else
                         Loader.Result?.FavoritePlaylistItems?.Add(playlistItem);
                 }
-
-                if (sender is SfListView listView2)
-                    listView2.IsBusy = false;
             }
             catch (Exception ex)
             {

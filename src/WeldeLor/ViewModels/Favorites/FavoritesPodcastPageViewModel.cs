@@ -245,9 +245,6 @@ namespace WeldeLor.ViewModels.Favorites
 
                     Loader.Result?.FavoriteAlbums?.Add(favoriteAlbum);
                 }
-
-                if (listView is not null)
-                    listView.IsBusy = false;
             }
             catch (Exception ex)
             {
@@ -288,9 +285,6 @@ namespace WeldeLor.ViewModels.Favorites
 
                     Loader.Result?.FavoriteItems?.Add(favoriteItem);
                 }
-
-                if (listView is not null)
-                    listView.IsBusy = false;
             }
             catch (Exception ex)
             {
@@ -335,9 +329,6 @@ namespace WeldeLor.ViewModels.Favorites
 
                     Loader.Result?.ContinueListeningItems?.Add(item);
                 }
-
-                if (listView is not null)
-                    listView.IsBusy = false;
             }
             catch (Exception ex)
             {

@@ -194,11 +194,6 @@ namespace WeldeLor.ViewModels.Favorites
                         Loader.Result?.FavoriteRadios?.Add(favoriteRadio);
                     }
                 }
-
-                if (listView != null)
-                {
-                    listView.IsBusy = false;
-                }
             }
             catch (Exception ex)
             {
