@@ -103,6 +103,13 @@ namespace WeldeLor.Tests
                 Assert.Equal((ENavigationPage.Marketing, EMarketingSubPage.Content), (start.SelectedNavigationPage, start.SelectedMarketingSubPage));
                 Station.Execute(start.BackButtonCommand);
                 Assert.Null(start.MarketingContentPageViewModel);
+                // A category tapped on the marketing home is listed on the marketing tab.
+                Station.OnMain(() => { Station.Find<Syncfusion.ListView.XForms.SfListView>(NewsTests.PageOf<PostPage>(Station.Shown(Application.Current), marketing)).TapItem(marketing.FirstRowCategories.Single(c => c.Name == "Local")); return 0; });
+                Station.WaitFor(() => start.MarketingListByCategoryPageViewModel?.RelatedStories?.Count > 0, "the category");
+                Assert.Equal((ENavigationPage.Marketing, EMarketingSubPage.ByCategories), (start.SelectedNavigationPage, start.SelectedMarketingSubPage));
+                Station.WaitFor(() => NewsTests.PageOf<PostListByCategoryPage>(Station.Shown(Application.Current), start.MarketingListByCategoryPageViewModel) is PostListByCategoryPage page
+                    && Program.Describe(page).Contains("City festival this weekend"), "the category's posts shown");
+                Station.Execute(start.BackButtonCommand);
             }
             finally { Station.OnMain(() => radios.LatestMarketingContentId = running); }
         }

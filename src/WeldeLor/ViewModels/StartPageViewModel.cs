@@ -52,6 +52,7 @@ namespace WeldeLor.ViewModels
         private NewsPageViewModel newsPageViewModel;
         private PostListByCategoryViewModel newsListByCategoryViewModel;
         private PostContentViewModel newsContentViewModel;
+        private PostListByCategoryViewModel marketingListByCategoryViewModel;
         private PostContentViewModel marketingContentViewModel;
         private MarketingPageViewModel marketingPageViewModel;
         private FavoritesPageViewModel favoritesPageViewModel;
@@ -176,6 +177,12 @@ namespace WeldeLor.ViewModels
         {
             get => newsContentViewModel;
             set => this.RaiseAndSetIfChanged(ref newsContentViewModel, value);
+        }
+
+        public PostListByCategoryViewModel MarketingListByCategoryPageViewModel
+        {
+            get => marketingListByCategoryViewModel;
+            set => this.RaiseAndSetIfChanged(ref marketingListByCategoryViewModel, value);
         }
 
         public PostContentViewModel MarketingContentPageViewModel
@@ -515,6 +522,13 @@ namespace WeldeLor.ViewModels
                 // 2.
                 SelectedPodcastSubPage = (EPodcastSubPage)(subPageIndex != -1 ? subPageIndex : 2);
                 PodcastContentPageViewModel = subPageIndex != -1 ? null : podcastContentViewModel;
+            }
+            else if (viewModel is PostListByCategoryViewModel marketingListByCategoryViewModel && SelectedNavigationPage == ENavigationPage.Marketing)
+            {
+                // A category opened from the marketing tab is listed on that tab, as its posts are.
+                SelectedNavigationPage = navigationPage != ENavigationPage.None ? navigationPage : ENavigationPage.Marketing;
+                SelectedMarketingSubPage = (EMarketingSubPage)(subPageIndex != -1 ? subPageIndex : 1);
+                MarketingListByCategoryPageViewModel = subPageIndex != -1 ? null : marketingListByCategoryViewModel;
             }
             else if (viewModel is PostListByCategoryViewModel newsListByCategoryViewModel)
             {

@@ -127,6 +127,7 @@ namespace WeldeLor.Views
             marketingPage.SetBinding(BindingContextProperty, nameof(StartPageViewModel.MarketingPageViewModel));
             MarketingSwitcher.Children.Add(marketingPage);
             marketingListByCategoryPage = new LazyView<PostListByCategoryPage>();
+            marketingListByCategoryPage.SetBinding(BindingContextProperty, nameof(StartPageViewModel.MarketingListByCategoryPageViewModel));
             MarketingSwitcher.Children.Add(marketingListByCategoryPage);
             marketingContentPage = new LazyView<PostContentPage>();
             marketingContentPage.SetBinding(BindingContextProperty, nameof(StartPageViewModel.MarketingContentPageViewModel));
