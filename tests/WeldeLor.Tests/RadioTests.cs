@@ -54,6 +54,25 @@ namespace WeldeLor.Tests
             CrossMediaManager.Current.State == MediaPlayerState.Playing && CrossMediaManager.Current.Queue.Current?.MediaUri == uri, uri);
 
         [Fact]
+        public void TheChannelsPageCountsAsLoadedOnlyOnceItsChannelsHaveCome()
+        {
+            station.StartOnStartPage();
+            var store = (ApiServer.Store)station.Server.Services.GetService(typeof(ApiServer.Store));
+            var first = store.Items("radios").First();
+            var active = first["IsActive"].DeepClone();
+            // An active flag that is no flag: the phone cannot read the channel list and asks again later.
+            lock (store.Gate) first["IsActive"] = "maybe";
+            try
+            {
+                var radios = Station.OnMain(() => new RadiosPageViewModel());
+                System.Threading.Thread.Sleep(2000);
+                Assert.False(radios.IsLoaded);
+                Assert.Null(radios.RadioItems);
+            }
+            finally { lock (store.Gate) first["IsActive"] = active; }
+        }
+
+        [Fact]
         public void TheChosenChannelPlaysAtTheChosenQualityAndShowsWhatIsOnAir()
         {
             var (page, radios) = OpenChannels(station, EStreamQuality.Mobile);

@@ -270,7 +270,7 @@ namespace WeldeLor.ViewModels.Radios
                             // The carousel's two-way binding pushes its first channel back only when
                             // it is live; otherwise the first channel is chosen here, after it.
                             Device.BeginInvokeOnMainThread(() => SelectedRadio ??= RadioItems?.FirstOrDefault());
-                        }),
+                        }).Unwrap(),
                 });
                 await Task.WhenAll(new List<Task>
                 {
