@@ -56,20 +56,24 @@ namespace WeldeLor.Tests
         [Fact]
         public void TheChannelsPageCountsAsLoadedOnlyOnceItsChannelsHaveCome()
         {
-            station.StartOnStartPage();
+            var start = station.StartOnStartPage();
+            Station.WaitFor(() => start.RadiosPageViewModel?.IsLoaded == true && start.RadiosPageViewModel.RadioItems != null, "the app's channels");
             var store = (ApiServer.Store)station.Server.Services.GetService(typeof(ApiServer.Store));
             var first = store.Items("radios").First();
             var active = first["IsActive"].DeepClone();
             // An active flag that is no flag: the phone cannot read the channel list and asks again later.
             lock (store.Gate) first["IsActive"] = "maybe";
+            RadiosPageViewModel radios = null;
             try
             {
-                var radios = Station.OnMain(() => new RadiosPageViewModel());
+                radios = Station.OnMain(() => new RadiosPageViewModel());
                 System.Threading.Thread.Sleep(2000);
                 Assert.False(radios.IsLoaded);
                 Assert.Null(radios.RadioItems);
             }
             finally { lock (store.Gate) first["IsActive"] = active; }
+            // The next try, ten seconds after the first, reads the list.
+            Station.WaitFor(() => radios.IsLoaded && radios.RadioItems?.Count > 0, "the channels");
         }
 
         [Fact]
